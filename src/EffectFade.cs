@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Behaviour with no logic.
+/// </summary>
+public class EffectFade : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+	
+    void Update()
+    {
+
+    }
+}

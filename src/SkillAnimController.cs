@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SkillAnimController : MonoBehaviour
+{
+    public TypeCharacter typeCharacter;
+    public BaseCharacterController characterController;
+}
