@@ -121,12 +121,12 @@ public class BaseCharacterController : OverridableMonoBehaviour
     /// <summary>
     /// Rotation is changed only when the facing actually changes, so repeated calls do nothing.
     /// </summary>
-    public virtual void FlipCharacter(bool isFlip = false)
+    public virtual void FlipCharacter(bool _left = false)
     {
-        if (isFlip != isFlipChar)
+        if (_left != isFlipChar)
         {
-            isFlipChar = isFlip;
-            if (isFlip)
+            isFlipChar = _left;
+            if (_left)
             {
                 transform.localRotation = Config.flipCharacter;
             }

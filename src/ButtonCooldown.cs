@@ -34,7 +34,7 @@ public class ButtonCooldown : OverridableMonoBehaviour1
         set;
     }
 
-    public void InitButton(bool isLock, Sprite imgBtn)
+    public void InitButton(bool isLock, Sprite imgBtn = null)
     {
         if (imgBtn != null)
         {

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One hit's data passed from attacker to target.
+/// One hit's data passed from attacker to target. A value: each copy is its own.
 /// </summary>
-public class DamageAttack {
+public struct DamageAttack {
 	/// <summary>
 	/// The damage.
 	/// </summary>
@@ -54,11 +54,5 @@ public class DamageAttack {
 	/// The character controller that called this Damage Attack.
 	/// </summary>
 	public BaseCharacterController characterController;
-
-	/// <summary>
-	/// Initializes a new instance of the <see cref="DamageAttack"/> class.
-	/// </summary>
-	public DamageAttack(){
-	}
 
 }

@@ -23,6 +23,10 @@ public class ItemInfo
     public float minCritRate;
     public int levelUnlock = 1;
 
+    public ItemInfo()
+    {
+    }
+
     public ItemInfo(TypeItemDetail typeItem)
     {
         typeItemDetail = typeItem;

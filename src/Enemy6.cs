@@ -1,6 +1,7 @@
 using Spine;
 using UnityEngine;
 using @extension;
+using Event = Spine.Event;
 
 /// <summary>
 /// Melee enemy that calls up a following effect; it holds still for durationAtk seconds after the

@@ -4,6 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 using Spine.Unity;
 using @extension;
+using Event = Spine.Event;
 
 /// <summary>
 /// Melee enemy that shoots a bullet after every third melee attack, can blink away when hit, and

@@ -2,6 +2,7 @@ using DG.Tweening;
 using Spine;
 using UnityEngine;
 using Spine.Unity;
+using Event = Spine.Event;
 
 /// <summary>
 /// Melee enemy with a leap skill: when within offsetSkill and off cooldown it jumps to the player,

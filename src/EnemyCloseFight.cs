@@ -51,12 +51,12 @@ public class EnemyCloseFight : EnemyControl
     /// Acts only when facing actually changes. The health UI is counter-scaled so it stays
     /// unmirrored when the body is rotated.
     /// </summary>
-    public override void FlipCharacter(bool isFlip = false)
+    public override void FlipCharacter(bool _left = false)
     {
-        if (isFlip != isFlipChar)
+        if (_left != isFlipChar)
         {
-            isFlipChar = isFlip;
-            if (isFlip == true)
+            isFlipChar = _left;
+            if (_left == true)
             {
                 transform.localRotation = Config.flipCharacter;
                 parentHeal.transform.localScale = new Vector3(-1, 1, 1);

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Spine.Unity;
+using extension;
 /// <summary>
 /// Hero panel: preview model, tabs, and stat totals made of the level-based stats plus the bonuses
 /// of equipped items.

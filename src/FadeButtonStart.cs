@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
+using extension;
 
 public class FadeButtonStart : MonoBehaviour
 {

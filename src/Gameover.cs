@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Spine.Unity;
 using Spine;
+using extension;
 
 /// <summary>
 /// Game-over panel; pauses time, shows the killing enemy and pays collected gold once each time it

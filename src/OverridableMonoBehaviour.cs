@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Custom monobehaviour to optimize code
 /// </summary>
-public class OverridableMonoBehaviour : MonoBehaviour
+public class OverridableMonoBehaviour : OverridableMonoBehaviour1
 {
 
     protected virtual void Awake()
@@ -15,6 +15,15 @@ public class OverridableMonoBehaviour : MonoBehaviour
 
     public virtual void UpdateMe()
     {
+    }
+
+    /// <summary>
+    /// After Register, ManagerUpdate calls this once a frame; unless a subclass overrides it, it
+    /// runs UpdateMe. FixedUpdateMe and LateUpdateMe come from UpdateManager.
+    /// </summary>
+    public override void UpdateMe1()
+    {
+        UpdateMe();
     }
 
     public virtual void FixedUpdateMe()

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using extension;
 /// <summary>
 /// Pause panel; stops time while open and restores it when closed.
 /// </summary>

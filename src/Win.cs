@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 [System.Serializable]
-public class ItemCollectInfo
+public class ItemCollectWin
 {
     public Button btn;
     public GameObject obj;
@@ -62,7 +62,7 @@ public class Win : MonoBehaviour
     int gem;
 
     public DetailItemWin detail;
-    public ItemCollectInfo[] listItemCollect;
+    public ItemCollectWin[] listItemCollect;
     public GameObject txtWarning;
     public Text txtLevelUp;
 

@@ -1,0 +1,171 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's sounds, by TypeClip: one-shot clips and loops (the fx group) and one music track
+/// (the music group). The clips are placeholder art, so what this keeps is which clip and which
+/// music play. A muted sound plays nothing; muted music keeps its track, silent, as a muted audio
+/// source does. The first instance survives scene loads; a later copy destroys itself.
+/// </summary>
+public class SoundManager : MonoBehaviour
+{
+    public static SoundManager Ins;
+    /// <summary>
+    /// Settings for the session, toggled by SettingUI and Pause; nothing saves them.
+    /// </summary>
+    public static bool isMuteSound;
+    public static bool isMuteMusic;
+
+    /// <summary>
+    /// How long a one-shot clip sounds, in unscaled seconds.
+    /// </summary>
+    public float clipLength = 1f;
+
+    public TypeClip music { get; private set; }
+    public float musicVolume { get; private set; }
+    public bool musicMuted { get; private set; }
+    public bool IsMusicAudible { get { return music != TypeClip.None && !musicMuted && musicVolume > 0f; } }
+
+    /// <summary>
+    /// Every one-shot clip played, in order.
+    /// </summary>
+    public readonly List<TypeClip> played = new List<TypeClip>();
+    public readonly List<TypeClip> loops = new List<TypeClip>();
+    readonly Dictionary<TypeClip, float> soundingUntil = new Dictionary<TypeClip, float>();
+    Coroutine fade;
+
+    void Awake()
+    {
+        if (Ins == null)
+        {
+            Ins = this;
+            DontDestroyOnLoad(this);
+        }
+        else if (Ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        musicMuted = isMuteMusic;
+    }
+
+    public bool IsPlaying(TypeClip type)
+    {
+        float end;
+        return loops.Contains(type) || (soundingUntil.TryGetValue(type, out end) && Time.unscaledTime < end);
+    }
+
+    public void PlayClipSingle(TypeClip type, float volume = 1f)
+    {
+        if (isMuteSound || type == TypeClip.None)
+        {
+            return;
+        }
+        played.Add(type);
+        soundingUntil[type] = Time.unscaledTime + clipLength;
+    }
+
+    public void StopClip(TypeClip type)
+    {
+        soundingUntil.Remove(type);
+    }
+
+    public void PlayClipLoop(TypeClip type, float volume = 1f)
+    {
+        if (isMuteSound || loops.Contains(type))
+        {
+            return;
+        }
+        loops.Add(type);
+    }
+
+    public void PauseClipLoop(TypeClip type)
+    {
+        loops.Remove(type);
+    }
+
+    /// <summary>
+    /// Replaces the music; a fade still running is dropped with its callback.
+    /// </summary>
+    public void PlayMusic(TypeClip type, float volume = 1f)
+    {
+        if (fade != null)
+        {
+            StopCoroutine(fade);
+            fade = null;
+        }
+        music = type;
+        musicVolume = volume;
+        musicMuted = isMuteMusic;
+    }
+
+    public void MuteMusic(bool mute)
+    {
+        musicMuted = mute;
+    }
+
+    /// <summary>
+    /// Lowers the music to silence over duration unscaled seconds (so it runs while the game is
+    /// paused), stops it, then calls onFaded.
+    /// </summary>
+    public void FadeMusic(Action onFaded, float duration)
+    {
+        if (fade != null)
+        {
+            StopCoroutine(fade);
+        }
+        fade = StartCoroutine(Fade(onFaded, duration));
+    }
+
+    IEnumerator Fade(Action onFaded, float duration)
+    {
+        float start = musicVolume;
+        for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
+        {
+            musicVolume = start * (1f - t / duration);
+            yield return null;
+        }
+        musicVolume = 0f;
+        music = TypeClip.None;
+        fade = null;
+        if (onFaded != null)
+        {
+            onFaded();
+        }
+    }
+
+    public void Stop(TypeAudioGroup group)
+    {
+        if (group == TypeAudioGroup.fx)
+        {
+            soundingUntil.Clear();
+            loops.Clear();
+        }
+        else
+        {
+            PlayMusic(TypeClip.None, 0f);
+        }
+    }
+}
+
+public enum TypeAudioGroup
+{
+    fx, music
+}
+
+/// <summary>
+/// The game's sound clips.
+/// </summary>
+public enum TypeClip
+{
+    None, click, musicMenu, musicGamePlay, itemPick, pickItem, win, gameOver, finalwave, upgradeSuccess, dash,
+    enemyDie, enemyDapdat, enemyHit, enemyCao, enemyBop, enemyVutlua, eSpiderDie, enemy1, enemy2, enemy3, enemy5,
+    enemy7, enemy8, enemy9, enemy10, boss4Atk1, boss4Atk2, boss4Skill1, boss4Skill3, boss4Die, boss5atk1, boss5atk21,
+    boss5atk22, boss5Skill2Die, boss5Skill3, player1Atk4, player1atk5, player1Skill1, player1Skill2, player1Skill3,
+    player1Skill4, player2Atk2, player2Atk3, player2Atk4, player2Atk5, player2Skill1, player2Skill2, player2Skill3,
+    player2Skill4, player2Skill5, player3Atk, player3Skill11, player3Skill12, player3Skill2, player3Skill3,
+    player3Skill4, player3Skill51, player3Skill52, player4Skill21, player4Skill52, player5Atk12, player5Atk3,
+    player5Atk4, player5Atk5Skill1, player5Skill2, player5Skill3, player5Skill4, player5Skill5
+}
