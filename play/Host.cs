@@ -11,7 +11,6 @@
 // Debug.Log goes to standard output. The save folder is the setting GAME_DATA_DIR.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -45,6 +44,7 @@ namespace Play
         {
             Engine.Reset();
             ResetStatics();
+            Kit.Forget();
             if (dataDir != null) Application.persistentDataPath = dataDir;
             Engine.SceneBuilder = Scenes.Build;
         }
