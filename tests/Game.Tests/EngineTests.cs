@@ -51,5 +51,27 @@ namespace Game.Tests
             Engine.EndLoad();
             Assert.Equal(HeroType.Player3, map.heroType);
         }
+
+        [Fact]
+        public void MapSaveIsReadBackAfterRestart()
+        {
+            Engine.LoadScene(0);
+            MapControl.Ins.SetMapCurrent(1, 4);
+            Host.Boot(Dir);
+            Engine.LoadScene(0);
+            MapControl.Ins.LoadDataMap();
+            Assert.Equal(1, MapControl.Ins.dataMap.currentStage);
+            Assert.Equal(4, MapControl.Ins.dataMap.currentMapPlaying);
+        }
+
+        [Fact]
+        public void WithoutSaveTheBundledMapIsRead()
+        {
+            Engine.LoadScene(0);
+            MapControl.Ins.LoadDataMap();
+            Assert.Equal(2, MapControl.Ins.dataMap.listStage.Count);
+            Assert.Equal(1, MapControl.Ins.dataMap.listStage[0].listLevel[0].status);
+            Assert.Equal(0, MapControl.Ins.dataMap.listStage[0].listLevel[1].status);
+        }
     }
 }
