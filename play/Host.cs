@@ -5,6 +5,7 @@
 //   hold NAME SECONDS   holds an on-screen control (MoveLeft, MoveRight, Attack, Dash, Skill1..5)
 //                       or a key (A, D, Escape) for that long
 //   type PATH TEXT      types TEXT into the input field at PATH
+//   swipe PATH left|right  drags a finger sideways over the object at PATH
 //   wait SECONDS        lets the game run
 //   show                prints the active screen: the active objects that hold text, and buttons
 //   quit                ends
@@ -88,6 +89,12 @@ namespace Play
                         Type(sp < 0 ? rest : rest.Substring(0, sp), sp < 0 ? "" : rest.Substring(sp + 1));
                         return "";
                     }
+                case "swipe":
+                    {
+                        int sp = rest.LastIndexOf(' ');
+                        Swipe(rest.Substring(0, sp), rest.Substring(sp + 1) == "right" ? 300 : -300);
+                        return "";
+                    }
                 case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return "";
                 case "show": return Show();
                 default: throw new ArgumentException("unknown command: " + parts[0]);
@@ -123,6 +130,19 @@ namespace Play
             var field = At(path).GetComponent<InputField>() ?? throw new ArgumentException(path + " is not an input field");
             field.text = text;
             Engine.Step();
+        }
+
+        /// <summary>A finger pressed on the object at path (over it and the objects under it), dragged dx pixels sideways, lifted.</summary>
+        public static void Swipe(string path, float dx)
+        {
+            for (var t = At(path).transform; t != null; t = t.parent) UnityEngine.EventSystems.EventSystem.PointerOver.Add(t.gameObject);
+            Input.SetMouse(true, new Vector3(500, 300, 0));
+            Engine.Step();
+            Input.SetMouse(true, new Vector3(500 + dx, 300, 0));
+            Engine.Run(0.04f);
+            Input.SetMouse(false, new Vector3(500 + dx, 300, 0));
+            Engine.Step();
+            UnityEngine.EventSystems.EventSystem.PointerOver.Clear();
         }
 
         public static void Wait(float seconds) => Engine.Run(seconds);

@@ -39,17 +39,17 @@ public class BagItem : MonoBehaviour
     {
         if (CanvasMenu.Ins.equip.equipStatic.currTab == 0)
         {
-            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[0].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[0].id2 == id2)
+            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[0] != null && CanvasMenu.Ins.equip.equipStatic.itemEquip[0].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[0].id2 == id2)
                 return true;
         }
         if (CanvasMenu.Ins.equip.equipStatic.currTab == 1)
         {
-            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[1].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[1].id2 == id2)
+            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[1] != null && CanvasMenu.Ins.equip.equipStatic.itemEquip[1].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[1].id2 == id2)
                 return true;
         }
         if (CanvasMenu.Ins.equip.equipStatic.currTab == 2)
         {
-            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[2].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[2].id2 == id2)
+            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[2] != null && CanvasMenu.Ins.equip.equipStatic.itemEquip[2].id == id && CanvasMenu.Ins.equip.equipStatic.itemEquip[2].id2 == id2)
                 return true;
         }
         return false;
@@ -201,9 +201,7 @@ public class BagItem : MonoBehaviour
                 return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritHit, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioHit) * ratio);
             else
             {
-                // The bound here is the length of the weapon table, while the lookup uses the
-                // other table.
-                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioHit.Length)
+                if (level < DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioHit.Length)
                     return (int)(CanvasMenu.GetResultItem(level, (int)itemInfo.minCritHit, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioHit) * ratio);
                 else
                     return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritHit, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioHit) * ratio);
@@ -240,7 +238,7 @@ public class BagItem : MonoBehaviour
                 return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
             else
             {
-                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate.Length - 1)
+                if (level < DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate.Length - 1)
                     return (int)(CanvasMenu.GetResultItem(level, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
                 else
                     return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
@@ -272,13 +270,12 @@ public class BagItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Coin cost to upgrade from the current level. It is 0 once level passes the end of the weapon
-    /// coin table. Crystals read the other table, but that read is bounded by the weapon table's
-    /// length.
+    /// Coin cost to upgrade from the current level. It is 0 once level passes the end of the coin
+    /// table: the weapon one, or the other one for crystals.
     /// </summary>
     public long GetCostUpgrade()
     {
-        if (level > DataControl.Ins.dataItemUpgrade.weaponUpgrade.coin.Length - 1)
+        if (level > (typeItem != TypeItem.Crytal ? DataControl.Ins.dataItemUpgrade.weaponUpgrade : DataControl.Ins.dataItemUpgrade.otherUpgrade).coin.Length - 1)
             return 0;
         if (typeItem != TypeItem.Crytal)
             return DataControl.Ins.dataItemUpgrade.weaponUpgrade.coin[level];

@@ -77,8 +77,7 @@ public class BulletControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Like the overload above, but the repeat calls Move(dir), so maxDistane resets to the default
-    /// of 6 after the first leg.
+    /// Like the overload above, with legs of timeMove seconds.
     /// </summary>
     public void Move (Vector2 dir, float maxDistane = 6)
     {
@@ -86,7 +85,7 @@ public class BulletControl : MonoBehaviour
     {
         if (Mathf.Abs (transform.position.y - GameManager.Ins.cameraControl.mainCamera.transform.position.y) <= maxDistane)
         {
-            Move (dir);
+            Move (dir, maxDistane);
         }
         else
         {

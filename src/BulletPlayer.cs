@@ -81,7 +81,7 @@ public class BulletPlayer : BulletControl
                 transform.DOKill ();
                 transform.localRotation = Quaternion.Euler (0, transform.eulerAngles.y, -transform.eulerAngles.z);
 
-                Move (dirTemp);
+                Move (dirTemp, 6f);
             }
         }
         else

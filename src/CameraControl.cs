@@ -322,7 +322,7 @@ public class CameraControl : MonoBehaviour
         // The left boundary is already set to left one line earlier.
         proCameraBound.LeftBoundary.ChangeSpeed(proCameraBound.LeftBoundary, left, 1);
         proCameraBound.UseRightBoundary = true;
-        proCameraBound.RightBoundary.ChangeSpeed(proCameraBound.RightBoundary, right, 1);
+        StartCoroutine(ChangeSpeed(false, proCameraBound.RightBoundary, right, 1));
     }
 
     public void SetBoundRight(float right)

@@ -56,6 +56,11 @@ public class DataListMap
                 }
                 listStage[stage + 1].status = 1;
                 listStage[stage + 1].listLevel[0].status = 1;
+                listStage[stage].listLevel[level].status = 2;
+                if (!isHack)
+                {
+                    listStage[stage].listLevel[level].isReward = true;
+                }
                 MapControl.Ins.stage++;
                 MapControl.Ins.level = 0;
             }

@@ -462,7 +462,7 @@ public class EnemyControl : BaseCharacterController
         rib.velocity = Vector2.zero;
         if (typeEventWhenDie != EventID.None)
         {
-            EventDispatcher.Instance.PostEvent(EventID.KillEnemyBoss2);
+            EventDispatcher.Instance.PostEvent(typeEventWhenDie);
         }
 
         // This runs on GameManager so the flash-and-recycle sequence survives StopAllCoroutines in

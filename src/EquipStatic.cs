@@ -291,7 +291,7 @@ public class EquipStatic : MonoBehaviour
                                 // tab 2.
                                 if(CanvasMenu.Ins.equip.equipStatic.currTab == 0)
                                 {
-                                    if (itemtag.typeItem == TypeItem.WeaponBow || itemtag.typeItem == TypeItem.WeaponDagger || itemtag.typeItem == TypeItem.WeaponHammer || itemtag.typeItem == TypeItem.WeaponSpear || itemtag.typeItem == TypeItem.Normal)
+                                    if (itemtag.typeItem == TypeItem.WeaponBow || itemtag.typeItem == TypeItem.WeaponDagger || itemtag.typeItem == TypeItem.WeaponHammer || itemtag.typeItem == TypeItem.WeaponSpear || itemtag.typeItem == TypeItem.WeaponSword || itemtag.typeItem == TypeItem.Normal)
                                     {
                                         itemtag.Equip();
                                     }

@@ -29,6 +29,9 @@ public class EquipUI : MonoBehaviour
             tabInfo[i].btnTab.onClick.AddListener(() => OnClickTab(temp));
             tabInfo[i].Init(i == 0);
         }
+        // The equipped items are marked first (EquipStatic.Start may not have run yet), so that
+        // the totals count them.
+        equipStatic.LoadData();
         LoadDataHero(true);
         btnBack.onClick.AddListener(() => btnBack.AnimateBtn(OnClickBack));
         btnBack1.onClick.AddListener(() =>

@@ -100,7 +100,7 @@ public class EquipUpgrade : MonoBehaviour
         this.level = level;
         // The length of the damage ratio table is the maximum level; at that level the cost and
         // the upgrade button are hidden.
-        if (level >= DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioDamage.Length)
+        if (level >= (typeItem == TypeItem.Crytal ? DataControl.Ins.dataItemUpgrade.otherUpgrade : DataControl.Ins.dataItemUpgrade.weaponUpgrade).ratioDamage.Length)
         {
             txtCost.gameObject.SetActive(false);
         }
@@ -133,7 +133,7 @@ public class EquipUpgrade : MonoBehaviour
         }
 
 
-        if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioDamage.Length)
+        if (level < (typeItem == TypeItem.Crytal ? DataControl.Ins.dataItemUpgrade.otherUpgrade : DataControl.Ins.dataItemUpgrade.weaponUpgrade).ratioDamage.Length)
         {
             btnUprade.interactable = true;
             for (int i = 0; i < btnUprade.transform.childCount; i++)

@@ -195,7 +195,7 @@ public class GridSlotUI : MonoBehaviour
             if (dataItemUpdate.listData[i].id == id && dataItemUpdate.listData[i].id2 == id2)
             {
                 print("remove " + id + "_" + id2);
-                CanvasMenu.Ins.SaveDataCoin(DataControl.Ins.GetSellItem(id, typeItemDetail,dataItemUpdate.listData[i].level) , true);
+                CanvasMenu.Ins.SaveDataCoin(DataControl.Ins.GetSellItem(id2, typeItemDetail,dataItemUpdate.listData[i].level) , true);
                 dataItemUpdate.listData.RemoveAt(i);
                 break;
             }
@@ -265,7 +265,7 @@ public class GridSlotUI : MonoBehaviour
             if (dataItemUpdate.listData[z].id == id && dataItemUpdate.listData[z].id2 == id2)
             {
                 print("Remove ");
-                CanvasMenu.Ins.SaveDataCoin(DataControl.Ins.GetSellItem(id, typeItemDetail, dataItemUpdate.listData[z].level),true);
+                CanvasMenu.Ins.SaveDataCoin(DataControl.Ins.GetSellItem(id2, typeItemDetail, dataItemUpdate.listData[z].level),true);
                 dataItemUpdate.listData.RemoveAt(z);
                 break;
             }
@@ -391,7 +391,7 @@ public class GridSlotUI : MonoBehaviour
                             {
                                 if (dataItemUpdate.listData[z].id == gridSlotItem[i].gridItem[j].id && dataItemUpdate.listData[z].id2 == gridSlotItem[i].gridItem[j].id2)
                                 {
-                                    coin += DataControl.Ins.GetSellItem(gridSlotItem[i].gridItem[j].id, gridSlotItem[i].gridItem[j].typeItemDetail, dataItemUpdate.listData[z].level);
+                                    coin += DataControl.Ins.GetSellItem(gridSlotItem[i].gridItem[j].id2, gridSlotItem[i].gridItem[j].typeItemDetail, dataItemUpdate.listData[z].level);
                                     break;
                                 }
                             }
@@ -595,7 +595,7 @@ public class GridSlotUI : MonoBehaviour
         {
             if (dataItemUpdate.listData[i].id == id && dataItemUpdate.listData[i].id2 == id2)
             {
-                if (dataItemUpdate.listData[i].level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioDamage.Length)
+                if (dataItemUpdate.listData[i].level < (dataItemUpdate.listData[i].typeItem == TypeItem.Crytal ? DataControl.Ins.dataItemUpgrade.otherUpgrade : DataControl.Ins.dataItemUpgrade.weaponUpgrade).ratioDamage.Length)
                 {
                     CanvasMenu.Ins.equip.equipStatic.equipUpgrade.btnUprade.interactable = true;
                     dataItemUpdate.listData[i].level++;
@@ -633,14 +633,14 @@ public class GridSlotUI : MonoBehaviour
         Utils.LoadGameData<DataItem2>("DataItem.json", ref dataItemUpdate);
     }
     /// <summary>
-    /// Free slots = unlocked slots of all three tabs minus filled slots. Also rebuilds
-    /// listItemOfPlayer for the current tab, and may trim the file.
+    /// Free slots = unlocked slots of all three tabs minus the items of all three. Also rebuilds
+    /// listItemOfPlayer for the current tab.
     /// </summary>
     public int FindEmtySlot()
     {
        
         InitListItem();
-        int count = CountSlotUnlock(0) + CountSlotUnlock(1) + CountSlotUnlock(2) - CountSlotSet();
+        int count = CountSlotUnlock(0) + CountSlotUnlock(1) + CountSlotUnlock(2) - dataItemUpdate.listData.Count;
         print("slot empty " + count);
         return count;
     }
@@ -756,74 +756,37 @@ public class GridSlotUI : MonoBehaviour
             listItemOfPlayer = new List<DataItemInfo2>();
         else
             listItemOfPlayer.Clear();
-        // The check compares the whole list, all types, with the current tab's unlocked count.
-        if (dataItemUpdate.listData.Count <= CountSlotUnlock(CanvasMenu.Ins.equip.equipStatic.currTab))
+        for (int z = 0; z < dataItemUpdate.listData.Count; z++)
         {
-            for (int z = 0; z < dataItemUpdate.listData.Count; z++)
+            if (CanvasMenu.Ins.equip.equipStatic.currTab == 0)
             {
-                if (CanvasMenu.Ins.equip.equipStatic.currTab == 0)
+                if (dataItemUpdate.listData[z].typeItem == TypeItem.WeaponBow || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponDagger
+                       || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponHammer || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponSpear
+                       || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponSword)
                 {
-                    if (dataItemUpdate.listData[z].typeItem == TypeItem.WeaponBow || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponDagger
-                           || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponHammer || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponSpear
-                           || dataItemUpdate.listData[z].typeItem == TypeItem.WeaponSword)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[z]);
-                    }
+                    listItemOfPlayer.Add(dataItemUpdate.listData[z]);
                 }
-                else if (CanvasMenu.Ins.equip.equipStatic.currTab == 1)
+            }
+            else if (CanvasMenu.Ins.equip.equipStatic.currTab == 1)
+            {
+                if (dataItemUpdate.listData[z].typeItem == TypeItem.Skin)
                 {
-                    if (dataItemUpdate.listData[z].typeItem == TypeItem.Skin)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[z]);
-                    }
+                    listItemOfPlayer.Add(dataItemUpdate.listData[z]);
                 }
-                else if (CanvasMenu.Ins.equip.equipStatic.currTab == 2)
+            }
+            else if (CanvasMenu.Ins.equip.equipStatic.currTab == 2)
+            {
+                if (dataItemUpdate.listData[z].typeItem == TypeItem.Crytal)
                 {
-                    if (dataItemUpdate.listData[z].typeItem == TypeItem.Crytal)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[z]);
-                    }
+                    listItemOfPlayer.Add(dataItemUpdate.listData[z]);
                 }
             }
         }
-        else {
-            // When there are more items than unlocked slots, only the first val entries are kept,
-            // and only if they match the current tab. The file is then overwritten with that list,
-            // so every other entry is removed from disk.
-            int val = CountSlotUnlock(CanvasMenu.Ins.equip.equipStatic.currTab);
-
-            for (int x = 0; x < val; x++)
-            {
-                if (CanvasMenu.Ins.equip.equipStatic.currTab == 0)
-                {
-                    if (dataItemUpdate.listData[x].typeItem == TypeItem.WeaponBow || dataItemUpdate.listData[x].typeItem == TypeItem.WeaponDagger
-                           || dataItemUpdate.listData[x].typeItem == TypeItem.WeaponHammer || dataItemUpdate.listData[x].typeItem == TypeItem.WeaponSpear
-                           || dataItemUpdate.listData[x].typeItem == TypeItem.WeaponSword)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[x]);
-                    }
-                }
-                else if (CanvasMenu.Ins.equip.equipStatic.currTab == 1)
-                {
-                    if (dataItemUpdate.listData[x].typeItem == TypeItem.Skin)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[x]);
-                    }
-                }
-                else if (CanvasMenu.Ins.equip.equipStatic.currTab == 2)
-                {
-                    if (dataItemUpdate.listData[x].typeItem == TypeItem.Crytal)
-                    {
-                        listItemOfPlayer.Add(dataItemUpdate.listData[x]);
-                    }
-                }
-            }
-            dataItemUpdate.listData.Clear();
-            dataItemUpdate.listData = listItemOfPlayer;
-            Utils.SaveData<DataItem2>("DataItem.json", dataItemUpdate);
-        }
-    
-}
+        // Items past the tab's unlocked slots stay in the file, unshown.
+        int val = CountSlotUnlock(CanvasMenu.Ins.equip.equipStatic.currTab);
+        if (listItemOfPlayer.Count > val)
+            listItemOfPlayer.RemoveRange(val, listItemOfPlayer.Count - val);
+    }
     /// <summary>
     /// Redraws the current tab: flat index y selects listItemOfPlayer[y] and fills slots in order.
     /// Entries whose ItemInfo cannot be found leave their slot empty.

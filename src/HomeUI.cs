@@ -81,10 +81,11 @@ public class HomeUI : MonoBehaviour
 
     void OnClickRate()
     {
-
+        CanvasMenu.Ins.RateGame();
     }
     void OnClickMore()
     {
+        CanvasMenu.Ins.MoreGame();
     }
 
     private void AnimationState_Complete(Spine.TrackEntry trackEntry)

@@ -6,9 +6,9 @@ public class LoadingUI1 : MonoBehaviour
     public Text txtTip;
     public bool isLoading2;
     /// <summary>
-    /// The name includes the extension and the file is reloaded on every call.
+    /// The file is reloaded on every call.
     /// </summary>
-    string filename = "TextTip.txt";
+    string filename = "TextTip";
     void OnEnable()
     {
         Read();

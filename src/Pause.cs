@@ -17,9 +17,11 @@ public class Pause : MonoBehaviour
     public Text txtRecord;
     public Text txtHighRecord;
     public Button[] btnRate;
+    public Button btnRestart;
     void Start()
     {
         btnQuit.onClick.AddListener(() => btnQuit.AnimateBtn(OnClickQuit));
+        btnRestart.onClick.AddListener(() => btnRestart.AnimateBtn(OnClickRestart));
         btnResume.onClick.AddListener(() => btnResume.AnimateBtn(OnClickResume));
         btnMusic.onClick.AddListener(OnClickMusic);
         btnSound.onClick.AddListener(OnClickSound);

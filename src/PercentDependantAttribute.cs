@@ -7,8 +7,7 @@ public class PercentDependantAttribute : DependantAttribute {
     private float _finalMultiplier;
 
     public PercentDependantAttribute (float baseValue = 0.0f, float multiplier = 0.0f) : base (baseValue, multiplier) {
-        this._finalBaseValue = 0;
-        this._finalMultiplier = 0;
+        CalculateValue ();
     }
 
     public override float BaseValue {

@@ -35,13 +35,14 @@ public class SellItemUI : MonoBehaviour
     }
 
     /// <summary>
-    /// RemoveItem grants coins and removes the item in memory; this handler does not call
-    /// SaveDataItem.
+    /// RemoveItem grants coins and removes the item in memory; the bag is then saved and redrawn.
     /// </summary>
     void OnClickBtnSell()
     {
         SoundManager.Ins.PlayClipSingle(TypeClip.click);
         CanvasMenu.Ins.equip.equipStatic.gridSlotUI.RemoveItem(CanvasMenu.Ins.equip.equipStatic.itemSelect.id, CanvasMenu.Ins.equip.equipStatic.itemSelect.typeItemDetail, CanvasMenu.Ins.equip.equipStatic.itemSelect.id2, CanvasMenu.Ins.equip.equipStatic.itemSelect.index, CanvasMenu.Ins.equip.equipStatic.itemSelect.index2);
+        CanvasMenu.Ins.equip.equipStatic.gridSlotUI.SaveDataItem();
+        CanvasMenu.Ins.equip.equipStatic.gridSlotUI.View();
         CanvasMenu.Ins.equip.equipStatic.LoadData();
         gameObject.SetActive(false);
 
@@ -72,7 +73,7 @@ public class SellItemUI : MonoBehaviour
             txtCritRate.text = "Crit Rate:  <color=#00FF34FF>" + item.GetRateUpgrade(false) + "</color>";
         txtGrade.text = "Class:  <color=#00FF34FF>" + item.typeItemDetail+ "</color>";
         //cost
-        txtCost.text = " <color=#F6BB14FF>" + DataControl.Ins.GetSellItem(item.id , item.typeItemDetail, level) +"</color>";
+        txtCost.text = " <color=#F6BB14FF>" + DataControl.Ins.GetSellItem(item.id2 , item.typeItemDetail, level) +"</color>";
 
 
     }

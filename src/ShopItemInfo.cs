@@ -147,13 +147,14 @@ public class ShopItemInfo : MonoBehaviour
 
 
 
-        // Crit and rate are scaled per item kind and capped at 100; a skin with hit 300 shows 60%.
-        if (typeItem == TypeItem.Skin)
+        // Crit and rate are scaled per item kind as they are applied, and capped at 100; a crystal
+        // with hit 300 shows 60%.
+        if (typeItem == TypeItem.Crytal)
         {
             txtHit.text = "Crit : <color=#00FF34FF>" + Mathf.Min(hit * 20 / 100, 100) + "%</color>";
             txtRate.text = "Rate : <color=#00FF34FF>" + Mathf.Min(rate * 20 / 100, 100) + "%</color>";
         }
-        else if(typeItem == TypeItem.Crytal)
+        else if(typeItem == TypeItem.Skin)
         {
             txtHit.text = "Crit : <color=#00FF34FF>" + Mathf.Min(hit, 100) + "%</color>";
             txtRate.text = "Rate : <color=#00FF34FF>" + Mathf.Min(rate, 100) + "%</color>";

@@ -657,6 +657,7 @@ public class SpawnManager : MonoBehaviour
                             else
                             {
                                 Time.timeScale = 1;
+                                PlayerPrefs.SetInt("IntroStart", 1);
                                 GameManager.Ins.LoadScene(0);
                             }
                         }
@@ -714,6 +715,7 @@ public class SpawnManager : MonoBehaviour
                             else
                             {
                                 Time.timeScale = 1;
+                                PlayerPrefs.SetInt("IntroStart", 1);
                                 GameManager.Ins.LoadScene(0);
                             }
                         }

@@ -40,9 +40,7 @@ public class UIGamePlay : MonoBehaviour
         SoundManager.Ins.PlayClipSingle(TypeClip.finalwave);
         finalWave.transform.DOScale(1f, 0.4f).SetEase(Ease.OutBack).OnComplete(() =>
          {
-             // This fade drives imgClear's alpha, not finalWave's; finalWave only hides once the
-             // fade completes.
-             DOTween.To(x => imgClear.ChangeColor(new Color(1f, 1f, 1f, x)), 1f, 0f, 0.5f).OnComplete(() =>
+             DOTween.To(x => finalWave.ChangeColor(new Color(1f, 1f, 1f, x)), 1f, 0f, 0.5f).OnComplete(() =>
              {
                  finalWave.gameObject.SetActive(false);
              });

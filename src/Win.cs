@@ -285,9 +285,9 @@ public class Win : MonoBehaviour
         // Waits for the intro, then saves experience before the drop rolls.
         yield return new WaitForSecondsRealtime(1.7f);
         GameManager.Ins.spawnManager.playerControl.SaveExp();
-        for (int i = 0; i < MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].typeItem.Count; i++)
+        for (int i = 0; i < MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].typeItem.Count; i++)
         {
-            int ratio = MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].drop[i];
+            int ratio = MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].drop[i];
             // Range(0, 100) gives 0 to 99 and the test uses <=, so a drop ratio of 0 still
             // succeeds one time in a hundred.
             int rand = Random.Range(0, 100);
@@ -302,7 +302,7 @@ public class Win : MonoBehaviour
                 yield return new WaitForSecondsRealtime(0.1f);
                 try
                 {
-                    listItemCollect[i].SetData(DataControl.Ins.dataItem.FindItem(MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].typeItem[i], MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].ratioNormal, MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].ratioRare, MapControl.Ins.dataMap.listStage[MapControl.Ins.stage].listLevel[MapControl.Ins.level].ratioLeg), iconSlotItem);
+                    listItemCollect[i].SetData(DataControl.Ins.dataItem.FindItem(MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].typeItem[i], MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].ratioNormal, MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].ratioRare, MapControl.Ins.dataMap.listStage[stageBK].listLevel[levelBK].ratioLeg), iconSlotItem);
                 }
                 catch
                 {
@@ -318,7 +318,7 @@ public class Win : MonoBehaviour
         yield return new WaitForSecondsRealtime(1f);
         // Each rating prompt is shown once, at three fixed levels, only while the player has not
         // rated.
-        if (MapControl.Ins.stage == 0 && MapControl.Ins.level == 9 && PlayerPrefs.GetInt("RateMap10") == 0)
+        if (stageBK == 0 && levelBK == 9 && PlayerPrefs.GetInt("RateMap10") == 0)
         {
             if (PlayerPrefs.GetInt("Rate") == 0)
             {
@@ -326,7 +326,7 @@ public class Win : MonoBehaviour
                 CanvasGamePlay.Ins.rateObj.SetActive(true);
             }
         }
-        else if (MapControl.Ins.stage == 1 && MapControl.Ins.level == 5 && PlayerPrefs.GetInt("RateMap26") == 0)
+        else if (stageBK == 1 && levelBK == 5 && PlayerPrefs.GetInt("RateMap26") == 0)
         {
             if (PlayerPrefs.GetInt("Rate") == 0)
             {
@@ -334,7 +334,7 @@ public class Win : MonoBehaviour
                 CanvasGamePlay.Ins.rateObj.SetActive(true);
             }
         }
-        else if (MapControl.Ins.stage == 1 && MapControl.Ins.level == 9 && PlayerPrefs.GetInt("RateMap29") == 0)
+        else if (stageBK == 1 && levelBK == 9 && PlayerPrefs.GetInt("RateMap29") == 0)
         {
             if (PlayerPrefs.GetInt("Rate") == 0)
             {
@@ -373,6 +373,8 @@ public class Win : MonoBehaviour
         Utils.LoadGameData<DataListMap>("DataMap.json", ref dataSave, "pass");
         dataSave.OpenNextMap(MapControl.Ins.stage, MapControl.Ins.level, false);
         Utils.SaveData("DataMap.json", dataSave, true, "pass");
+        // A Replay from here reads the level as rewarded.
+        MapControl.Ins.dataMap = dataSave;
     }
 
     private void OnDisable()
@@ -380,10 +382,11 @@ public class Win : MonoBehaviour
         GameManager.Ins.gameState = GameState.playing;
         DataItem2 dataSave = null;
         Utils.LoadGameData<DataItem2>("DataItem.json", ref dataSave, "pass");
-        // Saves only the first slots up to the free-slot count, in slot order, so a sold slot
-        // inside that range is saved as an empty item.
-        for (int i = 0; i < Mathf.Min(MapControl.Ins.countSlot, countRandItem); i++)
+        // Saves the dropped items (slot i holds table row i's drop), up to the free-slot count.
+        for (int i = 0, saved = 0; i < listItemCollect.Length && saved < MapControl.Ins.countSlot; i++)
         {
+            if (listItemCollect[i].isNull || listItemCollect[i].itemInfo == null) continue;
+            saved++;
             dataSave.listData.Add(new DataItemInfo2(dataSave.GetNextId(), listItemCollect[i].itemInfo.id, listItemCollect[i].itemInfo.typeItem, listItemCollect[i].itemInfo.typeItemDetail, 1));
             PlayerPrefs.SetInt("noti" + 10, 10);
         }

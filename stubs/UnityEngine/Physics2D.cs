@@ -164,7 +164,7 @@ namespace UnityEngine
 
         static void Deliver(Collider2D self, Collider2D other)
         {
-            if (!self.Live || !other.Live) return;
+            if (!self.Live) return;
             Engine.SendToObject(self.gameObject, "OnTriggerEnter2D", other);
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) Engine.SendToObject(body.gameObject, "OnTriggerEnter2D", other);
