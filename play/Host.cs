@@ -7,7 +7,8 @@
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   swipe PATH left|right  drags a finger sideways over the object at PATH
 //   wait SECONDS        lets the game run
-//   show                prints the active screen: the active objects that hold text, and buttons
+//   show                prints the active screen: the active objects that hold text, the buttons,
+//                       and the fighters in sight (where they stand, their HP)
 //   quit                ends
 // Debug.Log goes to standard output. The save folder is the setting GAME_DATA_DIR.
 using System;
@@ -108,6 +109,7 @@ namespace Play
         {
             var g = At(path);
             if (!g.activeInHierarchy) throw new ArgumentException(path + " is not on screen");
+            Engine.RunStarts();
             var b = g.GetComponent<Button>();
             var t = g.GetComponent<Toggle>();
             bool done = b != null ? b.Press() : t != null ? t.Press() : throw new ArgumentException(path + " is not a button");
@@ -128,6 +130,7 @@ namespace Play
         public static void Type(string path, string text)
         {
             var field = At(path).GetComponent<InputField>() ?? throw new ArgumentException(path + " is not an input field");
+            Engine.RunStarts();
             field.text = text;
             Engine.Step();
         }
@@ -147,7 +150,7 @@ namespace Play
 
         public static void Wait(float seconds) => Engine.Run(seconds);
 
-        /// <summary>The active objects that hold text, with their text; and the buttons that can be tapped.</summary>
+        /// <summary>The active objects that hold text, with their text; the buttons that can be tapped; the fighters.</summary>
         public static string Show()
         {
             var sb = new System.Text.StringBuilder();
@@ -158,6 +161,9 @@ namespace Play
                 var b = g.GetComponent<Button>();
                 if (!string.IsNullOrEmpty(text)) sb.AppendLine(Path(g) + ": " + text);
                 if (b != null && b.IsInteractable() && b.enabled) sb.AppendLine(Path(g) + " [button]");
+                var fighter = g.GetComponent<BaseCharacterController>();
+                if (fighter != null && fighter.hp > 0)
+                    sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at x {1:F1} HP {2:F0}/{3:F0}", Path(g), g.transform.position.x, fighter.currentHP, fighter.hp));
             }
             return sb.ToString();
         }

@@ -666,19 +666,9 @@ public class SpawnManager : MonoBehaviour
                 }
                 else
                 {
-                    // In survival, after the last wave of a map, a fresh map is loaded and the
-                    // round restarts at wave 0.
-                    if (currentWave < (levelSelected.listTurn.Count - 1))
-                    {
-                        currentWave++;
-                        StartCoroutine(SpawnEnemy(null, currentWave));
-                    }
-                    else
-                    {
-                        currentWave = 0;
-                        LoadDataMapServival();
-                        StartCoroutine(NextWaveServival());
-                    }
+                    // Survival sends the second part of the wave too; the next wave or a fresh
+                    // map follows once the wave is cleared.
+                    StartCoroutine(SpawnEnemy(null, currentWave));
                 }
                 
             }

@@ -241,7 +241,9 @@ namespace UnityEngine
             else if (b.enabledCalled) { b.enabledCalled = false; Send(b, "OnDisable"); }
         }
 
-        static void RunStarts()
+        /// <summary>Runs the Start messages still due; the host's input calls it before a tap, as the engine runs them
+        /// before any Update of the frame in which the event system hands on a touch.</summary>
+        public static void RunStarts()
         {
             while (pendingStart.Count > 0)
             {

@@ -153,7 +153,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        [Fact(Skip = "needs the SpawnManager mend asked of the level's owner: survival's second wave parts")]
+        [Fact]
         public void SurvivalRoundsLoadFreshMapsUntilTheHeroFalls()
         {
             Play(1, mode: ModeGame.Servival);
@@ -170,8 +170,10 @@ namespace Game.Tests
             Assert.True(GameManager.Ins.uiGamePlay.imgClear.gameObject.activeSelf);
             Assert.NotEqual(map, (int)Kit.Get(Spawn, "randomOldMap"));
             Assert.True(Until(() => GameManager.Ins.uiGamePlay.txtWave.text == "2" && Live().Count > 0, 6));
-            Hero.TakeDamage(new DamageAttack { damage = 1e6f, canHurt = true });
+            Hero.TakeDamage(new DamageAttack { damage = 1e6f, canHurt = true, characterController = Live()[0] });
             Assert.True(Until(() => CanvasGamePlay.Ins.popupControl.goMoreLive.gameObject.activeSelf, 9));
+            Host.Tap("Canvas/Popups/MoreLive/btnNo");
+            Assert.True(Until(() => CanvasGamePlay.Ins.popupControl.gameover.gameObject.activeInHierarchy, 2));
             Assert.False(Win);
             NoErrors();
         }
