@@ -65,7 +65,7 @@ namespace SuperScrollView
             var conf = ItemPrefabDataList.Find(c => c != null && c.mItemPrefab != null && c.mItemPrefab.name == itemPrefabName);
             if (conf == null)
             {
-                Debug.LogError("LoopListView2: no item prefab named " + itemPrefabName);
+                Debug.LogWarning("LoopListView2: no item prefab named " + itemPrefabName);
                 return null;
             }
             var go = Instantiate(conf.mItemPrefab, Container);

@@ -49,7 +49,6 @@ namespace UnityEngine.EventSystems
                 if (g != null && g.activeInHierarchy) raycastResults.Add(new RaycastResult { gameObject = g });
         }
 
-        public bool IsPointerOverGameObject() => PointerOver.Exists(g => g != null && g.activeInHierarchy);
     }
 }
 
@@ -59,9 +58,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool raycastTarget = true;
         public void SetNativeSize() { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -72,22 +69,17 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public float fillAmount = 1f;
         public Type type;
-        public bool preserveAspect;
     }
-
-    public class RawImage : MaskableGraphic { public Texture texture; }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize = 14;
     }
 
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        public Graphic targetGraphic;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
         /// <summary>Interactable, and no CanvasGroup above it says otherwise.</summary>
@@ -140,10 +132,8 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public Text textComponent;
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public string text
@@ -160,12 +150,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour { public Transform content; public Vector2 normalizedPosition; }
-    public class LayoutGroup : UIBehaviour { }
-    public class GridLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class Mask : UIBehaviour { }
     public class Canvas : Behaviour { }
-    public class CanvasScaler : UIBehaviour { }
 }

@@ -20,14 +20,9 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
     }
 
     public class Sprite : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class AudioClip : Object { public float length = 1f; }
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
@@ -50,18 +45,14 @@ namespace UnityEngine
         [SerializeField] bool m_Enabled = true;
         [SerializeField] Material[] m_Materials = new Material[0];
         [SerializeField] string m_SortingLayerName = "Default";
-        [SerializeField] int m_SortingOrder;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material material
         {
             get { if (m_Materials.Length == 0) m_Materials = new[] { new Material((Shader)null) }; return m_Materials[0]; }
             set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
     }
 
     public class MeshRenderer : Renderer { }
@@ -88,7 +79,6 @@ namespace UnityEngine
         [SerializeField] bool m_EmissionEnabled = true;
         bool playing;
         public bool isPlaying => playing && gameObject.activeInHierarchy;
-        public bool isStopped => !isPlaying;
 
         void OnEnable() { if (m_PlayOnAwake) playing = true; }
         void OnDisable() { playing = false; }
@@ -108,7 +98,6 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float duration { get { return ps.m_Duration; } set { ps.m_Duration = value; } }
-            public bool playOnAwake { get { return ps.m_PlayOnAwake; } set { ps.m_PlayOnAwake = value; } }
         }
 
         public struct EmissionModule
@@ -123,17 +112,12 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
-
-    public class RectTransform : Transform { }
 
     public static class Gizmos
     {
         public static Color color { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     // ------------------------------------------------------------------ inspector attributes
@@ -154,6 +138,4 @@ namespace UnityEngine
         public int order { get; set; }
     }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : System.Attribute { public RequireComponent(Type requiredComponent) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : System.Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : System.Attribute { }
 }

@@ -36,8 +36,6 @@ namespace UnityEngine
         internal virtual void Bounds(out Vector2 min, out Vector2 max) { min = max = (Vector2)transform.position; }
 
         internal Vector2 Center => transform.TransformPoint(offset);
-
-        public bool OverlapPoint(Vector2 p) { Bounds(out var min, out var max); return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -71,10 +69,6 @@ namespace UnityEngine
         }
     }
 
-    public class PolygonCollider2D : BoxCollider2D { }
-    public class CapsuleCollider2D : BoxCollider2D { }
-    public class EdgeCollider2D : BoxCollider2D { }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -87,7 +81,6 @@ namespace UnityEngine
         public bool freezeRotation;
 
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
@@ -199,18 +192,6 @@ namespace UnityEngine
                 c.Bounds(out var cmin, out var cmax);
                 if (c is CircleCollider2D circle ? CircleBox(circle, min, max) : !(cmax.x < min.x || max.x < cmin.x || cmax.y < min.y || max.y < cmin.y))
                     return c;
-            }
-            return null;
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1)
-        {
-            foreach (var c in colliders)
-            {
-                if (!c.Live || !InMask(c, layerMask)) continue;
-                c.Bounds(out var min, out var max);
-                float dx = point.x - Mathf.Clamp(point.x, min.x, max.x), dy = point.y - Mathf.Clamp(point.y, min.y, max.y);
-                if (dx * dx + dy * dy <= radius * radius) return c;
             }
             return null;
         }

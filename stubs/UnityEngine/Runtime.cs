@@ -47,14 +47,9 @@ namespace UnityEngine
         /// <summary>Where log lines go; standard output unless the host says otherwise.</summary>
         public static Action<string> Sink = Console.WriteLine;
         public static void Log(object message) => Sink(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Sink("Warning: " + message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogError(object message) => Sink("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Sink("Exception: " + e);
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public class UnityException : Exception
@@ -91,7 +86,6 @@ namespace UnityEngine
         /// <summary>The URLs the game asked to open, in order (no browser here).</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     public enum KeyCode
@@ -115,12 +109,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldLast.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && heldLast.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouse && !mouseLast;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !mouse && mouseLast;
-        public static float GetAxis(string axis) =>
-            axis == "Horizontal" ? (GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.A) ? 1 : 0) : 0;
 
         internal static void EndFrame()
         {
@@ -160,11 +150,8 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Write(); }
         public static void DeleteAll() { Values.Clear(); Write(); }
         public static void Save() => Write();
         internal static void Reset() { values = null; }

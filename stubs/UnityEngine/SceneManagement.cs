@@ -10,12 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
-        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.ActiveScene };
-    }
-
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
     }
 }
 
@@ -40,8 +34,6 @@ namespace UnityEngine.Events
         /// <summary>Wires a method the way a scene file does; it is kept when the object is cloned.</summary>
         public void AddPersistentListener(Object target, string methodName) =>
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
-
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
         protected void InvokePersistent(object[] args)
         {

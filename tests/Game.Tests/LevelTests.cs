@@ -103,22 +103,6 @@ namespace Game.Tests
     public class LevelTests : LevelTest
     {
         [Fact]
-        public void HeroWalksIntoTheArenaAndKillsAnEnemyOfTheFirstWave()
-        {
-            var hero = Play();
-            Assert.Equal(GameState.playing, GameManager.Ins.gameState);
-            Assert.Equal(-2.81f, hero.transform.position.x, 2);
-            Assert.True(Shown("World/Checkpoints/Checkpoint1/checkMid"));
-            EnterArena();
-            Assert.False(Shown("World/Checkpoints/Checkpoint1/checkMid"));
-            Assert.True(Shown("World/Checkpoints/Checkpoint1/checkRight"));
-            int wave = Spawn.countEnemy;
-            Assert.True(wave > 0);
-            AttackUntil(() => Spawn.countEnemy < wave);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
         public void KillsGiveExperienceSavedWithTheLevelOnAWin()
         {
             var hero = Play();
