@@ -127,13 +127,10 @@ namespace Spine
         public float G { get; set; } = 1f;
         public float B { get; set; } = 1f;
         public float A { get; set; } = 1f;
-        /// <summary>How many times SetSlotsToSetupPose was called (the host or a test may check it).</summary>
-        public int SetupPoseCount { get; private set; }
         public Skeleton(SkeletonData data) { this.data = data; }
         /// <summary>Any name is accepted (placeholder art has every skin); null takes the skin off.</summary>
         public void SetSkin(string skinName) { Skin = skinName == null ? null : new Skin(skinName); }
-        public void SetSlotsToSetupPose() { SetupPoseCount++; }
-        public void SetToSetupPose() { SetupPoseCount++; }
+        public void SetSlotsToSetupPose() { }
     }
 
     public class TrackEntry
@@ -147,14 +144,10 @@ namespace Spine
         public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
-        public float MixDuration { get { return mixDuration; } set { mixDuration = value; } }
         public float TrackTime { get { return trackTime; } set { trackTime = value; } }
-        public float TrackEnd { get { return trackEnd; } set { trackEnd = value; } }
         public float Delay { get { return delay; } set { delay = value; } }
         /// <summary>The entry queued after this one by AddAnimation.</summary>
         public TrackEntry Next => next;
-        /// <summary>Whether at least one loop (or the single play) has completed.</summary>
-        public bool IsComplete => trackTime + 1e-4f >= animation.duration;
 
         public event AnimationState.TrackEntryDelegate Start, End, Complete;
         public event AnimationState.TrackEntryEventDelegate Event;
@@ -185,8 +178,6 @@ namespace Spine
 
         public AnimationStateData Data { get; }
         public float TimeScale { get; set; } = 1f;
-        /// <summary>The current entry of each track (null where a track is empty).</summary>
-        public IReadOnlyList<TrackEntry> Tracks => tracks;
 
         public AnimationState(AnimationStateData data) { Data = data; }
 

@@ -117,7 +117,6 @@ namespace Spine.Unity
             skeleton.R = color.r; skeleton.G = color.g; skeleton.B = color.b; skeleton.A = color.a;
         }
 
-        public static Color GetColor(this Skeleton skeleton) => new Color(skeleton.R, skeleton.G, skeleton.B, skeleton.A);
     }
 
     /// <summary>Base of the inspector attributes that name skeleton-data items in a string field.</summary>
