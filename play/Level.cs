@@ -204,13 +204,7 @@ namespace Play
 
         static Text Text(string name, Transform parent, string text = "") => Label(name, parent, text).GetComponent<Text>();
 
-        static Button Button(string name, Transform parent, string text = null)
-        {
-            var g = Kit.Go(name, parent);
-            g.AddComponent<Image>();
-            if (text != null) Label("Text", g.transform, text);
-            return g.AddComponent<Button>();
-        }
+        static Button Button(string name, Transform parent, string text = null) => Kit.Button(name, parent, text);
 
         static UIGamePlay Hud(Transform c)
         {

@@ -51,12 +51,7 @@ namespace Play
 
         static Text Txt(string name, Component parent) => Kit.Obj<Text>(name, parent);
 
-        static Button Btn(string name, Component parent, bool active = true)
-        {
-            var b = Kit.Obj<Button>(name, parent, active);
-            b.gameObject.AddComponent<Image>();
-            return b;
-        }
+        static Button Btn(string name, Component parent, bool active = true) => Kit.Button(name, parent.transform, null, active);
 
         static Button Btn(string name, Component parent, Object target, string method) => Kit.OnClick(Btn(name, parent).gameObject, target, method);
 

@@ -243,14 +243,9 @@ namespace Play
 
         static List<HeroType> HeroTypes() => Kit.Find<DataControl>().dataHero.listHeroes.Select(h => h.heroType).ToList();
 
-        static Button Btn(string name, Component parent, bool active = true) => Btn(name, parent.transform, active);
+        static Button Btn(string name, Component parent, bool active = true) => Kit.Button(name, parent.transform, null, active);
 
-        static Button Btn(string name, Transform parent, bool active = true)
-        {
-            var g = Kit.Go(name, parent, active);
-            g.AddComponent<Image>();
-            return g.AddComponent<Button>();
-        }
+        static Button Btn(string name, Transform parent, bool active = true) => Kit.Button(name, parent, null, active);
 
         static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = "icon" + i }).ToArray();
 
