@@ -1,7 +1,8 @@
 // The start: the engine's part and no more. Builds scene 0 (the menu), steps frames at the engine's
 // fixed step, builds scene 1 (the level) or 0 again when a script asks, and feeds the player's
 // input, one command a line on standard input:
-//   tap PATH            taps the button (or toggle) at PATH in the hierarchy
+//   tap PATH            taps the button (or toggle) at PATH in the hierarchy (NAME#k: the k-th
+//                       child named NAME, from 1)
 //   hold NAME SECONDS   holds an on-screen control (MoveLeft, MoveRight, Attack, Dash, Skill1..5)
 //                       or a key (A, D, Escape) for that long
 //   type PATH TEXT      types TEXT into the input field at PATH
@@ -102,7 +103,27 @@ namespace Play
             }
         }
 
-        public static GameObject At(string path) => Engine.Find(path) ?? throw new ArgumentException("nothing at " + path);
+        /// <summary>The live object at path from a root ("Canvas/Home/btnPlay"); NAME#k is the k-th child named NAME, from 1.</summary>
+        public static GameObject At(string path)
+        {
+            var parts = path.Split('/');
+            foreach (var r in Engine.Roots)
+            {
+                var t = r.name == parts[0] ? r.transform : null;
+                for (int i = 1; t != null && i < parts.Length; i++) t = Child(t, parts[i]);
+                if (t != null) return t.gameObject;
+            }
+            throw new ArgumentException("nothing at " + path);
+        }
+
+        static Transform Child(Transform t, string name)
+        {
+            int hash = name.LastIndexOf('#'), k;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash);
+            else k = 1;
+            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == name && --k == 0) return t.GetChild(i);
+            return null;
+        }
 
         /// <summary>Taps the button or toggle at path, then runs a frame.</summary>
         public static void Tap(string path)
@@ -168,6 +189,14 @@ namespace Play
             return sb.ToString();
         }
 
-        public static string Path(GameObject g) => g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
+        /// <summary>The path At finds g by: a child after others of its name gets #k.</summary>
+        public static string Path(GameObject g)
+        {
+            var p = g.transform.parent;
+            if (p == null) return g.name;
+            int k = 1;
+            for (int i = 0; p.GetChild(i) != g.transform; i++) if (p.GetChild(i).name == g.name) k++;
+            return Path(p.gameObject) + "/" + g.name + (k > 1 ? "#" + k : "");
+        }
     }
 }

@@ -378,20 +378,19 @@ namespace Game.Tests
         {
             DataAchievement quests = null;
             Utils.LoadGameData("DataQuest.json", ref quests);
-            quests.listAchievement[0].current = 6;
-            quests.listAchievement[0].isReward = true;
+            quests.listAchievement[4].current = 2;
+            quests.listAchievement[4].isReward = true;
             Utils.SaveData("DataQuest.json", quests);
             OpenMap();
             Tap(Map + "btnAchievment");
-            const string first = "Canvas/Quest/content/QuestInfo(Clone)/";
-            Assert.Equal("Clear 5 levels", Text(first + "txtDes"));
-            Assert.Equal("6/5", Text(first + "txtRatio"));
-            Tap(first + "btnClame");
+            const string fifth = "Canvas/Quest/content/QuestInfo(Clone)#5/";
+            Assert.Equal("2/1", Text(fifth + "txtRatio"));
+            Tap(fifth + "btnClame");
             Assert.Equal(1200, Wallet().coin);
-            Assert.Equal("Clear 10 levels", Text(first + "txtDes"));
-            Assert.False(Enabled(first + "btnClame"));
+            Assert.Equal("2/3", Text(fifth + "txtRatio"));
+            Assert.False(Enabled(fifth + "btnClame"));
             Utils.LoadGameData("DataQuest.json", ref quests);
-            Assert.Equal(1, quests.listAchievement[0].curIndexMax);
+            Assert.Equal(1, quests.listAchievement[4].curIndexMax);
             NoErrors();
         }
 
