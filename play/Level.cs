@@ -4,8 +4,9 @@
 // and its pooled prefabs, SlowMotion (TimerManager) and CameraControl; the canvas (CanvasGamePlay)
 // with the HUD (UIGamePlay), the controls (InputControl: each ButtonCooldown and ETCButton named as
 // the ETC control PlayerInput polls), the popups (Win, Gameover, Pause, UIMoreLive), the item buffs,
-// the tutorial overlay (Intro) and the covers. The level itself comes from the level files in
-// src/Resources/Data, the hero from Heroes.Prefab through the HeroInfo assets.
+// the tutorial overlay (Intro), the covers and the loading screen (LoadingUI1). The level itself
+// comes from the level files in src/Resources/Data, the hero from Heroes.Prefab through the
+// HeroInfo assets.
 using System;
 using Com.LuisPedroFonseca.ProCamera2D;
 using Spine;
@@ -191,7 +192,9 @@ namespace Play
             canvas.uIItemBuff = buff;
             canvas.popupControl = Popups(c);
             intro = Intro(c);
-            canvas.loading = Label("Loading", c, "Loading...", false);
+            var loading = Kit.Obj<LoadingUI1>("Loading", c, false);
+            loading.isLoading2 = true; // the second stage of the menu's load: the tip the menu chose
+            canvas.loading = loading.gameObject;
             return canvas;
         }
 

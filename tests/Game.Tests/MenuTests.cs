@@ -122,6 +122,8 @@ namespace Game.Tests
             Assert.Contains("\"currentMapPlaying\":0,\"currentStage\":0", Save("DataMap.json"));
             var tips = Resources.Load<TextAsset>("TextLoading").text.Split('\n');
             Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], tip.text);
+            tips = Resources.Load<TextAsset>("TextTip").text.Split('\n'); // the level's loading: the same tip's place
+            Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], Text("Canvas/Loading/txtTip"));
             NoErrors();
         }
 
@@ -155,18 +157,6 @@ namespace Game.Tests
             }
             Assert.False(On("Canvas/Shop/IntroShop"));
             Assert.Equal(3, PlayerPrefs.GetInt("IntroStart"));
-            NoErrors();
-        }
-
-        [Fact]
-        public void LoadingUI1ShowsATipFromTextTip()
-        {
-            Engine.BeginLoad();
-            var loading = Kit.Obj<LoadingUI1>("Loading");
-            var tip = Kit.Obj<Text>("txtTip", loading);
-            Engine.EndLoad();
-            var tips = Resources.Load<TextAsset>("TextTip").text.Split('\n');
-            Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], tip.text);
             NoErrors();
         }
 
