@@ -72,6 +72,11 @@ namespace Play
             Kit.Size(st, "imgEquip", 3);
             var detail = Kit.Obj<DetailItemUI>("Detail", st);
             st.detailGo = detail.gameObject;
+            // The item's view, which an empty slot's Init(-1) hides.
+            detail.content = Kit.Go("content", detail).transform;
+            detail.imgIcon = Kit.Obj<Image>("imgIcon", detail.content);
+            foreach (var f in new[] { "txtName", "txtLevel", "txtDmg", "txtHp", "txtCritHit", "txtCritRate", "txtGrade" })
+                Kit.Set(detail, f, Kit.Obj<Text>(f, detail.content));
             st.introUpgrade = Kit.Go("introUpgrade", st, false);
             st.introClose = Kit.Go("introClose", st, false);
             ui.btnBack1 = Btn("btnBack1", st.introClose.transform);
@@ -218,6 +223,8 @@ namespace Play
             cs.txtCoin = Kit.Obj<Text>("Coin", Kit.Go("CoinPrice", cs).transform);
             cs.txtGem = Kit.Obj<Text>("Gem", Kit.Go("GemPrice", cs).transform);   // the parent hides without a gem price
             cs.btnBuy = Btn("btnBuy", cs);
+            cs.infoLock = Kit.Go("infoLock", cs);
+            cs.txtLevel = Kit.Obj<Text>("txtLevel", cs.infoLock.transform);   // the mission that unlocks the hero
             Kit.Obj<Text>("Label", cs.btnBuy).text = "Buy";
             cs.eTCButtonSkill = Enumerable.Range(1, 5).Select(i =>
             {

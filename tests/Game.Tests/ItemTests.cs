@@ -74,6 +74,8 @@ namespace Game.Tests
             Assert.Contains(">2<", detail.txtCritHit.text);
             Assert.Contains(">0<", detail.txtCritRate.text);
             Assert.Contains("Legendary", detail.txtGrade.text);
+            Tap(Static.gridSlotUI.gridSlotItem[0].gridItem[1]);   // an empty slot: no item to show
+            Assert.False(detail.txtLevel.gameObject.activeInHierarchy);
             Done();
         }
 

@@ -481,6 +481,7 @@ namespace Game.Tests
             Tap("Canvas/Shop/Heroes/btnBuy");
             Assert.Equal(500, Wallet().coin);
             Assert.Contains("\"isUnlock\":true", Save("DataHero2.json"));
+            Assert.DoesNotContain("to unlock", Host.Show());   // an owned hero shows no lock text
             Tap("Canvas/Shop/Heroes/btnEquip");
             Assert.Equal(2, PlayerPrefs.GetInt("DataHeroEquip"));
             Assert.Equal("Titan", Text(Map + "txtNameHero"));
