@@ -9,7 +9,8 @@
 //   swipe PATH left|right  drags a finger sideways over the object at PATH
 //   wait SECONDS        lets the game run
 //   show                prints the active screen: the active objects that hold text, the buttons,
-//                       and the fighters in sight (where they stand, their HP)
+//                       and the fighters in sight (where they stand, their HP) with the level's
+//                       main camera (where it stands)
 //   quit                ends
 // Debug.Log goes to standard output. The save folder is the setting GAME_DATA_DIR.
 using System;
@@ -171,7 +172,7 @@ namespace Play
 
         public static void Wait(float seconds) => Engine.Run(seconds);
 
-        /// <summary>The active objects that hold text, with their text; the buttons that can be tapped; the fighters.</summary>
+        /// <summary>The active objects that hold text, with their text; the buttons that can be tapped; the fighters and the level's camera.</summary>
         public static string Show()
         {
             var sb = new System.Text.StringBuilder();
@@ -185,6 +186,8 @@ namespace Play
                 var fighter = g.GetComponent<BaseCharacterController>();
                 if (fighter != null && fighter.hp > 0)
                     sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at x {1:F1} HP {2:F0}/{3:F0}", Path(g), g.transform.position.x, fighter.currentHP, fighter.hp));
+                if (g.CompareTag("MainCamera") && g.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>() != null)   // the level's camera, which follows the hero
+                    sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at x {1:F1}", Path(g), g.transform.position.x));
             }
             return sb.ToString();
         }
