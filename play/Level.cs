@@ -207,8 +207,6 @@ namespace Play
 
         static Text Text(string name, Transform parent, string text = "") => Label(name, parent, text).GetComponent<Text>();
 
-        static Button Button(string name, Transform parent, string text = null) => Kit.Button(name, parent, text);
-
         static UIGamePlay Hud(Transform c)
         {
             var ui = Kit.Obj<UIGamePlay>("HUD", c);
@@ -262,13 +260,13 @@ namespace Play
         {
             var popups = Kit.Obj<PopupControl>("Popups", c);
             var t = popups.transform;
-            popups.btnPause = Button("btnPause", t, "||");
+            popups.btnPause = Kit.Button("btnPause", t, "||");
             popups.win = Win(t);
             popups.gameover = Gameover(t);
             var more = Kit.Obj<UIMoreLive>("MoreLive", t, false);
             Label("Text", more.transform, "Watch a video to revive?");
-            more.btnYes = Button("btnYes", more.transform, "Revive");
-            more.btnNo = Button("btnNo", more.transform, "No thanks");
+            more.btnYes = Kit.Button("btnYes", more.transform, "Revive");
+            more.btnNo = Kit.Button("btnNo", more.transform, "No thanks");
             popups.goMoreLive = more.transform;
             popups.pause = Pause(t);
             return popups;
@@ -284,13 +282,20 @@ namespace Play
             return names;
         }
 
+        /// <summary>A result popup (Win, Gameover), hidden: its panel (goLeft) with the level's name, and its banner.</summary>
+        static Transform Result<T>(Transform parent, string banner, out T popup) where T : Component
+        {
+            popup = Kit.Obj<T>(typeof(T).Name, parent, false);
+            var panel = Kit.Go("Panel", popup).transform;
+            Kit.Set(popup, "goLeft", panel);
+            Kit.Set(popup, "aniShowWin", Banner(popup.transform, banner));
+            Kit.Set(popup, "txtLevel", Text("txtLevel", panel));
+            return panel;
+        }
+
         static Win Win(Transform parent)
         {
-            var win = Kit.Obj<Win>("Win", parent, false);
-            var panel = Kit.Go("Panel", win.transform).transform;
-            win.goLeft = panel;
-            win.aniShowWin = Banner(win.transform, "Victory");
-            win.txtLevel = Text("txtLevel", panel);
+            var panel = Result(parent, "Victory", out Win win);
             win.txtExp = Text("txtExp", panel);
             win.sliderExp = Kit.Obj<Image>("sliderExp", panel);
             win.txtPercent = Text("txtPercent", panel);
@@ -298,15 +303,15 @@ namespace Play
             win.txtMaxHit = Text("txtMaxHit", panel);
             win.txtCoin = Text("txtCoin", panel);
             win.txtGem = Text("txtGem", panel);
-            win.btnReward = Button("btnReward", panel, "x2 Reward");
-            win.btnHome = Button("btnHome", panel, "Home");
-            win.btnReplay = Button("btnReplay", panel, "Replay");
-            win.btnNext = Button("btnNext", panel, "Next");
+            win.btnReward = Kit.Button("btnReward", panel, "x2 Reward");
+            win.btnHome = Kit.Button("btnHome", panel, "Home");
+            win.btnReplay = Kit.Button("btnReplay", panel, "Replay");
+            win.btnNext = Kit.Button("btnNext", panel, "Next");
             win.txtWarning = Label("txtWarning", panel, "Your bag is full", false);
             win.listItemCollect = new ItemCollectWin[4];
             for (int i = 0; i < 4; i++)
             {
-                var slot = Button("Slot" + i, panel);
+                var slot = Kit.Button("Slot" + i, panel);
                 var item = Kit.Go("Item", slot.transform, false);
                 win.listItemCollect[i] = new ItemCollectWin
                 {
@@ -319,11 +324,7 @@ namespace Play
 
         static Gameover Gameover(Transform parent)
         {
-            var over = Kit.Obj<Gameover>("Gameover", parent, false);
-            var panel = Kit.Go("Panel", over.transform).transform;
-            over.goLeft = panel;
-            over.aniShowWin = Banner(over.transform, "Defeat");
-            over.txtLevel = Text("txtLevel", panel);
+            var panel = Result(parent, "Defeat", out Gameover over);
             Label("Killer", panel, "Defeated by");
             over.icon = Kit.Obj<Image>("icon", panel);
             over.txtNameEnemy = Text("txtNameEnemy", panel);
@@ -332,8 +333,8 @@ namespace Play
             over.txtRecord = Text("txtRecord", panel);
             over.txtHighRecord = Text("txtHighRecord", panel);
             over.txtGold = Text("txtGold", panel);
-            over.btnReplay = Button("btnReplay", panel, "Replay");
-            over.btnQuit = Button("btnQuit", panel, "Quit");
+            over.btnReplay = Kit.Button("btnReplay", panel, "Replay");
+            over.btnQuit = Kit.Button("btnQuit", panel, "Quit");
             return over;
         }
 
@@ -346,11 +347,11 @@ namespace Play
             pause.txtLevel = Text("txtLevel", panel);
             pause.txtRecord = Text("txtRecord", panel);
             pause.txtHighRecord = Text("txtHighRecord", panel);
-            pause.btnResume = Button("btnResume", panel, "Resume");
-            pause.btnRestart = Button("btnRestart", panel, "Restart");
-            pause.btnQuit = Button("btnQuit", panel, "Quit");
-            pause.btnSound = Button("btnSound", panel, "Sound");
-            pause.btnMusic = Button("btnMusic", panel, "Music");
+            pause.btnResume = Kit.Button("btnResume", panel, "Resume");
+            pause.btnRestart = Kit.Button("btnRestart", panel, "Restart");
+            pause.btnQuit = Kit.Button("btnQuit", panel, "Quit");
+            pause.btnSound = Kit.Button("btnSound", panel, "Sound");
+            pause.btnMusic = Kit.Button("btnMusic", panel, "Music");
             pause.btnRate = new Button[0];
             return pause;
         }
@@ -361,7 +362,7 @@ namespace Play
             var intro = Kit.Obj<Intro>("Intro", c, false);
             var t = intro.transform;
             intro.fill = Kit.Go("fill", t, false);
-            intro.btnClick = Button("btnClick", intro.fill.transform, "Tap to continue");
+            intro.btnClick = Kit.Button("btnClick", intro.fill.transform, "Tap to continue");
             intro.introMove1 = Label("introMove1", t, "Hold the arrows to move", false);
             intro.introMove2 = Label("introMove2", t, "Walk right into the arena", false);
             intro.introAtk = Label("introAtk", t, "Hold Attack to strike: up to 5 hits", false);

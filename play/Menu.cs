@@ -28,7 +28,7 @@ namespace Play
             var top = Kit.Go("TopBar", c).transform;
             canvas.txtCoin = new[] { Txt("txtCoin", top) };
             canvas.txtGem = new[] { Txt("txtGem", top) };
-            canvas.btnAddGem = new[] { Btn("btnAddGem", top) };
+            canvas.btnAddGem = new[] { Kit.Button("btnAddGem", top) };
 
             canvas.home = Home(c).gameObject;
             canvas.loading = Kit.Obj<LoadingUI>("Loading", c, false).gameObject;
@@ -40,7 +40,7 @@ namespace Play
             canvas.ResultGiftCodeUI = GiftCodes(c, canvas.selectLevel);
             StarterPack(c, canvas.selectLevel);
             canvas.dialogVideo = Kit.Go("dialogVideo", c, false);
-            Btn("btnClose", canvas.dialogVideo.transform).onClick.AddListener(() => canvas.dialogVideo.SetActive(false));
+            Kit.Button("btnClose", canvas.dialogVideo.transform).onClick.AddListener(() => canvas.dialogVideo.SetActive(false));
             canvas.exit = Kit.Go("exit", c, false);
             Kit.Obj<SelectHero>("SelectHero", c, false); // the older hero picker, which nothing opens
             TestPanel(c);
@@ -50,10 +50,6 @@ namespace Play
         }
 
         static Text Txt(string name, Component parent) => Kit.Obj<Text>(name, parent);
-
-        static Button Btn(string name, Component parent, bool active = true) => Kit.Button(name, parent.transform, null, active);
-
-        static Button Btn(string name, Component parent, Object target, string method) => Kit.OnClick(Btn(name, parent).gameObject, target, method);
 
         static SkeletonDataAsset Skeleton(string name, params (string anim, float length, (string, float)[] events)[] anims)
         {
@@ -72,15 +68,15 @@ namespace Play
             home.ani.skeletonDataAsset = Skeleton("Title", ("start", 1f, new[] { ("hide", 0.8f) }), ("loop", 1f, new (string, float)[0]));
             home.logo = Kit.Go("logo", home);
             home.effectLogo = home.logo.AddComponent<_2dxFX_Shiny_Reflect>();
-            home.btnPlay = Btn("btnPlay", home);
+            home.btnPlay = Kit.Button("btnPlay", home);
             // The left buttons fade in at 1.6 s, when Rate and More get their listeners.
-            home.btnRate = Btn("btnRate", home, false);
-            home.btnMore = Btn("btnMore", home, false);
+            home.btnRate = Kit.Button("btnRate", home, active: false);
+            home.btnMore = Kit.Button("btnMore", home, active: false);
             home.buttonLeft = new[] { home.btnRate.gameObject, home.btnMore.gameObject };
             var story = Kit.Obj<IntroStory>("Story", home, false);
             story.time = 1f;
             story.listStory = Enumerable.Range(1, 6).Select(i => Kit.Obj<Image>("Page" + i, story)).ToArray();
-            story.btnClose = Btn("btnSkip", story);
+            story.btnClose = Kit.Button("btnSkip", story);
             home.story = story.gameObject;
             return home;
         }
@@ -113,8 +109,8 @@ namespace Play
             Kit.Size(sel, "bgSelect", stages);
             Kit.Size(sel, "listLine", LevelsPerStage - 1);
             Kit.Size(sel, "btnAddGem", 1);
-            sel.btnShop2 = Btn("btnShop2", sel, false);
-            sel.btnEquipment2 = Btn("btnEquipment2", sel, false);
+            sel.btnShop2 = Kit.Button("btnShop2", sel, active: false);
+            sel.btnEquipment2 = Kit.Button("btnEquipment2", sel, active: false);
             sel.MissionTargetUI = Briefing(sel.transform);
             return sel;
         }
@@ -163,7 +159,7 @@ namespace Play
             gift.popupClame = Kit.Go("popupClame", gift, false);
             gift.imgItem = Kit.Obj<Image>("imgItem", gift.popupClame.transform);
             gift.txtValue2 = Txt("txtValue2", gift.popupClame.transform);
-            gift.btnGet = Btn("btnGet", gift.popupClame.transform);
+            gift.btnGet = Kit.Button("btnGet", gift.popupClame.transform);
             return gift;
         }
 
@@ -177,8 +173,8 @@ namespace Play
         static SettingUI Setting(Transform c)
         {
             var setting = Kit.Obj<SettingUI>("Setting", c, false);
-            setting.btnSound = Btn("btnSound", setting);
-            setting.btnMusic = Btn("btnMusic", setting);
+            setting.btnSound = Kit.Button("btnSound", setting);
+            setting.btnMusic = Kit.Button("btnMusic", setting);
             return setting;
         }
 
@@ -188,9 +184,9 @@ namespace Play
         {
             var code = Kit.Obj<GiftCodeManager>("GiftCode", c, false);
             Kit.Set(code, "_input", Kit.Obj<InputField>("input", code));
-            Kit.Set(code, "_btnConfirm", Btn("btnConfirm", code, code, "OnButtonConfirmClick"));
-            Btn("btnCancel", code, code, "ButtonCancel");
-            Btn("btnGetGiftCode", code, code, "GetGiftCode");
+            Kit.Set(code, "_btnConfirm", Kit.Button("btnConfirm", code, code, "OnButtonConfirmClick"));
+            Kit.Button("btnCancel", code, code, "ButtonCancel");
+            Kit.Button("btnGetGiftCode", code, code, "GetGiftCode");
             code.txtGift = Txt("GiftCodeNotice", c).transform;
             sel.GiftCodeUI = code.transform;
 
@@ -200,7 +196,7 @@ namespace Play
             var result = Kit.Obj<ResultGiftCode>("ResultGiftCode", c, false);
             result.parent = new[] { Kit.Go("Row1", result).transform, Kit.Go("Row2", result).transform };
             result.item = Kit.Once("ItemGiftCode", () => Kit.Prefab("ItemGiftCode", g => g.AddComponent<ItemGiftCodeInfo>()));
-            Btn("btnClose", result, result, "Close");
+            Kit.Button("btnClose", result, result, "Close");
             return result.transform;
         }
 
@@ -217,7 +213,7 @@ namespace Play
         static void TestPanel(Transform c)
         {
             var test = Kit.Obj<TestAPI>("TestAPI", c);
-            foreach (var m in new[] { "ShowBanner", "HideBanner", "ShowFull", "ShowReward", "GotoGame", "GotoStore" }) Btn(m, test, test, m);
+            foreach (var m in new[] { "ShowBanner", "HideBanner", "ShowFull", "ShowReward", "GotoGame", "GotoStore" }) Kit.Button(m, test, test, m);
         }
 
         /// <summary>The shop tutorial, on the shop (which shows it while IntroStart is 2).</summary>

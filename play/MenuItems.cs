@@ -63,12 +63,12 @@ namespace Play
                 page.gridItem = Enumerable.Range(0, SlotsPerPage).Select(i => BagSlot("Slot" + i, page)).ToArray();
                 grid.dotSlot[p] = Kit.Go("Dot" + p, dots.transform);
             }
-            Kit.OnClick(Btn("Next", st).gameObject, grid, "OnClickBtnNext");
-            Kit.OnClick(Btn("Prev", st).gameObject, grid, "OnClickBtnPre");
+            Kit.Button("Next", st, grid, "OnClickBtnNext");
+            Kit.Button("Prev", st, grid, "OnClickBtnPre");
 
             st.slotInfo = new[] { Slot("SlotWeapon", st), Slot("SlotSkin", st), Slot("SlotCrystal", st) };
             st.equipStaticTabs = new[] { "TabWeapon", "TabSkin", "TabCrystal" }
-                .Select(n => new EquipStaticTab { btnTab = Btn(n, st), iconTab = Sprites(2) }).ToArray();
+                .Select(n => new EquipStaticTab { btnTab = Kit.Button(n, st), iconTab = Sprites(2) }).ToArray();
             Kit.Size(st, "imgEquip", 3);
             var detail = Kit.Obj<DetailItemUI>("Detail", st);
             st.detailGo = detail.gameObject;
@@ -79,7 +79,7 @@ namespace Play
                 Kit.Set(detail, f, Kit.Obj<Text>(f, detail.content));
             st.introUpgrade = Kit.Go("introUpgrade", st, false);
             st.introClose = Kit.Go("introClose", st, false);
-            ui.btnBack1 = Btn("btnBack1", st.introClose.transform);
+            ui.btnBack1 = Kit.Button("btnBack1", st.introClose.transform);
 
             sk.gridSkill = Enumerable.Range(0, 5).Select(i =>
             {
@@ -97,14 +97,14 @@ namespace Play
             st.buySlotItem = Kit.Obj<BuySlotITem>("BuySlot", ui, false).gameObject;
             Kit.Obj<SellResult>("SellResult", ui, false);
             // The detail panel's buttons that the inspector points at a popup's SetActive(true).
-            Opens(Btn("btnEffect", detail), st.addEffect.gameObject);
-            Opens(Btn("btnSellOne", detail), sellOne.gameObject);
+            Opens(Kit.Button("btnEffect", detail), st.addEffect.gameObject);
+            Opens(Kit.Button("btnSellOne", detail), sellOne.gameObject);
             return ui;
         }
 
         static EquipTabInfo EquipTab(string name, Component parent, GameObject content)
         {
-            var b = Btn(name, parent);
+            var b = Kit.Button(name, parent);
             return new EquipTabInfo { btnTab = b, img = b.GetComponent<Image>(), icon = Sprites(2), content = content };
         }
 
@@ -127,7 +127,7 @@ namespace Play
         /// <summary>An equipment slot: the button, and the frame (hidden while empty) with the icon and level.</summary>
         static SlotInfo Slot(string name, Component parent)
         {
-            var s = new SlotInfo { btnSlot = Btn(name, parent) };
+            var s = new SlotInfo { btnSlot = Kit.Button(name, parent) };
             s.go = Kit.Obj<Image>("Frame", s.btnSlot, false).gameObject;
             s.imgIcon = Kit.Obj<Image>("Icon", s.go.transform);
             s.txtLevel = Kit.Obj<Text>("Level", s.go.transform);
@@ -146,7 +146,7 @@ namespace Play
             int[] ids = { 0, 0, 1, 2, 0, 0 };   // what ShopItemUI.UpdateData lists: 0 weapons, 1 skins, 2 crystals
             shop.tabShop = tabs.Select((n, i) =>
             {
-                var b = Btn(n, shop);
+                var b = Kit.Button(n, shop);
                 return new TabShopInfo { id = ids[i], btn = b, img = b.GetComponent<Image>(), normalIcon = new Sprite { name = "normal" }, selectIcon = new Sprite { name = "select" } };
             }).ToArray();
 
@@ -165,10 +165,10 @@ namespace Play
             skills.listSkill = Enumerable.Range(1, 6).Select(i =>
             {
                 var c = Kit.Obj<ShopSkillInfo>("Skill" + i, skills);
-                c.btnGem = Btn("BuyGem", c);
+                c.btnGem = Kit.Button("BuyGem", c);
                 c.txtCost = Kit.Obj<Text>("Cost", c.btnGem);
-                c.btnVideo = Btn("Video", c);
-                c.btnTick = Btn("Tick", c);
+                c.btnVideo = Kit.Button("Video", c);
+                c.btnTick = Kit.Button("Tick", c);
                 return c;
             }).ToList();
             shop.txtWarningSkill = Kit.Go("WarningSkill", skills, false);
@@ -179,8 +179,8 @@ namespace Play
             currency.listCoin = currency.dataCoin.Select((d, i) => Tile("Coin" + i, currency, TypeInApp.coin)).ToList();
 
             shop.dialogBuy = Kit.Go("DialogBuy", shop, false);
-            shop.btnYes = Btn("Yes", shop.dialogBuy.transform);
-            shop.btnNo = Btn("No", shop.dialogBuy.transform);
+            shop.btnYes = Kit.Button("Yes", shop.dialogBuy.transform);
+            shop.btnNo = Kit.Button("No", shop.dialogBuy.transform);
             Kit.Obj<DialogBuyItem>("DialogBuyItem", shop, false);
             return shop;
         }
@@ -200,7 +200,7 @@ namespace Play
             Kit.Go("Frame", c);
             c.btn = c.gameObject.AddComponent<Button>();
             c.imgBorder = c.gameObject.AddComponent<Image>();
-            c.btnGem = new[] { Btn("BuyGem", c), Btn("BuyCoin", c) };
+            c.btnGem = new[] { Kit.Button("BuyGem", c), Kit.Button("BuyCoin", c) };
             c.txtCost = c.btnGem.Select(b => Kit.Obj<Text>("Cost", b)).ToArray();
             return c;
         }
@@ -222,7 +222,7 @@ namespace Play
         {
             cs.txtCoin = Kit.Obj<Text>("Coin", Kit.Go("CoinPrice", cs).transform);
             cs.txtGem = Kit.Obj<Text>("Gem", Kit.Go("GemPrice", cs).transform);   // the parent hides without a gem price
-            cs.btnBuy = Btn("btnBuy", cs);
+            cs.btnBuy = Kit.Button("btnBuy", cs);
             cs.infoLock = Kit.Go("infoLock", cs);
             cs.txtLevel = Kit.Obj<Text>("txtLevel", cs.infoLock.transform);   // the mission that unlocks the hero
             Kit.Obj<Text>("Label", cs.btnBuy).text = "Buy";
@@ -236,7 +236,7 @@ namespace Play
             cs.characterShopInfo = Enumerable.Range(1, (int)have.Max()).Select(i =>
             {
                 var t = (HeroType)i;
-                var b = Btn("Hero" + i, cs, have.Contains(t));
+                var b = Kit.Button("Hero" + i, cs, active: have.Contains(t));
                 return new CharacterShopInfo
                 {
                     btnHero = b, heroType = have.Contains(t) ? t : have.Last(),
@@ -249,10 +249,6 @@ namespace Play
         // ------------------------------------------------------------------ parts
 
         static List<HeroType> HeroTypes() => Kit.Find<DataControl>().dataHero.listHeroes.Select(h => h.heroType).ToList();
-
-        static Button Btn(string name, Component parent, bool active = true) => Kit.Button(name, parent.transform, null, active);
-
-        static Button Btn(string name, Transform parent, bool active = true) => Kit.Button(name, parent, null, active);
 
         static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = "icon" + i }).ToArray();
 
