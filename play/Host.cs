@@ -1,14 +1,16 @@
 // The start: the engine's part and no more. Builds scene 0 (the menu), steps frames at the engine's
 // fixed step, builds scene 1 (the level) or 0 again when a script asks, and feeds the player's
 // input, one command a line on standard input:
-//   tap PATH            taps the button (or toggle) at PATH in the hierarchy
+//   tap PATH            taps the button (or toggle) at PATH in the hierarchy (NAME#k: the k-th
+//                       child named NAME, from 1)
 //   hold NAME SECONDS   holds an on-screen control (MoveLeft, MoveRight, Attack, Dash, Skill1..5)
 //                       or a key (A, D, Escape) for that long
 //   type PATH TEXT      types TEXT into the input field at PATH
 //   swipe PATH left|right  drags a finger sideways over the object at PATH
 //   wait SECONDS        lets the game run
 //   show                prints the active screen: the active objects that hold text, the buttons,
-//                       and the fighters in sight (where they stand, their HP)
+//                       and the fighters in sight (where they stand, their HP) with the level's
+//                       main camera (where it stands)
 //   quit                ends
 // Debug.Log goes to standard output. The save folder is the setting GAME_DATA_DIR.
 using System;
@@ -102,7 +104,27 @@ namespace Play
             }
         }
 
-        public static GameObject At(string path) => Engine.Find(path) ?? throw new ArgumentException("nothing at " + path);
+        /// <summary>The live object at path from a root ("Canvas/Home/btnPlay"); NAME#k is the k-th child named NAME, from 1.</summary>
+        public static GameObject At(string path)
+        {
+            var parts = path.Split('/');
+            foreach (var r in Engine.Roots)
+            {
+                var t = r.name == parts[0] ? r.transform : null;
+                for (int i = 1; t != null && i < parts.Length; i++) t = Child(t, parts[i]);
+                if (t != null) return t.gameObject;
+            }
+            throw new ArgumentException("nothing at " + path);
+        }
+
+        static Transform Child(Transform t, string name)
+        {
+            int hash = name.LastIndexOf('#'), k;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash);
+            else k = 1;
+            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == name && --k == 0) return t.GetChild(i);
+            return null;
+        }
 
         /// <summary>Taps the button or toggle at path, then runs a frame.</summary>
         public static void Tap(string path)
@@ -150,7 +172,7 @@ namespace Play
 
         public static void Wait(float seconds) => Engine.Run(seconds);
 
-        /// <summary>The active objects that hold text, with their text; the buttons that can be tapped; the fighters.</summary>
+        /// <summary>The active objects that hold text, with their text; the buttons that can be tapped; the fighters and the level's camera.</summary>
         public static string Show()
         {
             var sb = new System.Text.StringBuilder();
@@ -164,10 +186,20 @@ namespace Play
                 var fighter = g.GetComponent<BaseCharacterController>();
                 if (fighter != null && fighter.hp > 0)
                     sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at x {1:F1} HP {2:F0}/{3:F0}", Path(g), g.transform.position.x, fighter.currentHP, fighter.hp));
+                if (g.CompareTag("MainCamera") && g.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>() != null)   // the level's camera, which follows the hero
+                    sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} at x {1:F1}", Path(g), g.transform.position.x));
             }
             return sb.ToString();
         }
 
-        public static string Path(GameObject g) => g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
+        /// <summary>The path At finds g by: a child after others of its name gets #k.</summary>
+        public static string Path(GameObject g)
+        {
+            var p = g.transform.parent;
+            if (p == null) return g.name;
+            int k = 1;
+            for (int i = 0; p.GetChild(i) != g.transform; i++) if (p.GetChild(i).name == g.name) k++;
+            return Path(p.gameObject) + "/" + g.name + (k > 1 ? "#" + k : "");
+        }
     }
 }

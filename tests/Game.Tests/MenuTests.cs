@@ -122,6 +122,8 @@ namespace Game.Tests
             Assert.Contains("\"currentMapPlaying\":0,\"currentStage\":0", Save("DataMap.json"));
             var tips = Resources.Load<TextAsset>("TextLoading").text.Split('\n');
             Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], tip.text);
+            tips = Resources.Load<TextAsset>("TextTip").text.Split('\n'); // the level's loading: the same tip's place
+            Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], Text("Canvas/Loading/txtTip"));
             NoErrors();
         }
 
@@ -155,18 +157,6 @@ namespace Game.Tests
             }
             Assert.False(On("Canvas/Shop/IntroShop"));
             Assert.Equal(3, PlayerPrefs.GetInt("IntroStart"));
-            NoErrors();
-        }
-
-        [Fact]
-        public void LoadingUI1ShowsATipFromTextTip()
-        {
-            Engine.BeginLoad();
-            var loading = Kit.Obj<LoadingUI1>("Loading");
-            var tip = Kit.Obj<Text>("txtTip", loading);
-            Engine.EndLoad();
-            var tips = Resources.Load<TextAsset>("TextTip").text.Split('\n');
-            Assert.Equal("TIP: " + tips[PlayerPrefs.GetInt("indexTextTip")], tip.text);
             NoErrors();
         }
 
@@ -378,20 +368,19 @@ namespace Game.Tests
         {
             DataAchievement quests = null;
             Utils.LoadGameData("DataQuest.json", ref quests);
-            quests.listAchievement[0].current = 6;
-            quests.listAchievement[0].isReward = true;
+            quests.listAchievement[4].current = 2;
+            quests.listAchievement[4].isReward = true;
             Utils.SaveData("DataQuest.json", quests);
             OpenMap();
             Tap(Map + "btnAchievment");
-            const string first = "Canvas/Quest/content/QuestInfo(Clone)/";
-            Assert.Equal("Clear 5 levels", Text(first + "txtDes"));
-            Assert.Equal("6/5", Text(first + "txtRatio"));
-            Tap(first + "btnClame");
+            const string fifth = "Canvas/Quest/content/QuestInfo(Clone)#5/";
+            Assert.Equal("2/1", Text(fifth + "txtRatio"));
+            Tap(fifth + "btnClame");
             Assert.Equal(1200, Wallet().coin);
-            Assert.Equal("Clear 10 levels", Text(first + "txtDes"));
-            Assert.False(Enabled(first + "btnClame"));
+            Assert.Equal("2/3", Text(fifth + "txtRatio"));
+            Assert.False(Enabled(fifth + "btnClame"));
             Utils.LoadGameData("DataQuest.json", ref quests);
-            Assert.Equal(1, quests.listAchievement[0].curIndexMax);
+            Assert.Equal(1, quests.listAchievement[4].curIndexMax);
             NoErrors();
         }
 
@@ -492,6 +481,7 @@ namespace Game.Tests
             Tap("Canvas/Shop/Heroes/btnBuy");
             Assert.Equal(500, Wallet().coin);
             Assert.Contains("\"isUnlock\":true", Save("DataHero2.json"));
+            Assert.DoesNotContain("to unlock", Host.Show());   // an owned hero shows no lock text
             Tap("Canvas/Shop/Heroes/btnEquip");
             Assert.Equal(2, PlayerPrefs.GetInt("DataHeroEquip"));
             Assert.Equal("Titan", Text(Map + "txtNameHero"));
