@@ -469,13 +469,14 @@ public class Boss4 : EnemyCloseFight
     IEnumerator CheckSkill2()
     {
         yield return new WaitForSeconds(durationSkill2);
+        int countAlive = 0;
         for (int i = 0; i < 2; i++)
         {
-            // If either clone is dead, the merge is dropped: the boss stays hidden and
-            // canUsingSkill2 stays false.
-            if (boss4Enemy[i].isDead)
+            // A fallen clone (dead, or already back in the pool) has left the wave count; the
+            // merge goes on with what is left.
+            if (!boss4Enemy[i].isDead && boss4Enemy[i].gameObject.activeSelf)
             {
-                yield break;
+                countAlive++;
             }
             boss4Enemy[i].cantMove = true;
         }
@@ -506,7 +507,7 @@ public class Boss4 : EnemyCloseFight
         }
         effectSkill2.gameObject.SetActive(false);
         timerSkill2 = Time.time;
-        GameManager.Ins.spawnManager.countEnemy -= 2;
+        GameManager.Ins.spawnManager.countEnemy -= countAlive;
         // The merged HP is 60% of the clones' combined HP. For example, 300 + 200 gives 300.
         currentHP = boss4Enemy[0].currentHP + boss4Enemy[1].currentHP - (boss4Enemy[0].currentHP + boss4Enemy[1].currentHP) * 0.4f;
         UpdateBarHeal();

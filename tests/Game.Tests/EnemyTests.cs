@@ -648,7 +648,8 @@ namespace Game.Tests
             Assert.Equal(3, Spawn.countEnemy);
             Assert.False(boss.mesh.enabled);
             var clones = Live().Where(x => x != boss).ToList();
-            Assert.True(Until(() => Live().Count == 1 && boss.mesh.enabled, 9));
+            Fell(clones[0]); // the merge goes on with the clone left
+            Assert.True(Until(() => Live().Count == 1 && boss.mesh.enabled, 12));
             Assert.Equal(1, Spawn.countEnemy);
             Assert.Equal(0.6f * (clones[0].currentHP + clones[1].currentHP), boss.currentHP, 0);
             NoErrors();
