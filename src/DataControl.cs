@@ -107,6 +107,30 @@ public class DataControl : MonoBehaviour
     }
 
     /// <summary>
+    /// Damage, hp, crit hit and crit rate that the items the hero's save lists as equipped add, as
+    /// the level (PlayerControl) adds them.
+    /// </summary>
+    public float[] GetEquipUpgrade(HeroInfo2 heroInfo2)
+    {
+        float[] up = new float[4];
+        DataItem2 dataItem2 = null;
+        Utils.LoadGameData("DataItem.json", ref dataItem2, "pass");
+        for (int i = 0; i < heroInfo2.slotItems.Length; i++)
+        {
+            DataItemInfo2 itemInfo2 = heroInfo2.slotItems[i].isSet ? dataItem2.FindItem(heroInfo2.slotItems[i].id) : null;
+            ItemInfo itemInfo = itemInfo2 != null ? dataItem.FindItem(itemInfo2.id2, itemInfo2.typeItem, itemInfo2.typeItemDetail) : null;
+            if (itemInfo != null)
+            {
+                up[0] += GetDamageUpgrade(itemInfo2.typeItem, itemInfo, itemInfo2.level);
+                up[1] += GetHpUpgrade(itemInfo2.typeItem, itemInfo, itemInfo2.level);
+                up[2] += GetHitUpgrade(itemInfo2.typeItem, itemInfo, itemInfo2.level);
+                up[3] += GetRateUpgrade(itemInfo2.typeItem, itemInfo, itemInfo2.level);
+            }
+        }
+        return up;
+    }
+
+    /// <summary>
     /// level is 1-based; level 0 or above the array length throws.
     /// </summary>
     public float GetNextExp(int level)

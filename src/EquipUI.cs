@@ -29,9 +29,6 @@ public class EquipUI : MonoBehaviour
             tabInfo[i].btnTab.onClick.AddListener(() => OnClickTab(temp));
             tabInfo[i].Init(i == 0);
         }
-        // The equipped items are marked first (EquipStatic.Start may not have run yet), so that
-        // the totals count them.
-        equipStatic.LoadData();
         LoadDataHero(true);
         btnBack.onClick.AddListener(() => btnBack.AnimateBtn(OnClickBack));
         btnBack1.onClick.AddListener(() =>
@@ -100,21 +97,12 @@ public class EquipUI : MonoBehaviour
             }
         }
         txtNameHero.text = info.nameHero;
-        float dmg = 0;
-        float hp = 0;
-        float crit = 0;
-        float rate = 0;
-        // Sums the bonuses of the three slots; empty slots add nothing.
-        for (int i = 0; i < 3; i++)
-        {
-            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[i] != null)
-            {
-                dmg += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetDamageUpgrade();
-                hp += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetHpUpgrade();
-                crit += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetHitUpgrade();
-                rate += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetRateUpgrade();
-            }
-        }
+        // The bonuses of the items the hero has equipped (the bag's cells show the open tab).
+        float[] equip = DataControl.Ins.GetEquipUpgrade(info.heroInfo2);
+        float dmg = equip[0];
+        float hp = equip[1];
+        float crit = equip[2];
+        float rate = equip[3];
         txtDamage.text = "Damage : <color=#DE0307FF>" + (GameManager.GetDamage(info.heroInfo2.currentLevel, info.attackStart) + dmg).ToString("f0")+"</color>";
         txtHp.text = "Hp : <color=#DE0307FF>" + (GameManager.GetHp(info.heroInfo2.currentLevel, info.hpStart) + hp).ToString("f0") + "</color>";
         // Both crit values are capped at 100 percent for display.

@@ -213,21 +213,12 @@ public class MissionTargetUI : MonoBehaviour
             }
         }
         txtNameHero.text = heroPlay.nameHero;
-        float damageUpEquip = 0;
-        float hpUpEquip = 0;
-        float hitUpEquip = 0;
-        float rateUpEquip = 0;
-        // Only the first three equip slots add stat bonuses; null slots are skipped.
-        for (int i = 0; i < 3; i++)
-        {
-            if (CanvasMenu.Ins.equip.equipStatic.itemEquip[i] != null)
-            {
-                damageUpEquip += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetDamageUpgrade(false);
-                hpUpEquip += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetHpUpgrade(false);
-                hitUpEquip += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetHitUpgrade(false);
-                rateUpEquip += CanvasMenu.Ins.equip.equipStatic.itemEquip[i].GetRateUpgrade(false);
-            }
-        }
+        // The bonuses of the items the hero has equipped (the bag's cells show the open tab).
+        float[] equip = DataControl.Ins.GetEquipUpgrade(heroPlay.heroInfo2);
+        float damageUpEquip = equip[0];
+        float hpUpEquip = equip[1];
+        float hitUpEquip = equip[2];
+        float rateUpEquip = equip[3];
         txtDamage.text = "Damage : " + "<color=#DE0307FF>" + (GameManager.GetDamage(heroPlay.heroInfo2.currentLevel, heroPlay.attackStart) + damageUpEquip).ToString("f0") + "</color>";
         txtHp.text = "Hp : " + "<color=#DE0307FF>" + (GameManager.GetHp(heroPlay.heroInfo2.currentLevel,heroPlay.hpStart) + hpUpEquip).ToString("f0") + "</color>";
         // Crit and rate are capped at 100 only for display; damage and hp are not capped.

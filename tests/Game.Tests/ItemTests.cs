@@ -80,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void EquippingAnItemSavesItInTheHerosSlotAndMovesTheMarker()
         {
-            Items(Item(1, 1, TypeItem.WeaponSword), Item(2, 2, TypeItem.WeaponSword, TypeItemDetail.Rare), Item(3, 101, TypeItem.WeaponHammer));
+            Items(Item(1, 1, TypeItem.WeaponSword), Item(2, 2, TypeItem.WeaponSword, TypeItemDetail.Rare), Item(3, 101, TypeItem.WeaponHammer), Item(4, 1001, TypeItem.Skin), Item(5, 1002, TypeItem.Skin));
             Hero(1);
             OpenEquip();
             var bag = Bag();
@@ -95,7 +95,15 @@ namespace Game.Tests
             Assert.Same(bag[1].transform, Static.imgEquip[0].transform.parent);
             Assert.True(Static.imgEquip[0].activeSelf);
             Assert.False(Static.btnEquip.interactable);
-            Assert.Contains(">" + (GameManager.GetDamage(1, Knight().attackStart) + 53).ToString("f0") + "<", Canvas.equip.txtDamage.text);   // 67 * 0.8
+            string damage = ">" + (GameManager.GetDamage(1, Knight().attackStart) + 53).ToString("f0") + "<";   // 67 * 0.8
+            Assert.Contains(damage, Canvas.equip.txtDamage.text);
+            // The armor equipped from its tab, whose items now fill the cells: the sword still counts.
+            Tap(Static.equipStaticTabs[1].btnTab);
+            Tap(Static.btnEquip);
+            Assert.Contains(damage, Canvas.equip.txtDamage.text);
+            Tap(Canvas.equip.btnBack);
+            Tap(Kit.Find<MapInfo>());
+            Assert.Contains(damage, Canvas.selectLevel.MissionTargetUI.txtDamage.text);
             Done();
         }
 
