@@ -645,6 +645,16 @@ public class GridSlotUI : MonoBehaviour
         return count;
     }
     /// <summary>
+    /// Free slots of the tab that holds this type (weapons and normal items 0, skins 1, crystals
+    /// 2): its unlocked slots minus its items.
+    /// </summary>
+    public int FindEmtySlot(TypeItem typeItem)
+    {
+        Utils.LoadGameData<DataItem2>("DataItem.json", ref dataItemUpdate);
+        int tab = typeItem > TypeItem.Crytal ? 0 : (int)typeItem;
+        return CountSlotUnlock(tab) - dataItemUpdate.listData.FindAll(x => (x.typeItem > TypeItem.Crytal ? 0 : (int)x.typeItem) == tab).Count;
+    }
+    /// <summary>
     /// The z loop runs over the same listItemOfPlayer three times, once per type group; each
     /// matching item is counted only in the pass for its group.
     /// </summary>

@@ -69,9 +69,9 @@ public class ShopItemInfo : MonoBehaviour
     {
         SoundManager.Ins.PlayClipSingle(TypeClip.click, 1f);
 
-        // Buying needs a free inventory slot; with none, the slot dialog opens and no purchase
-        // callback is set.
-        if (CanvasMenu.Ins.equip.equipStatic.gridSlotUI.FindEmtySlot() < 1)
+        // Buying needs a free slot in the item's tab; with none, the slot dialog opens and no
+        // purchase callback is set.
+        if (CanvasMenu.Ins.equip.equipStatic.gridSlotUI.FindEmtySlot(typeItem) < 1)
         {
             CanvasMenu.Ins.dialogSlot.isPlay = false;
             CanvasMenu.Ins.dialogSlot.gameObject.SetActive(true);

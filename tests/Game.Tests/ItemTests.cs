@@ -307,7 +307,7 @@ namespace Game.Tests
             Tap(dialog.btnYes);
             Assert.True(shop.parentGrid[3].activeSelf);
 
-            Items(Enumerable.Range(1, 45).Select(i => Item(i, i <= 15 ? 1 : i <= 30 ? 1001 : 2001, i <= 15 ? TypeItem.WeaponSword : i <= 30 ? TypeItem.Skin : TypeItem.Crytal)).ToArray());
+            Items(Enumerable.Range(1, 15).Select(i => Item(i, 1, TypeItem.WeaponSword)).ToArray());   // the weapon tab full, the others empty
             Tap(shop.tabShop[1].btn);
             Tap(Cells()[0].btnGem[1]);
             Assert.True(Canvas.dialogSlot.gameObject.activeSelf);
