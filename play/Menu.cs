@@ -40,6 +40,7 @@ namespace Play
             canvas.ResultGiftCodeUI = GiftCodes(c, canvas.selectLevel);
             StarterPack(c, canvas.selectLevel);
             canvas.dialogVideo = Kit.Go("dialogVideo", c, false);
+            canvas.gemVideo = 5; // what an add-gem button's video pays
             Btn("btnClose", canvas.dialogVideo.transform).onClick.AddListener(() => canvas.dialogVideo.SetActive(false));
             canvas.exit = Kit.Go("exit", c, false);
             Kit.Obj<SelectHero>("SelectHero", c, false); // the older hero picker, which nothing opens

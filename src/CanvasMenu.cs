@@ -37,6 +37,10 @@ public class CanvasMenu : MonoBehaviour
     public GameObject settingUI;
     public DialogSlot dialogSlot;
     public GameObject dialogVideo;
+    /// <summary>
+    /// Gems that a rewarded video watched from an add-gem button pays.
+    /// </summary>
+    public int gemVideo;
     public Button[] btnAddGem;
     public Text[] txtCoin;
     public Text[] txtGem;
@@ -68,6 +72,7 @@ public class CanvasMenu : MonoBehaviour
     void CallBackVideo(bool isCheck)
     {
         if (!isCheck) return;
+        SaveDataGem(gemVideo);
         dialogVideo.SetActive(true);
     }
 
@@ -76,8 +81,8 @@ public class CanvasMenu : MonoBehaviour
         API.Instance.HideBanner();
         for (int i = 0; i < btnAddGem.Length; i++)
         {
-            // Every add-gem button shows a rewarded video; the dialog opens only when the callback
-            // reports success.
+            // Every add-gem button shows a rewarded video; the gems are paid and the dialog opens
+            // only when the callback reports success.
             btnAddGem[i].onClick.AddListener(() =>
             {
                 API.Instance.ShowReward(CallBackVideo);

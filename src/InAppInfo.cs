@@ -45,8 +45,12 @@ public class InAppInfo : MonoBehaviour
     {
         if(complete)
         {
-            // Only a fully watched video opens the video dialog; a skipped or failed one shows
-            // nothing.
+            // Only a fully watched video pays the tile's value and opens the video dialog; a
+            // skipped or failed one gives nothing.
+            if (typeInApp == TypeInApp.coin)
+                CanvasMenu.Ins.SaveDataCoin(value);
+            else
+                CanvasMenu.Ins.SaveDataGem(value);
             CanvasMenu.Ins.dialogVideo.SetActive(true);
         }
     }

@@ -319,17 +319,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAddGemVideoOpensTheRewardDialogOnlyWhenAVideoWasWatched()
+        public void TheAddGemVideoPaysAndOpensTheRewardDialogOnlyWhenAVideoWasWatched()
         {
+            Write("DataCoin.json", "{\"coin\":1000,\"gem\":0}");
             OpenMap();
             Tap("Canvas/TopBar/btnAddGem");
             Assert.True(On("Canvas/dialogVideo"));
+            Assert.Equal(CanvasMenu.Ins.gemVideo.ToString(), Text("Canvas/TopBar/txtGem"));
             Tap("Canvas/dialogVideo/btnClose");
             Tap(Map + "btnShop");
             Tap("Canvas/Shop/TabCurrency");
             Assert.Equal("Free", Text("Canvas/Shop/Currency/Coin0/txtCost"));
             Tap("Canvas/Shop/Currency/Coin0/btnBuy");
             Assert.True(On("Canvas/dialogVideo"));
+            Assert.Equal(1500, Wallet().coin);   // the tile's +500
             Host.Boot(Dir);
             GoogleMobileAds.Api.MobileAds.Fill = false; // no video to show
             Open();
