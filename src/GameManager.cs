@@ -57,9 +57,12 @@ public class GameManager : MonoBehaviour
                 questData.GetAchievement(typesQuest).current += 1;
                 if(questData.GetAchievement(typesQuest).current >= questData.GetAchievement(typesQuest).listDetail[questData.GetAchievement(typesQuest).curIndexMax].max)
                 {
-                    // Reaching the tier max marks the reward as claimable; the file is saved on
-                    // every counted event.
+                    // Reaching the tier max marks the reward as claimable and raises the achievement
+                    // badge (stored for the menu, as Win does for the equipment one); the file is
+                    // saved on every counted event.
                     questData.GetAchievement(typesQuest).isReward = true;
+                    PlayerPrefs.SetInt("noti" + 30, 30);
+                    dorteDex.EventDispatcher.Instance.PostEvent(EventID.notification, 30);
                 }
                 Utils.SaveData("DataQuest.json", questData, true, "SAVE_KEY_PLACEHOLDER");
             }

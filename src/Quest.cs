@@ -85,6 +85,11 @@ public class Quest : MonoBehaviour
             quest.isCompleted = true;
         }
         Utils.SaveData(fileData, data, true, password);
+        // The badge goes once nothing is left to claim.
+        if (!data.listAchievement.Exists(x => x.isReward))
+        {
+            dorteDex.EventDispatcher.Instance.PostEvent(EventID.notification, 31);
+        }
         Show();
     }
 }

@@ -294,6 +294,7 @@ namespace Game.Tests
             DataAchievement quests = null;
             extension.Utils.LoadGameData("DataQuest.json", ref quests);
             Assert.Equal(1, quests.GetAchievement(TypeQuest.breaker1).current);
+            Assert.Equal(30, PlayerPrefs.GetInt("noti30"));   // its first tier is ready: the menu's badge
             Assert.Empty(Engine.Errors);
         }
 

@@ -384,7 +384,9 @@ namespace Game.Tests
             quests.listAchievement[0].current = 6;
             quests.listAchievement[0].isReward = true;
             Utils.SaveData("DataQuest.json", quests);
+            PlayerPrefs.SetInt("noti30", 30);
             OpenMap();
+            Assert.True(On(Map + "notiAchie"));
             Tap(Map + "btnAchievment");
             const string first = "Canvas/Quest/content/QuestInfo(Clone)/";
             Assert.Equal("Clear 5 levels", Text(first + "txtDes"));
@@ -393,6 +395,7 @@ namespace Game.Tests
             Assert.Equal(1200, Wallet().coin);
             Assert.Equal("Clear 10 levels", Text(first + "txtDes"));
             Assert.False(Enabled(first + "btnClame"));
+            Assert.False(On(Map + "notiAchie"));   // nothing is left to claim
             Utils.LoadGameData("DataQuest.json", ref quests);
             Assert.Equal(1, quests.listAchievement[0].curIndexMax);
             NoErrors();
