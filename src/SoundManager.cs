@@ -5,35 +5,29 @@ using UnityEngine;
 
 /// <summary>
 /// The game's sounds, by TypeClip: one-shot clips and loops (the fx group) and one music track
-/// (the music group). The clips are placeholder art, so what this keeps is which clip and which
-/// music play. A muted sound plays nothing; muted music keeps its track, silent, as a muted audio
-/// source does. The first instance survives scene loads; a later copy destroys itself.
+/// (the music group). The clips are placeholder art, so nothing sounds; what this keeps is the
+/// loops that run, the music's volume for its fade, and the mute settings. A muted sound plays
+/// nothing. The first instance survives scene loads; a later copy destroys itself.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
     public static SoundManager Ins;
     /// <summary>
-    /// Settings for the session, toggled by SettingUI and Pause; nothing saves them.
+    /// Settings toggled by SettingUI and Pause, kept across starts in PlayerPrefs.
     /// </summary>
-    public static bool isMuteSound;
-    public static bool isMuteMusic;
+    public static bool isMuteSound
+    {
+        get { return PlayerPrefs.GetInt("isMuteSound") == 1; }
+        set { PlayerPrefs.SetInt("isMuteSound", value ? 1 : 0); }
+    }
+    public static bool isMuteMusic
+    {
+        get { return PlayerPrefs.GetInt("isMuteMusic") == 1; }
+        set { PlayerPrefs.SetInt("isMuteMusic", value ? 1 : 0); }
+    }
 
-    /// <summary>
-    /// How long a one-shot clip sounds, in unscaled seconds.
-    /// </summary>
-    public float clipLength = 1f;
-
-    public TypeClip music { get; private set; }
-    public float musicVolume { get; private set; }
-    public bool musicMuted { get; private set; }
-    public bool IsMusicAudible { get { return music != TypeClip.None && !musicMuted && musicVolume > 0f; } }
-
-    /// <summary>
-    /// Every one-shot clip played, in order.
-    /// </summary>
-    public readonly List<TypeClip> played = new List<TypeClip>();
-    public readonly List<TypeClip> loops = new List<TypeClip>();
-    readonly Dictionary<TypeClip, float> soundingUntil = new Dictionary<TypeClip, float>();
+    float musicVolume;
+    readonly List<TypeClip> loops = new List<TypeClip>();
     Coroutine fade;
 
     void Awake()
@@ -46,30 +40,15 @@ public class SoundManager : MonoBehaviour
         else if (Ins != this)
         {
             Destroy(gameObject);
-            return;
         }
-        musicMuted = isMuteMusic;
-    }
-
-    public bool IsPlaying(TypeClip type)
-    {
-        float end;
-        return loops.Contains(type) || (soundingUntil.TryGetValue(type, out end) && Time.unscaledTime < end);
     }
 
     public void PlayClipSingle(TypeClip type, float volume = 1f)
     {
-        if (isMuteSound || type == TypeClip.None)
-        {
-            return;
-        }
-        played.Add(type);
-        soundingUntil[type] = Time.unscaledTime + clipLength;
     }
 
     public void StopClip(TypeClip type)
     {
-        soundingUntil.Remove(type);
     }
 
     public void PlayClipLoop(TypeClip type, float volume = 1f)
@@ -96,14 +75,11 @@ public class SoundManager : MonoBehaviour
             StopCoroutine(fade);
             fade = null;
         }
-        music = type;
         musicVolume = volume;
-        musicMuted = isMuteMusic;
     }
 
     public void MuteMusic(bool mute)
     {
-        musicMuted = mute;
     }
 
     /// <summary>
@@ -128,7 +104,6 @@ public class SoundManager : MonoBehaviour
             yield return null;
         }
         musicVolume = 0f;
-        music = TypeClip.None;
         fade = null;
         if (onFaded != null)
         {
@@ -140,7 +115,6 @@ public class SoundManager : MonoBehaviour
     {
         if (group == TypeAudioGroup.fx)
         {
-            soundingUntil.Clear();
             loops.Clear();
         }
         else

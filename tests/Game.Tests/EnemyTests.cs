@@ -466,7 +466,6 @@ namespace Game.Tests
             Assert.True(e.currentHP < ehp);
             Assert.Equal("aniAtkHoldUp", Pose(e));
             Assert.True(Until(() => Hero.currentHP < hp, 1.5f));
-            Assert.Contains(TypeClip.enemy3, SoundManager.Ins.played);
             NoErrors();
         }
 

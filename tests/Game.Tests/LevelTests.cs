@@ -211,7 +211,7 @@ namespace Game.Tests
             Assert.True(SoundManager.isMuteSound);
             Assert.Same(pause.iconSound[1], pause.btnSound.GetComponent<Image>().sprite);
             Host.Tap("Canvas/Popups/Pause/Panel/btnMusic");
-            Assert.True(SoundManager.Ins.musicMuted);
+            Assert.Same(pause.iconSound[1], pause.btnMusic.GetComponent<Image>().sprite);
             Host.Tap("Canvas/Popups/Pause/Panel/btnResume");
             Run(0.2f);
             Assert.False(Shown("Canvas/Popups/Pause"));

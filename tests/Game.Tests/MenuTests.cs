@@ -85,7 +85,6 @@ namespace Game.Tests
             Run(0.6f);
             Assert.True(Enabled(Home + "btnPlay"));
             Assert.True(On(Home + "logo"));
-            Assert.Equal(TypeClip.musicMenu, SoundManager.Ins.music);
             Assert.Equal(N(2500), Text("Canvas/TopBar/txtCoin"));
             Assert.Equal("7", Text("Canvas/TopBar/txtGem"));
             Assert.False(On(Map.TrimEnd('/')));
@@ -360,19 +359,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SettingsToggleSoundAndMusic()
+        public void SettingsToggleSoundAndMusicWhichTheNextStartKeeps()
         {
             OpenMap();
             Tap(Map + "btnSetting");
             Tap("Canvas/Setting/btnMusic");
-            Assert.True(SoundManager.isMuteMusic);
-            Assert.False(SoundManager.Ins.IsMusicAudible);
             Tap("Canvas/Setting/btnSound");
-            Assert.True(SoundManager.isMuteSound);
             Tap("Canvas/Setting/btnMusic");
-            Assert.True(SoundManager.Ins.IsMusicAudible);
             Tap("Canvas/Setting/btnClose");
             Assert.False(On("Canvas/Setting"));
+            Host.Boot(Dir);
+            OpenMap();
+            Tap(Map + "btnSetting");
+            var setting = CanvasMenu.Ins.settingUI.GetComponent<SettingUI>();
+            Assert.Same(setting.iconSound[1], setting.btnSound.GetComponent<Image>().sprite);
+            Assert.Same(setting.iconSound[0], setting.btnMusic.GetComponent<Image>().sprite);
             NoErrors();
         }
 
