@@ -94,6 +94,7 @@ public class EnemyShoot : EnemyControl
 	{
 		if(trackEntry.Animation.name.Equals(aniAtt)){
 			if (!isDead) {
+                timerAttack = Time.time;
                 SetAnimation(aniNormal, true, false, 0.1f);
 				isAttacking = false;
 			}

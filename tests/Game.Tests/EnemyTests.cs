@@ -452,6 +452,8 @@ namespace Game.Tests
             Assert.True(Mathf.Abs(e.transform.position.x - Hero.transform.position.x) > 4);
             Host.Hold("MoveRight", 0.6f);
             Assert.True(Until(() => Shots("BulletEnemy2").Any(b => DG.Tweening.DOTween.IsTweening(b.transform)), 4));
+            Assert.True(Until(() => Pose(e) != "aniAtt", 3));
+            Assert.False(Until(() => Pose(e) == "aniAtt", e.timeAttack - 0.1f));   // the next shot waits its time
             NoErrors();
         }
 
