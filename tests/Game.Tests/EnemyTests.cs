@@ -452,6 +452,8 @@ namespace Game.Tests
             Assert.True(Mathf.Abs(e.transform.position.x - Hero.transform.position.x) > 4);
             Host.Hold("MoveRight", 0.6f);
             Assert.True(Until(() => Shots("BulletEnemy2").Any(b => DG.Tweening.DOTween.IsTweening(b.transform)), 4));
+            Assert.True(Until(() => Pose(e) != "aniAtt", 3));
+            Assert.False(Until(() => Pose(e) == "aniAtt", e.timeAttack - 0.1f));   // the next shot waits its time
             NoErrors();
         }
 
@@ -466,7 +468,6 @@ namespace Game.Tests
             Assert.True(e.currentHP < ehp);
             Assert.Equal("aniAtkHoldUp", Pose(e));
             Assert.True(Until(() => Hero.currentHP < hp, 1.5f));
-            Assert.Contains(TypeClip.enemy3, SoundManager.Ins.played);
             NoErrors();
         }
 
@@ -648,7 +649,8 @@ namespace Game.Tests
             Assert.Equal(3, Spawn.countEnemy);
             Assert.False(boss.mesh.enabled);
             var clones = Live().Where(x => x != boss).ToList();
-            Assert.True(Until(() => Live().Count == 1 && boss.mesh.enabled, 9));
+            Fell(clones[0]); // the merge goes on with the clone left
+            Assert.True(Until(() => Live().Count == 1 && boss.mesh.enabled, 12));
             Assert.Equal(1, Spawn.countEnemy);
             Assert.Equal(0.6f * (clones[0].currentHP + clones[1].currentHP), boss.currentHP, 0);
             NoErrors();

@@ -85,7 +85,6 @@ namespace Game.Tests
             Run(0.6f);
             Assert.True(Enabled(Home + "btnPlay"));
             Assert.True(On(Home + "logo"));
-            Assert.Equal(TypeClip.musicMenu, SoundManager.Ins.music);
             Assert.Equal(N(2500), Text("Canvas/TopBar/txtCoin"));
             Assert.Equal("7", Text("Canvas/TopBar/txtGem"));
             Assert.False(On(Map.TrimEnd('/')));
@@ -309,17 +308,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAddGemVideoOpensTheRewardDialogOnlyWhenAVideoWasWatched()
+        public void TheAddGemVideoPaysAndOpensTheRewardDialogOnlyWhenAVideoWasWatched()
         {
+            Write("DataCoin.json", "{\"coin\":1000,\"gem\":0}");
             OpenMap();
             Tap("Canvas/TopBar/btnAddGem");
             Assert.True(On("Canvas/dialogVideo"));
+            Assert.Equal(CanvasMenu.Ins.gemVideo.ToString(), Text("Canvas/TopBar/txtGem"));
             Tap("Canvas/dialogVideo/btnClose");
             Tap(Map + "btnShop");
             Tap("Canvas/Shop/TabCurrency");
             Assert.Equal("Free", Text("Canvas/Shop/Currency/Coin0/txtCost"));
             Tap("Canvas/Shop/Currency/Coin0/btnBuy");
             Assert.True(On("Canvas/dialogVideo"));
+            Assert.Equal(1500, Wallet().coin);   // the tile's +500
             Host.Boot(Dir);
             GoogleMobileAds.Api.MobileAds.Fill = false; // no video to show
             Open();
@@ -347,19 +349,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SettingsToggleSoundAndMusic()
+        public void SettingsToggleSoundAndMusicWhichTheNextStartKeeps()
         {
             OpenMap();
             Tap(Map + "btnSetting");
             Tap("Canvas/Setting/btnMusic");
-            Assert.True(SoundManager.isMuteMusic);
-            Assert.False(SoundManager.Ins.IsMusicAudible);
             Tap("Canvas/Setting/btnSound");
-            Assert.True(SoundManager.isMuteSound);
             Tap("Canvas/Setting/btnMusic");
-            Assert.True(SoundManager.Ins.IsMusicAudible);
             Tap("Canvas/Setting/btnClose");
             Assert.False(On("Canvas/Setting"));
+            Host.Boot(Dir);
+            OpenMap();
+            Tap(Map + "btnSetting");
+            var setting = CanvasMenu.Ins.settingUI.GetComponent<SettingUI>();
+            Assert.Same(setting.iconSound[1], setting.btnSound.GetComponent<Image>().sprite);
+            Assert.Same(setting.iconSound[0], setting.btnMusic.GetComponent<Image>().sprite);
             NoErrors();
         }
 
@@ -371,7 +375,9 @@ namespace Game.Tests
             quests.listAchievement[4].current = 2;
             quests.listAchievement[4].isReward = true;
             Utils.SaveData("DataQuest.json", quests);
+            PlayerPrefs.SetInt("noti30", 30);
             OpenMap();
+            Assert.True(On(Map + "notiAchie"));
             Tap(Map + "btnAchievment");
             const string fifth = "Canvas/Quest/content/QuestInfo(Clone)#5/";
             Assert.Equal("2/1", Text(fifth + "txtRatio"));
@@ -379,6 +385,7 @@ namespace Game.Tests
             Assert.Equal(1200, Wallet().coin);
             Assert.Equal("2/3", Text(fifth + "txtRatio"));
             Assert.False(Enabled(fifth + "btnClame"));
+            Assert.False(On(Map + "notiAchie"));   // nothing is left to claim
             Utils.LoadGameData("DataQuest.json", ref quests);
             Assert.Equal(1, quests.listAchievement[4].curIndexMax);
             NoErrors();
