@@ -4,9 +4,8 @@
 // the MeshRenderer beside it; the hp bar (parentHeal/barHeal), the hp-number and blood points, the
 // stun icon; the attack hitboxes (triggerAtt: a trigger box with a DamageController of the enemy,
 // tag "AttackEnemy" on layer 17, off until the class's Spine event opens it). An enemy faces -x
-// unrotated, so the points in front of it sit at negative local x. Normal enemies stand on their
-// pivot (they spawn at the hero's height); the bosses spawn at the world origin, so their pivot is
-// the centre of a body 3.4 high whose feet are at local y -1.7, the hero's spawn height.
+// unrotated, so the points in front of it sit at negative local x. Every enemy, boss too, stands on
+// its pivot (they spawn at the hero's height).
 // Skeleton data: the [SpineAnimation]/[SpineEvent] fields keep their field names (Kit.Wire), so the
 // animations and events below are named after the fields; each event sits in the animation whose
 // handler expects it. Animations not listed play the default 0.6 s with no events.
@@ -261,15 +260,15 @@ namespace Play
                 e.isEnemyChild = child;
                 e.attackSkill1 = 40; e.cooldownSkill1 = 10f; e.cooldownSkill2 = 12f; e.cooldownSkill3 = 8f; e.cooldownAttack2 = 2f;
                 e.offsetSkill1 = 5f; e.ofssetAtk2 = 1f; e.durationSkill2 = 6f; e.durationSkill3 = 6f;
-                e.posEffectAtk1 = Point(g, "posEffectAtk1", -3.5f, -1f);
+                e.posEffectAtk1 = Point(g, "posEffectAtk1", -3.5f, 0.7f);
                 e.posSkill = new Transform[4];
-                for (int i = 0; i < 4; i++) e.posSkill[i] = Point(g, "posSkill" + i, -1.2f * (i + 1), -1f);
+                for (int i = 0; i < 4; i++) e.posSkill[i] = Point(g, "posSkill" + i, -1.2f * (i + 1), 0.7f);
                 e.effectAtk1 = atk1;
                 e.effectSkill1 = skill1;
                 e.effectSkill2 = Kit.Obj<_2dxFX_Teleportation>("effectSkill2", g.transform, false);
                 e.effectSkill3 = Kit.Go("effectSkill3", g.transform, false);
                 e.EnemySkill2 = clone ?? Kit.Go("EnemySkill2", g.transform, false);
-                Hits(e, Hit(e, "slam", -1.5f, -1f, 2f, 1.5f));
+                Hits(e, Hit(e, "slam", -1.5f, 0.7f, 2f, 1.5f));
                 Skeleton(e, "boss4", "aniNormal 1; aniRun 1; aniAtt .8 eventAtt1@.4; aniAtk2 .8 eventAtt1@.4 eventMoveEnd@.6; aniSkill1 1 eventAtt1@.3; aniSkill3 .6 eventAtt1@.3; aniHit .4; aniFall .5; aniUp .5; aniDie 1.2");
             });
         }
@@ -306,8 +305,8 @@ namespace Play
                 e.attackAtk2 = 30; e.attackSkill1 = 50; e.attackSkill2 = 30; e.attackSkill3 = 30;
                 e.cooldownSkill1 = 6f; e.cooldownSkill2 = 20f; e.cooldownSkill3 = 12f; e.cooldownAttack2 = 4f;
                 e.offsetAtk2 = 4f; e.velocityMove = 10f; e.numOfEgg = 3;
-                e.posAtk2 = Point(g, "posAtk2", -1.5f, -1f);
-                e.posSkill2 = new[] { Point(g, "posSkill2_0", -6f, -1.7f), Point(g, "posSkill2_1", -2f, -1.7f) };
+                e.posAtk2 = Point(g, "posAtk2", -1.5f, 0.7f);
+                e.posSkill2 = new[] { Point(g, "posSkill2_0", -6f, 0f), Point(g, "posSkill2_1", -2f, 0f) };
                 e.objSkill = silkSkill;
                 e.egg = egg;
                 Skeleton(e, "boss5", "aniNormal 1; aniRun 1; aniAtt .6 eventAtt1@.3; aniAtk2 .8 eventAtt1@.4; aniSkill1 .8 eventMove@.2 eventMoveEnd@.7; " +
@@ -338,7 +337,7 @@ namespace Play
             var box = g.AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = boss ? new Vector2(2f, 3.4f) : new Vector2(1f, 1.6f);
-            box.offset = boss ? Vector2.zero : new Vector2(0, 0.8f);
+            box.offset = boss ? new Vector2(0, 1.7f) : new Vector2(0, 0.8f);
             var e = g.AddComponent<T>();
             e.typeCharacter = TypeCharacter.Enemy;
             e.nameEnemy = g.name;
@@ -349,7 +348,7 @@ namespace Play
             e.offsetXAtt = offsetAtt; e.offsetXMoveBack = 0.5f;
             e.isCanFall = !boss;
             e.timeShock = 1f;
-            float top = boss ? 2f : 1.8f;
+            float top = boss ? 3.7f : 1.8f;
             var sk = Kit.Obj<SkeletonAnimation>("skeleton", g.transform);
             e.mesh = sk.gameObject.AddComponent<MeshRenderer>();
             e.mesh.materials = new[] { new Material((Shader)null) { name = g.name } };
@@ -358,7 +357,7 @@ namespace Play
             e.parentHeal.transform.localPosition = new Vector3(0, top + 0.2f);
             e.barHeal = Kit.Obj<_2dxFX_Clipping>("barHeal", e.parentHeal.transform);
             e.posShowLostHp = Point(g, "posShowLostHp", 0, top);
-            e.posBlood = Point(g, "posBlood", 0, boss ? 0 : 0.8f);
+            e.posBlood = Point(g, "posBlood", 0, boss ? 1.7f : 0.8f);
             e.effectStun = Kit.Go("effectStun", g.transform, false);
             e.effectStun.transform.localPosition = new Vector3(0, top + 0.4f);
             e.triggerAtt = new GameObject[0];

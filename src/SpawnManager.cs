@@ -494,13 +494,12 @@ public class SpawnManager : MonoBehaviour
         {
             for (int j = 0; j < count; j++)
             {
+                // Enemies and bosses alternate sides, landing 9-10 units right of the hero, then
+                // left.
+                isChangePos = !isChangePos;
+                position = isChangePos ? playerControl.transform.position + new Vector3(UnityEngine.Random.Range(9, 11), 0) : playerControl.transform.position + new Vector3(-UnityEngine.Random.Range(9, 11), 0);
                 if (!enemyInfo.isBoss)
                 {
-                    // Normal enemies alternate sides, landing 9-10 units right of the hero, then
-                    // left.
-                    isChangePos = !isChangePos;
-                    position = isChangePos ? playerControl.transform.position + new Vector3(UnityEngine.Random.Range(9, 11), 0) : playerControl.transform.position + new Vector3(-UnityEngine.Random.Range(9, 11), 0);
-
                     GameObject cloneEff = ObjectPoolExtensions.Spawn(GameManager.Ins.prefabControl.efectSpawnEnemy, position);
                     cloneEff.GetComponent<EffectSkill>().Play();
 
@@ -541,8 +540,6 @@ public class SpawnManager : MonoBehaviour
                 }
                 else
                 {
-                    // Bosses reuse the position of the previous normal enemy; if none came first
-                    // that is Vector2.zero.
                     StartCoroutine(SpawnBoss(enemyPrefab, position, i, currentWave));
                 }
             }

@@ -130,7 +130,7 @@ namespace Game.Tests
             Assert.Empty(Live());
             Assert.True(Until(() => Live().Count == 1, 1));
             Assert.False(CanvasGamePlay.Ins.warning.activeSelf);
-            Assert.Equal(Vector3.zero, Enemy<Boss4>().transform.position);
+            Assert.InRange(Enemy<Boss4>().transform.position.x - Hero.transform.position.x, 9, 11);
             NoErrors();
         }
 
