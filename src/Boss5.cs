@@ -146,6 +146,7 @@ public class Boss5 : EnemyCloseFight
             {
                 if (timerSkill1 + cooldownSkill1 <= Time.time)
                 {
+                    attack = attackSkill1Level;
                     SetAnimation(aniSkill1, false);
                     isAttacking = true;
                 }

@@ -663,6 +663,9 @@ namespace Game.Tests
             Host.Hold("MoveRight", 1f);
             Assert.True(Until(() => Live().OfType<Boss5Egg>().Count() == 3, 8));
             Assert.Equal(4, Spawn.countEnemy);
+            var boss = Enemy<Boss5>();
+            Assert.True(Until(() => Pose(boss) == boss.aniSkill1, 3));   // after the poison
+            Assert.Equal(Kit.Get(boss, "attackSkill1Level"), boss.attack);   // the dash hits with its own value
             Func<int> spiders = () => Live().Count(x => x.name.StartsWith("spider"));
             Assert.True(Until(() => spiders() > 0, 4));
             Assert.Equal(4, Spawn.countEnemy);
@@ -673,7 +676,6 @@ namespace Game.Tests
             Assert.Equal(1 + hatched, Spawn.countEnemy);
             Run(3);
             Assert.Equal(hatched, spiders());
-            var boss = Enemy<Boss5>();
             Assert.True(Until(() => Mathf.Abs(boss.transform.position.x - Hero.transform.position.x) < 1f, 3));
             foreach (var spider in Live().Where(x => x.name.StartsWith("spider")).ToList()) while (!spider.isDead) Strike(spider, 0.2f);
             Assert.Equal(1, Spawn.countEnemy);
