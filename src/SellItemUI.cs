@@ -36,11 +36,15 @@ public class SellItemUI : MonoBehaviour
 
     /// <summary>
     /// RemoveItem grants coins and removes the item in memory; the bag is then saved and redrawn.
+    /// The equipped item stays, as the multi-sale leaves it out: the hero's save lists it.
     /// </summary>
     void OnClickBtnSell()
     {
         SoundManager.Ins.PlayClipSingle(TypeClip.click);
-        CanvasMenu.Ins.equip.equipStatic.gridSlotUI.RemoveItem(CanvasMenu.Ins.equip.equipStatic.itemSelect.id, CanvasMenu.Ins.equip.equipStatic.itemSelect.typeItemDetail, CanvasMenu.Ins.equip.equipStatic.itemSelect.id2, CanvasMenu.Ins.equip.equipStatic.itemSelect.index, CanvasMenu.Ins.equip.equipStatic.itemSelect.index2);
+        if (!CanvasMenu.Ins.equip.equipStatic.itemSelect.IsEquip())
+        {
+            CanvasMenu.Ins.equip.equipStatic.gridSlotUI.RemoveItem(CanvasMenu.Ins.equip.equipStatic.itemSelect.id, CanvasMenu.Ins.equip.equipStatic.itemSelect.typeItemDetail, CanvasMenu.Ins.equip.equipStatic.itemSelect.id2, CanvasMenu.Ins.equip.equipStatic.itemSelect.index, CanvasMenu.Ins.equip.equipStatic.itemSelect.index2);
+        }
         CanvasMenu.Ins.equip.equipStatic.gridSlotUI.SaveDataItem();
         CanvasMenu.Ins.equip.equipStatic.gridSlotUI.View();
         CanvasMenu.Ins.equip.equipStatic.LoadData();

@@ -193,6 +193,10 @@ namespace Game.Tests
             Assert.Contains(">216<", sell.txtCost.text);
             Tap(sell.btnSell);
             Assert.Equal(216, Saved<DataCoin>("DataCoin.json").coin);
+            Tap(Bag()[0]);   // the equipped sword is not sold
+            Tap(Static.detailGo.transform.Find("btnSellOne"));
+            Tap(sell.btnSell);
+            Assert.Equal(216, Saved<DataCoin>("DataCoin.json").coin);
             Assert.Equal(new[] { 1 }, Saved<DataItem2>("DataItem.json").listData.Select(i => i.id));
             Assert.Equal(new[] { "Sword +1" }, Shown());
             Done();
