@@ -175,10 +175,11 @@ public class UIGamePlay : MonoBehaviour
         // Rounds to whole numbers; 12.6 displays as "-13".
         txtClone.GetComponent<TMPro.TextMeshPro>().text = "-" + value.ToString("f0");
         txtClone.transform.DOMoveY(0.3f, 1.3f).SetRelative();
+        // The fade targets the text, so it ends with the text (a scene load destroys the pool).
         DOTween.To(x =>
         {
             txtClone.GetComponent<TMPro.TextMeshPro>().color = new Color(colorTemp.r, colorTemp.g, colorTemp.b, x);
-        }, 1f, 0, 1f).SetDelay(0.6f).OnComplete(() =>
+        }, 1f, 0, 1f).SetTarget(txtClone.GetComponent<TMPro.TextMeshPro>()).SetDelay(0.6f).OnComplete(() =>
         {
             txtClone.Recycle();
         });

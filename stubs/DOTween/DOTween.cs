@@ -25,7 +25,7 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal readonly object target;
+        internal object target;
         readonly float duration;
         /// <summary>Reads the start values (given whether the end is relative) and returns what sets the value for a factor (0 start, 1 end).</summary>
         readonly Func<bool, Action<float>> startup;
@@ -201,6 +201,7 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         /// <summary>loops is the number of cycles; -1 loops for ever.</summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween

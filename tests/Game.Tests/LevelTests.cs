@@ -279,6 +279,8 @@ namespace Game.Tests
             EnterArena();
             ClearLevel();
             Assert.Equal(0, Engine.ActiveScene);
+            Run(1);
+            Assert.DoesNotContain("DOTween", Log.ToString());   // no fade of a damage number the load destroyed
             Assert.Equal(1, PlayerPrefs.GetInt("IntroStart"));
             Assert.Empty(Engine.Errors);
         }
