@@ -64,7 +64,7 @@ public class InAppInfo : MonoBehaviour
             isSuccess = CanvasMenu.Ins.SaveDataGem(-cost);
             if (!isSuccess)
             {
-                CanvasMenu.Ins.shopUI.dialogBuyCoin.SetText(0);
+                CanvasMenu.Ins.shopUI.dialogBuyCoin.SetText(TypeCoin.Gem);
             }
             else
             {

@@ -481,7 +481,7 @@ namespace Game.Tests
             Assert.Equal(N(2000), Text("Canvas/TopBar/txtCoin"));
             Tap("Canvas/Shop/Currency/Coin1/btnBuy");
             Tap("Canvas/Shop/DialogBuy/Yes");
-            Assert.Equal("Do you want to buy more coin?", Text("Canvas/DialogBuyCoin/txtContent"));
+            Assert.Equal("Do you want to buy more gem?", Text("Canvas/DialogBuyCoin/txtContent"));   // the gems fell short
             Assert.Equal((2000L, 5L), (Wallet().coin, Wallet().gem));
             NoErrors();
         }
