@@ -22,9 +22,6 @@ public class API : MonoBehaviour
 
     const string DeveloperPage = "https://play.google.com/store/apps/dev?id=DEVELOPER_ID";
 
-    /// <summary>The ad unit ids come from here when it is set.</summary>
-    public GameConfig gameConfig;
-
     private BannerView banner;
     private InterstitialAd interstitial;
     private RewardedAd rewarded;
@@ -81,7 +78,7 @@ public class API : MonoBehaviour
         }
         if (banner == null)
         {
-            banner = new BannerView(gameConfig != null ? gameConfig.ID_BANNER : string.Empty, AdSize.Banner, AdPosition.Bottom);
+            banner = new BannerView(string.Empty, AdSize.Banner, AdPosition.Bottom);
         }
         if (!banner.IsLoaded())
         {
@@ -100,7 +97,7 @@ public class API : MonoBehaviour
 
     void RequestInterstitial()
     {
-        interstitial = new InterstitialAd(gameConfig != null ? gameConfig.ID_FULL : string.Empty);
+        interstitial = new InterstitialAd(string.Empty);
         interstitial.OnAdClosed += OnFullClosed;
         interstitial.LoadAd(NewRequest());
     }
@@ -137,7 +134,7 @@ public class API : MonoBehaviour
 
     void RequestRewarded()
     {
-        rewarded = new RewardedAd(gameConfig != null ? gameConfig.ID_REWARD : string.Empty);
+        rewarded = new RewardedAd(string.Empty);
         rewarded.OnUserEarnedReward += (sender, reward) => rewardEarned = true;
         rewarded.OnAdClosed += OnRewardClosed;
         rewarded.LoadAd(NewRequest());

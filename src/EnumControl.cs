@@ -18,7 +18,7 @@ public enum EnemyState
 [System.Serializable]
 public enum EventID
 {
-    None, ChangColor, AddScore, Quest, UpdateUI, LevelUp, SpawnWave, notification, UpdateUiShop, Reward, KillEnemyBoss2
+    None, ChangColor, AddScore, Quest, UpdateUI, LevelUp, SpawnWave, notification, UpdateUiShop, Reward
 }
 
 [System.Serializable]

@@ -17,22 +17,5 @@ public class OverridableMonoBehaviour : OverridableMonoBehaviour1
     {
     }
 
-    /// <summary>
-    /// After Register, ManagerUpdate calls this once a frame; unless a subclass overrides it, it
-    /// runs UpdateMe. FixedUpdateMe and LateUpdateMe come from UpdateManager.
-    /// </summary>
-    public override void UpdateMe1()
-    {
-        UpdateMe();
-    }
-
-    public virtual void FixedUpdateMe()
-    {
-    }
-
-    public virtual void LateUpdateMe()
-    {
-    }
-
 
 }
