@@ -35,7 +35,10 @@ public class EquipSkill : MonoBehaviour {
     public void LoadData()
     {
         heroInfo = DataControl.Ins.dataHero.FindHero(MapControl.Ins.heroType);
-        for (int i = 0; i < gridSkill.Length; i++) gridSkill[i].Init(heroInfo.dataSkill.listSkill[i].icon, heroInfo.dataSkill.listSkill[i].mName);
+        for (int i = 0; i < gridSkill.Length; i++)
+        {
+            gridSkill[i].Init(heroInfo.dataSkill.listSkill[i].icon, heroInfo.dataSkill.listSkill[i].mName);
+        }
         OnClickSkill(0);
 
     }

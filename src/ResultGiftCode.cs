@@ -12,7 +12,10 @@ public class ResultGiftCode : MonoBehaviour
         // The previous code's rewards go back to the pool first.
         for (int j = 0; j < parent.Length; j++)
         {
-            for (int k = parent[j].childCount - 1; k >= 0; k--) { parent[j].GetChild(k).gameObject.Recycle(); }
+            for (int k = parent[j].childCount - 1; k >= 0; k--)
+            {
+                parent[j].GetChild(k).gameObject.Recycle();
+            }
         }
         for (int i = 0; i < itemGiftCodeDatas.Length; i++)
         {
