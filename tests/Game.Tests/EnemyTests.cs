@@ -10,11 +10,8 @@ namespace Game.Tests
 {
     /// <summary>Scene 1's waves, enemies, bosses and their shots, played through the level files as the map
     /// starts them (level1NN.json: one enemy of type NN), the hero driven by the on-screen controls.</summary>
-    public class EnemyTests : GameTest
+    public class EnemyTests : LevelTest
     {
-        static SpawnManager Spawn => GameManager.Ins.spawnManager;
-        static PlayerControl Hero => Spawn.playerControl;
-
         /// <summary>Scene 1 for level&lt;n&gt;.json, started as the map starts a level; the hero walks into the arena.</summary>
         void Play(int n, bool walkIn = true, ModeGame mode = ModeGame.Campaign)
         {
@@ -25,29 +22,16 @@ namespace Game.Tests
             MapControl.Ins.level = (n - 1) % 10;
             MapControl.Ins.modeGame = mode;
             Engine.LoadScene(1);
-            Assert.True(Until(() => GameManager.Ins.gameState == GameState.playing, 6));
+            WaitUntil(() => GameManager.Ins.gameState == GameState.playing, 6);
             // The test levels lie past the map's stages: the win pays as the first level.
             MapControl.Ins.stage = MapControl.Ins.level = 0;
             if (walkIn) Host.Hold("MoveRight", 0.3f);
-        }
-
-        /// <summary>Runs frames until the condition holds (true) or the seconds pass (false).</summary>
-        static bool Until(Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds / Engine.FrameStep; i++)
-            {
-                if (done()) return true;
-                Engine.Step();
-            }
-            return done();
         }
 
         /// <summary>The enemies on screen (alive or falling).</summary>
         static List<EnemyControl> Live() => Engine.AllLive()
             .Where(g => g.activeInHierarchy && g.transform.parent == null)
             .Select(g => g.GetComponent<EnemyControl>()).Where(e => e != null).ToList();
-
-        static List<EnemyControl> Alive() => Live().Where(e => !e.isDead).ToList();
 
         static T Enemy<T>() where T : EnemyControl => Live().OfType<T>().First();
 
@@ -56,14 +40,14 @@ namespace Game.Tests
         static List<GameObject> Shots(string name) => Engine.AllLive().Where(g => g.activeInHierarchy && g.name.StartsWith(name)).ToList();
 
         /// <summary>The hero turns to the enemy and attacks for the seconds.</summary>
-        static void Strike(EnemyControl e, float seconds = 0.5f)
+        void Strike(EnemyControl e, float seconds = 0.5f)
         {
             Host.Hold(e.transform.position.x > Hero.transform.position.x ? "MoveRight" : "MoveLeft", Engine.FrameStep);
             Host.Hold("Attack", seconds);
         }
 
         /// <summary>The hero fights until the arena is clear (or the seconds pass).</summary>
-        static bool ClearArena(float seconds)
+        bool ClearArena(float seconds)
         {
             float end = Time.time + seconds;
             while (Spawn.countEnemy > 0 && Time.time < end)
@@ -79,7 +63,7 @@ namespace Game.Tests
         /// <summary>A blow that fells the enemy, once its spawn grace is over (for the rules, not the fights).</summary>
         static void Fell(EnemyControl e)
         {
-            Assert.True(Until(() => (bool)Kit.Get(e, "canStart"), 1));
+            WaitUntil(() => (bool)Kit.Get(e, "canStart"), 1);
             e.TakeDamage(new DamageAttack { damage = 1e6f, canHurt = true });
             Engine.Step();
         }
@@ -113,7 +97,7 @@ namespace Game.Tests
             Assert.False(cp.checkMid.activeSelf);
             Assert.False(CanvasGamePlay.Ins.imgDirection.activeSelf);
             Assert.Equal("1", GameManager.Ins.uiGamePlay.txtWave.text);
-            Assert.True(Until(() => Live().Count == 2, 3));
+            WaitUntil(() => Live().Count == 2, 3);
             NoErrors();
         }
 
@@ -121,14 +105,14 @@ namespace Game.Tests
         public void FinalWaveBannerThenTheBossAfterAWarning()
         {
             Play(100);
-            Assert.True(Until(() => Live().Count == 1, 3));
+            WaitUntil(() => Live().Count == 1, 3);
             Assert.True(ClearArena(10));
-            Assert.True(Until(() => GameManager.Ins.uiGamePlay.finalWave.gameObject.activeSelf, 2));
+            WaitUntil(() => GameManager.Ins.uiGamePlay.finalWave.gameObject.activeSelf, 2);
             Assert.Equal(1, Spawn.currentWave);
-            Assert.True(Until(() => CanvasGamePlay.Ins.warning.activeSelf, 3));
+            WaitUntil(() => CanvasGamePlay.Ins.warning.activeSelf, 3);
             Run(3.5f);
             Assert.Empty(Live());
-            Assert.True(Until(() => Live().Count == 1, 1));
+            WaitUntil(() => Live().Count == 1, 1);
             Assert.False(CanvasGamePlay.Ins.warning.activeSelf);
             Assert.Equal(Vector3.zero, Enemy<Boss4>().transform.position);
             NoErrors();
@@ -138,18 +122,18 @@ namespace Game.Tests
         public void DeathsAndStraysAdvanceTheWavesToTheWin()
         {
             Play(99);
-            Assert.True(Until(() => Live().Count == 2, 3));
+            WaitUntil(() => Live().Count == 2, 3);
             Assert.True(ClearArena(15));
-            Assert.True(Until(() => Alive().Count == 1, 4));
+            WaitUntil(() => Enemies().Length == 1, 4);
             Assert.Equal(1, Spawn.currentWave);
-            var stray = Alive()[0];
+            var stray = Enemies()[0];
             float exp = Exp();
             stray.transform.position = Engine.Find("World/BoundRight").transform.position;
             Run(0.1f);
             Assert.False(stray.gameObject.activeSelf);
             Assert.Equal(0, Spawn.countEnemy);
             Assert.True(Exp() > exp);
-            Assert.True(Until(() => Win, 6));
+            WaitUntil(() => Win, 6);
             NoErrors();
         }
 
@@ -164,16 +148,16 @@ namespace Game.Tests
             Assert.InRange(map, 1, 10);
             while (Spawn.currentMapServival == 1)
             {
-                Assert.True(Until(() => Alive().Count > 0, 6));
-                foreach (var e in Alive()) Fell(e);
+                WaitUntil(() => Enemies().Length > 0, 6);
+                foreach (var e in Enemies()) Fell(e);
             }
             Assert.True(GameManager.Ins.uiGamePlay.imgClear.gameObject.activeSelf);
             Assert.NotEqual(map, (int)Kit.Get(Spawn, "randomOldMap"));
-            Assert.True(Until(() => GameManager.Ins.uiGamePlay.txtWave.text == "2" && Live().Count > 0, 6));
+            WaitUntil(() => GameManager.Ins.uiGamePlay.txtWave.text == "2" && Live().Count > 0, 6);
             Hero.TakeDamage(new DamageAttack { damage = 1e6f, canHurt = true, characterController = Live()[0] });
-            Assert.True(Until(() => CanvasGamePlay.Ins.popupControl.goMoreLive.gameObject.activeSelf, 9));
+            WaitUntil(() => CanvasGamePlay.Ins.popupControl.goMoreLive.gameObject.activeSelf, 9);
             Host.Tap("Canvas/Popups/MoreLive/btnNo");
-            Assert.True(Until(() => CanvasGamePlay.Ins.popupControl.gameover.gameObject.activeInHierarchy, 2));
+            WaitUntil(() => CanvasGamePlay.Ins.popupControl.gameover.gameObject.activeInHierarchy, 2);
             Assert.False(Win);
             NoErrors();
         }
@@ -182,7 +166,7 @@ namespace Game.Tests
         public void EnemiesScaleWithTheirLevelAndStartAfterAGrace()
         {
             Play(98);
-            Assert.True(Until(() => Live().Count == 2, 3));
+            WaitUntil(() => Live().Count == 2, 3);
             var e1 = Live().First(x => x.transform.localScale.x == 1);
             var e3 = Live().First(x => x.transform.localScale.x == 1.5f);
             e1.TakeDamage(new DamageAttack { damage = 1, canHurt = true });
@@ -202,14 +186,14 @@ namespace Game.Tests
         public void HitEnemyFlashesShowsItsBarAndFallsIntoThePoolWithItsRewards()
         {
             Play(101);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 8));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 8);
             var e = Enemy<EnemyCloseFight>();
             e.typeEventWhenDie = EventID.AddScore;
             bool posted = false;
             dorteDex.EventDispatcher.Instance.RegisterListener(EventID.AddScore, _ => posted = true);
             Host.Hold(e.transform.position.x > Hero.transform.position.x ? "MoveRight" : "MoveLeft", Engine.FrameStep);
             ETCInput.SetButton("Attack", true);
-            Assert.True(Until(() => e.currentHP < e.hp, 1));
+            WaitUntil(() => e.currentHP < e.hp, 1);
             ETCInput.SetButton("Attack", false);
             Assert.Same(e.shader[0], e.mesh.materials[0].shader);
             Assert.True(e.parentHeal.activeSelf);
@@ -225,14 +209,14 @@ namespace Game.Tests
             Assert.Equal("aniDie", Pose(e));
             Assert.Equal(e.coinDrop, Shots("ItemCoin").Count);
             Assert.True(Exp() > exp);
-            Assert.True(Until(() => !e.gameObject.activeSelf, 3));
+            WaitUntil(() => !e.gameObject.activeSelf, 3);
             Assert.Equal("ObjectPool", e.transform.parent.name);
             Assert.Equal(quests + 1, Quest());
             Assert.True(posted);
             NoErrors();
         }
 
-        static float Exp() => (float)Kit.Get(Hero, "totalExp");
+        float Exp() => (float)Kit.Get(Hero, "totalExp");
 
         static int Quest()
         {
@@ -247,15 +231,15 @@ namespace Game.Tests
         public void TwoPartWaveSendsTheRestWhenItsFirstPartIsThinned()
         {
             Play(97);
-            Assert.True(Until(() => Live().Count == 2, 3));
+            WaitUntil(() => Live().Count == 2, 3);
             Run(0.5f);
             Assert.Equal(2, Live().Count);
             Fell(Live()[0]);
             Assert.Equal(1, Spawn.countEnemy);
-            Assert.True(Until(() => Spawn.countEnemy == 3 && Live().Count(x => !x.isDead) == 3, 3));
-            foreach (var e in Alive()) Fell(e);
+            WaitUntil(() => Spawn.countEnemy == 3 && Live().Count(x => !x.isDead) == 3, 3);
+            foreach (var e in Enemies()) Fell(e);
             Assert.Equal(0, Spawn.countEnemy);
-            Assert.True(Until(() => Win, 6));
+            WaitUntil(() => Win, 6);
             NoErrors();
         }
 
@@ -291,7 +275,7 @@ namespace Game.Tests
                 b.timeMove = 0.2f;
             }).Spawn(new Vector3(5, -1.2f, 0));
             shot.GetComponent<BulletPlayer>().Move(1, -45f);
-            Assert.True(Until(() => (bool)Kit.Get(shot.GetComponent<BulletPlayer>(), "isGrounded"), 1));
+            WaitUntil(() => (bool)Kit.Get(shot.GetComponent<BulletPlayer>(), "isGrounded"), 1);
             var bounce = shot.transform.position;
             Run(0.2f);
             Assert.True(shot.transform.position.x > bounce.x + 0.5f);
@@ -318,8 +302,8 @@ namespace Game.Tests
         EnemyControl ReadyEnemy()
         {
             Play(101);
-            Assert.True(Until(() => Alive().Count == 1 && (bool)Kit.Get(Alive()[0], "canStart"), 4));
-            return Alive()[0];
+            WaitUntil(() => Enemies().Length == 1 && (bool)Kit.Get(Enemies()[0], "canStart"), 4);
+            return Enemies()[0];
         }
 
         [Fact]
@@ -335,7 +319,7 @@ namespace Game.Tests
             var spot = Shots("Area")[0];
             Assert.Equal(e.transform.position.x, spot.transform.position.x, 0);
             Assert.Same(Hero, spot.GetComponent<DamageController>().characterController);
-            Assert.True(Until(() => !spot.activeSelf, 0.5f));
+            WaitUntil(() => !spot.activeSelf, 0.5f);
 
             var ice = Made("IceShard", g => g.AddComponent<EffectSkill>());
             Made("Frost", g => { g.AddComponent<BoxCollider2D>().size = new Vector2(3, 3); var i = g.AddComponent<EffectIce>(); i.effect = ice; i.posY = -1.7f; }).Spawn(at);
@@ -347,7 +331,7 @@ namespace Game.Tests
             Assert.Equal(-1.7f, shard.y);
             var flash = Shots("Spark")[0];
             Assert.InRange(flash.transform.localScale.x, 0.15f, 0.2f);
-            Assert.True(Until(() => !flash.activeSelf, 0.5f));
+            WaitUntil(() => !flash.activeSelf, 0.5f);
             Assert.Equal(0.3f, flash.transform.localScale.x, 3);
 
             var seeker = Made("Seeker", g =>
@@ -369,14 +353,14 @@ namespace Game.Tests
         {
             ReadyEnemy();
             var boom = Made("Boom", g => g.AddComponent<SpriteRenderer>());
-            var lob = Enemies.Prefab(EnemyType.enemy2).GetComponent<EnemyShoot>().bullet.Spawn(Hero.transform.position + new Vector3(-3, 0.5f));
+            var lob = global::Play.Enemies.Prefab(EnemyType.enemy2).GetComponent<EnemyShoot>().bullet.Spawn(Hero.transform.position + new Vector3(-3, 0.5f));
             lob.GetComponent<MovementCurve>().Init();
-            Assert.True(Until(() => lob.GetComponent<Rigidbody2D>().isKinematic, 2));
+            WaitUntil(() => lob.GetComponent<Rigidbody2D>().isKinematic, 2);
             Assert.False(lob.GetComponent<Collider2D>().enabled);
             float y = lob.transform.position.y;
             Run(1.5f);
             Assert.Equal(y, lob.transform.position.y);
-            Assert.True(Until(() => !lob.activeSelf, 1.5f));
+            WaitUntil(() => !lob.activeSelf, 1.5f);
 
             var missile = Made("Missile", g =>
             {
@@ -387,7 +371,7 @@ namespace Game.Tests
                 m.Explosion = boom;
             }).Spawn(Hero.transform.position + new Vector3(4, 3));
             missile.GetComponent<Missile>().Shoot(true);
-            Assert.True(Until(() => !missile.activeSelf, 4));
+            WaitUntil(() => !missile.activeSelf, 4);
             Assert.Single(Shots("Boom"));
 
             var web = Made("Web", g => { g.AddComponent<BoxCollider2D>().isTrigger = true; var t = g.AddComponent<TriggerEnemy>(); t.tagTarget = "Player"; t.eff = boom; }).Spawn(Hero.transform.position + new Vector3(0, 1));
@@ -417,7 +401,7 @@ namespace Game.Tests
             Run(1);
             Assert.Equal(held, fx.transform.localPosition);
             fx.SetActive(true);
-            Assert.True(Until(() => fx.transform.localPosition == Vector3.zero, 1));
+            WaitUntil(() => fx.transform.localPosition == Vector3.zero, 1);
             NoErrors();
         }
 
@@ -427,13 +411,13 @@ namespace Game.Tests
         public void MeleeEnemyWalksUpStrikesAndFalls()
         {
             Play(101);
-            Assert.True(Until(() => Live().Count == 1, 3));
+            WaitUntil(() => Live().Count == 1, 3);
             var e = Enemy<EnemyCloseFight>();
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Hero.currentHP < hp, 8));
+            WaitUntil(() => Hero.currentHP < hp, 8);
             Assert.InRange(Mathf.Abs(e.transform.position.x - Hero.transform.position.x), 0.5f, 2f);
             Assert.True(ClearArena(10));
-            Assert.True(Until(() => CanvasGamePlay.Ins.popupControl.win.gameObject.activeSelf, 6));
+            WaitUntil(() => CanvasGamePlay.Ins.popupControl.win.gameObject.activeSelf, 6);
             NoErrors();
         }
 
@@ -441,17 +425,17 @@ namespace Game.Tests
         public void ShooterLobsFromAfarAndFiresStraightUpClose()
         {
             Play(102);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 6));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 6);
             var e = Enemy<EnemyShoot>();
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Shots("BulletEnemy2").Count > 0, 2));
+            WaitUntil(() => Shots("BulletEnemy2").Count > 0, 2);
             var shot = Shots("BulletEnemy2")[0].transform;
             float y0 = shot.position.y;
-            Assert.True(Until(() => shot.position.y > y0 + 0.3f, 0.5f));
-            Assert.True(Until(() => Hero.currentHP < hp, 3));
+            WaitUntil(() => shot.position.y > y0 + 0.3f, 0.5f);
+            WaitUntil(() => Hero.currentHP < hp, 3);
             Assert.True(Mathf.Abs(e.transform.position.x - Hero.transform.position.x) > 4);
             Host.Hold("MoveRight", 0.6f);
-            Assert.True(Until(() => Shots("BulletEnemy2").Any(b => DG.Tweening.DOTween.IsTweening(b.transform)), 4));
+            WaitUntil(() => Shots("BulletEnemy2").Any(b => DG.Tweening.DOTween.IsTweening(b.transform)), 4);
             NoErrors();
         }
 
@@ -459,13 +443,13 @@ namespace Game.Tests
         public void Enemy3HoldsItsSlamThroughHitsThenSlams()
         {
             Play(103);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtkHoldUp", 8));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtkHoldUp", 8);
             var e = Enemy<Enemy3>();
             float hp = Hero.currentHP, ehp = e.currentHP;
             Strike(e, 0.4f);
             Assert.True(e.currentHP < ehp);
             Assert.Equal("aniAtkHoldUp", Pose(e));
-            Assert.True(Until(() => Hero.currentHP < hp, 1.5f));
+            WaitUntil(() => Hero.currentHP < hp, 1.5f);
             Assert.Contains(TypeClip.enemy3, SoundManager.Ins.played);
             NoErrors();
         }
@@ -474,20 +458,20 @@ namespace Game.Tests
         public void Enemy4ChargesAcrossTheArena()
         {
             Play(104);
-            Assert.True(Until(() => Live().Count == 1, 3));
+            WaitUntil(() => Live().Count == 1, 3);
             var e = Enemy<Enemy4>();
             // Each time the hero steps out of its reach after a swing, it walks after him or charges.
             for (int i = 0; i < 6 && Pose(e) != "aniSkill1"; i++)
             {
-                Assert.True(Until(() => Pose(e) == "aniAtt", 8));
+                WaitUntil(() => Pose(e) == "aniAtt", 8);
                 Host.Hold("MoveLeft", 0.5f);
-                Until(() => Pose(e) == "aniSkill1" || Pose(e) == "aniAtt", 3);
+                WaitUntil(() => Pose(e) == "aniSkill1" || Pose(e) == "aniAtt", 3);
             }
             Assert.Equal("aniSkill1", Pose(e));
             Assert.Single(Shots("TxtSkill"));
-            Assert.True(Until(() => Pose(e) == "aniSkill3", 2));
+            WaitUntil(() => Pose(e) == "aniSkill3", 2);
             float x = e.transform.position.x, hp = Hero.currentHP;
-            Assert.True(Until(() => Pose(e) == "aniNormal", 3));
+            WaitUntil(() => Pose(e) == "aniNormal", 3);
             Assert.Equal(9f, Mathf.Abs(e.transform.position.x - x), 1);
             Assert.True(Hero.currentHP < hp);
             NoErrors();
@@ -497,10 +481,10 @@ namespace Game.Tests
         public void Enemy5DashesAndDodgesHalfTheHits()
         {
             Play(105);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 8));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniAtt", 8);
             var e = Enemy<Enemy5>();
             float x = e.transform.position.x, hp = Hero.currentHP;
-            Assert.True(Until(() => Pose(e) == "aniAtk3", 1));
+            WaitUntil(() => Pose(e) == "aniAtk3", 1);
             Assert.Equal(3f, Mathf.Abs(e.transform.position.x - x), 1);
             Assert.True(Hero.currentHP < hp);
             int dodged = 0, taken = 0;
@@ -519,16 +503,16 @@ namespace Game.Tests
         public void Enemy6CastsAnEffectThatFollowsTheHero()
         {
             Play(106);
-            Assert.True(Until(() => Shots("EffectFollow").Count == 1, 8));
+            WaitUntil(() => Shots("EffectFollow").Count == 1, 8);
             var e = Enemy<Enemy6>();
             var effect = Shots("EffectFollow")[0];
             float hp = Hero.currentHP, ex = e.transform.position.x;
             Host.Hold("MoveLeft", 1f);
-            Assert.True(Until(() => Mathf.Abs(effect.transform.position.x - Hero.transform.position.x) < 0.3f, 3));
+            WaitUntil(() => Mathf.Abs(effect.transform.position.x - Hero.transform.position.x) < 0.3f, 3);
             Run(1.5f);
             Assert.True(hp - Hero.currentHP >= 2 * e.attack - 0.01f);
             Assert.Equal(ex, e.transform.position.x);
-            Assert.True(Until(() => !effect.activeSelf, 3));
+            WaitUntil(() => !effect.activeSelf, 3);
             NoErrors();
         }
 
@@ -536,11 +520,11 @@ namespace Game.Tests
         public void Enemy7ShootsEveryThirdAttackAndBlinksAway()
         {
             Play(107);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill", 12));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill", 12);
             var e = Enemy<Enemy7>();
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Shots("BulletEnemy7").Count == 1, 1));
-            Assert.True(Until(() => Hero.currentHP < hp, 1));
+            WaitUntil(() => Shots("BulletEnemy7").Count == 1, 1);
+            WaitUntil(() => Hero.currentHP < hp, 1);
             Assert.Empty(Shots("BulletEnemy7"));
             bool blinked = false;
             for (int i = 0; i < 40 && !blinked && !e.isDead; i++)
@@ -549,7 +533,7 @@ namespace Game.Tests
                 blinked = e.effectDestroy.gameObject.activeSelf;
             }
             float x0 = e.transform.position.x;
-            Assert.True(Until(() => !e.effectDestroy.gameObject.activeSelf, 1));
+            WaitUntil(() => !e.effectDestroy.gameObject.activeSelf, 1);
             Assert.InRange(Mathf.Abs(e.transform.position.x - x0), 2.8f, 3.4f);
             Assert.True(blinked);
             NoErrors();
@@ -559,13 +543,13 @@ namespace Game.Tests
         public void Enemy8LeapsToTheHeroAndRaisesSpikes()
         {
             Play(108);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill", 8));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill", 8);
             var e = Enemy<Enemy8>();
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Pose(e) == "aniSkill2", 1));
+            WaitUntil(() => Pose(e) == "aniSkill2", 1);
             Assert.Equal(1.3f, Mathf.Abs(e.transform.position.x - Hero.transform.position.x), 1);
-            Assert.True(Until(() => Shots("EffectEnemy8").Count == 1, 1));
-            Assert.True(Until(() => Hero.currentHP < hp, 1));
+            WaitUntil(() => Shots("EffectEnemy8").Count == 1, 1);
+            WaitUntil(() => Hero.currentHP < hp, 1);
             Assert.True(hp - Hero.currentHP >= 1.5f * GameManager.GetDamage(1, e.attackStart) - 0.01f);
             NoErrors();
         }
@@ -574,10 +558,10 @@ namespace Game.Tests
         public void Enemy9ChargesThroughTheHero()
         {
             Play(109);
-            Assert.True(Until(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill1", 8));
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill1", 8);
             var e = Enemy<Enemy9>();
             float hp = Hero.currentHP, x = e.transform.position.x;
-            Assert.True(Until(() => Hero.currentHP < hp, 2));
+            WaitUntil(() => Hero.currentHP < hp, 2);
             Run(1);
             Assert.Equal(9f, Mathf.Abs(e.transform.position.x - x), 1);
             NoErrors();
@@ -587,9 +571,9 @@ namespace Game.Tests
         public void Enemy10ThrowsShotsAndSummonsASkeletonToKill()
         {
             Play(110);
-            Assert.True(Until(() => Live().Count == 2, 8));
+            WaitUntil(() => Live().Count == 2, 8);
             Assert.Equal(2, Spawn.countEnemy);
-            Assert.True(Until(() => Shots("ShotEnemy10").Count == 1, 3));
+            WaitUntil(() => Shots("ShotEnemy10").Count == 1, 3);
             var shot = Shots("ShotEnemy10")[0].transform;
             float y = shot.position.y;
             Run(0.2f);
@@ -605,11 +589,11 @@ namespace Game.Tests
         public void Enemy11SendsAFireballAfterTheHero()
         {
             Play(111);
-            Assert.True(Until(() => Shots("FireBall").Count == 1, 8));
+            WaitUntil(() => Shots("FireBall").Count == 1, 8);
             var ball = Shots("FireBall")[0].transform;
             float hp = Hero.currentHP;
             Host.Hold("MoveLeft", 0.8f);
-            Assert.True(Until(() => Hero.currentHP < hp, 4));
+            WaitUntil(() => Hero.currentHP < hp, 4);
             Assert.True(Vector2.Distance(ball.position, Hero.posHeal.position) < 1f || !ball.gameObject.activeSelf);
             NoErrors();
         }
@@ -618,14 +602,14 @@ namespace Game.Tests
         public void Enemy12RaisesASpikeUnderTheHero()
         {
             Play(112);
-            Assert.True(Until(() => Shots("Enemy12Skill").Count == 1, 8));
+            WaitUntil(() => Shots("Enemy12Skill").Count == 1, 8);
             var e = Enemy<Enemy12>();
             var spike = Shots("Enemy12Skill")[0];
             Assert.Equal(Hero.transform.position.x, spike.transform.position.x, 1);
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Hero.currentHP < hp, 1));
+            WaitUntil(() => Hero.currentHP < hp, 1);
             Assert.Equal(hp - 1.5f * GameManager.GetDamage(1, e.attackStart), Hero.currentHP, 1);
-            Assert.True(Until(() => !spike.activeSelf, 2));
+            WaitUntil(() => !spike.activeSelf, 2);
             NoErrors();
         }
 
@@ -635,20 +619,20 @@ namespace Game.Tests
         public void Boss4VolleysReflectsAndSplitsInTwo()
         {
             Play(113);
-            Assert.True(Until(() => CanvasGamePlay.Ins.warning.activeSelf, 3));
-            Assert.True(Until(() => Live().Count == 1, 5));
+            WaitUntil(() => CanvasGamePlay.Ins.warning.activeSelf, 3);
+            WaitUntil(() => Live().Count == 1, 5);
             var boss = Enemy<Boss4>();
             Assert.False(CanvasGamePlay.Ins.warning.activeSelf);
             float hp = Hero.currentHP;
-            Assert.True(Until(() => Shots("Boss4Skill1").Count > 0, 2));
-            Assert.True(Until(() => Hero.currentHP < hp, 1));
+            WaitUntil(() => Shots("Boss4Skill1").Count > 0, 2);
+            WaitUntil(() => Hero.currentHP < hp, 1);
             for (int i = 0; i < 10 && !boss.effectSkill3.activeSelf; i++) Strike(boss, 0.3f);
-            Assert.True(Until(() => boss.effectSkill3.activeSelf, 2));
-            Assert.True(Until(() => Live().Count == 3, 15));
+            WaitUntil(() => boss.effectSkill3.activeSelf, 2);
+            WaitUntil(() => Live().Count == 3, 15);
             Assert.Equal(3, Spawn.countEnemy);
             Assert.False(boss.mesh.enabled);
             var clones = Live().Where(x => x != boss).ToList();
-            Assert.True(Until(() => Live().Count == 1 && boss.mesh.enabled, 9));
+            WaitUntil(() => Live().Count == 1 && boss.mesh.enabled, 9);
             Assert.Equal(1, Spawn.countEnemy);
             Assert.Equal(0.6f * (clones[0].currentHP + clones[1].currentHP), boss.currentHP, 0);
             NoErrors();
@@ -659,10 +643,10 @@ namespace Game.Tests
         {
             Play(114);
             Host.Hold("MoveRight", 1f);
-            Assert.True(Until(() => Live().OfType<Boss5Egg>().Count() == 3, 8));
+            WaitUntil(() => Live().OfType<Boss5Egg>().Count() == 3, 8);
             Assert.Equal(4, Spawn.countEnemy);
             Func<int> spiders = () => Live().Count(x => x.name.StartsWith("spider"));
-            Assert.True(Until(() => spiders() > 0, 4));
+            WaitUntil(() => spiders() > 0, 4);
             Assert.Equal(4, Spawn.countEnemy);
             int hatched = spiders();
             foreach (var egg in Live().OfType<Boss5Egg>().ToList()) while (!egg.isDead && egg.gameObject.activeSelf) Strike(egg, 0.1f);
@@ -672,13 +656,13 @@ namespace Game.Tests
             Run(3);
             Assert.Equal(hatched, spiders());
             var boss = Enemy<Boss5>();
-            Assert.True(Until(() => Mathf.Abs(boss.transform.position.x - Hero.transform.position.x) < 1f, 3));
+            WaitUntil(() => Mathf.Abs(boss.transform.position.x - Hero.transform.position.x) < 1f, 3);
             foreach (var spider in Live().Where(x => x.name.StartsWith("spider")).ToList()) while (!spider.isDead) Strike(spider, 0.2f);
             Assert.Equal(1, Spawn.countEnemy);
             Host.Hold("MoveRight", 0.9f);
-            Assert.True(Until(() => Hero.isCatching, 10));
+            WaitUntil(() => Hero.isCatching, 10);
             Assert.Single(Shots("Boss5Catch"));
-            Assert.True(Until(() => !Hero.isCatching, 2));
+            WaitUntil(() => !Hero.isCatching, 2);
             NoErrors();
         }
     }
