@@ -1,10 +1,11 @@
 // The hero prefabs, as the HeroInfo assets reference them: each hero's PlayerControl subclass with
-// PlayerInput and a Rigidbody2D on a root tagged Player (layer Player, its body collider the one the
-// enemies hit and CheckMid finds), its skeleton (placeholder Spine data: the animations its fields
-// name, each event in the animations whose handlers read it), hitboxes (AttackPlayer objects with a
-// DamageController of an Actor pointing at the hero), skill effects and bullet prefabs. Every child
-// collider has a body of its own, so that only the body collider's touches reach the hero's
-// OnTriggerEnter2D (the engine also sends a child collider's touches to its body's object).
+// PlayerInput and a Rigidbody2D on a root tagged Player (layer Player, its solid body collider the one
+// the enemies hit, CheckMid finds and the walls stop), its skeleton (placeholder Spine data: the
+// animations its fields name, each event in the animations whose handlers read it), hitboxes
+// (AttackPlayer objects with a DamageController of an Actor pointing at the hero), skill effects and
+// bullet prefabs. Every child collider has a body of its own, so that only the body collider's
+// touches reach the hero's OnTriggerEnter2D (the engine also sends a child collider's touches to its
+// body's object).
 using System;
 using System.Linq;
 using Spine;
@@ -180,7 +181,6 @@ namespace Play
                 g.tag = "Player";
                 g.layer = Level.PlayerLayer;
                 var body = g.AddComponent<BoxCollider2D>();
-                body.isTrigger = true;
                 body.size = new Vector2(0.8f, 2);
                 body.offset = new Vector2(0, 1);
                 g.AddComponent<Rigidbody2D>().gravityScale = 0;

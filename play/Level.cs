@@ -90,13 +90,16 @@ namespace Play
             foreach (var layer in new[] { "Far", "Near" }) Kit.Obj<RepeatBG>(layer, survival.transform).speed = layer == "Far" ? 0.5f : 1.5f;
 
             // As CheckpointControl lays an arena out: the right wall distanceInCheckpoint from the left
-            // one, the mid trigger distanceCheckLeft inside it. The hero (at x -2.81) walks in.
+            // one, the mid trigger distanceCheckLeft inside it. The hero (at x -2.81, inside the left
+            // wall that is up from the start) walks right through the mid trigger.
             var control = Kit.Obj<CheckpointControl>("Checkpoints", world.transform);
+            control.distanceCheckLeft = 7f;
+            control.distanceInCheckpoint = 25.2f;
             var cp = Kit.Obj<Checkpoint>("Checkpoint1", control.transform);
-            cp.checkLeft = Wall("checkLeft", cp, -2f);
-            cp.checkRight = Wall("checkRight", cp, -2f + control.distanceInCheckpoint);
+            cp.checkLeft = Wall("checkLeft", cp, -8f);
+            cp.checkRight = Wall("checkRight", cp, -8f + control.distanceInCheckpoint);
             var mid = Kit.Obj<CheckMid>("checkMid", cp.transform);
-            mid.transform.localPosition = new Vector3(-2f + control.distanceCheckLeft, 0, 0);
+            mid.transform.localPosition = new Vector3(-8f + control.distanceCheckLeft, 0, 0);
             mid.sizeBox = new Vector2(1, 6);
             mid.layerPlayer = 1 << PlayerLayer;
             cp.checkMid = mid.gameObject;
@@ -151,12 +154,13 @@ namespace Play
             return p;
         }
 
-        /// <summary>A drop: thrown up, slowed by drag (there is no gravity), taken once its glow (eff,
-        /// which holds its trigger) comes on half a second later and touches the hero's pick-up area.</summary>
+        /// <summary>A drop: thrown up, slowed by drag, falls to the ground (its solid box), taken once its glow
+        /// (eff, which holds its trigger) comes on half a second later and touches the hero's pick-up area.</summary>
         static GameObject Item(string name, TypeItemDrop kind) => Kit.Prefab(name, g =>
         {
             g.AddComponent<SpriteRenderer>();
             g.AddComponent<Rigidbody2D>().drag = 6;
+            g.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
             var coin = g.AddComponent<CoinInGame>();
             coin.itemDrop = kind;
             Kit.Set(coin, "timetxt", 0.8f);

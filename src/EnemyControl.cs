@@ -745,8 +745,10 @@ public class EnemyControl : BaseCharacterController
         if (currentAnimation == aniNormal)
         {
             isAttacking = false;
+            isHiting = false;
         }
-        // Returning to idle clears the attack flag before the other gates are checked.
+        // Returning to idle clears the attack and hit flags before the other gates are checked (a
+        // fall cuts the hit clip short, so its end never clears the hit).
         if (isDead || isShocked || isAttacking || isFall || cantMove || isHiting || !canStart) return;
 
         float distanceValue = Mathf.Abs(transform.position.x - target.position.x);

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): 2D physics. Box and circle colliders; after each
 // fixed step, OnTriggerEnter2D goes to both objects of every pair of active colliders that has begun
-// to overlap; OverlapBox and CircleCast are geometric queries; a body's velocity moves it. No gravity
-// and no contacts.
+// to overlap; OverlapBox and CircleCast are geometric queries; a body's velocity, with gravity, moves
+// it; a moving body's solid (non-trigger) collider is kept out of the solid colliders that have no body
+// (ground, walls), as plain contact.
 using System;
 using System.Collections.Generic;
 
@@ -123,11 +124,13 @@ namespace UnityEngine
             foreach (var b in bodies.ToArray())
             {
                 if (b.destroyed || !b.simulated || !b.gameObject.activeInHierarchy) continue;
+                if (!b.isKinematic) b.velocity.y -= 9.81f * b.gravityScale * dt;
                 if (b.drag > 0) b.velocity *= 1f / (1f + b.drag * dt);
                 if (b.velocity.x != 0 || b.velocity.y != 0) b.transform.position += (Vector3)(b.velocity * dt);
                 if (b.angularVelocity != 0 && !b.freezeRotation) b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, 0, b.angularVelocity * dt);
             }
             var active = colliders.FindAll(c => c.Live);
+            Contacts(active.FindAll(c => !c.isTrigger));
             var now = new HashSet<long>();
             var enters = new List<KeyValuePair<Collider2D, Collider2D>>();
             var boxes = new Vector2[active.Count * 2];
@@ -150,6 +153,36 @@ namespace UnityEngine
             {
                 Deliver(p.Key, p.Value);
                 Deliver(p.Value, p.Key);
+            }
+        }
+
+        /// <summary>Pushes each moving body's solid colliders out of the solid ones that have no body, the shorter way,
+        /// and stops its velocity into them.</summary>
+        static void Contacts(List<Collider2D> solid)
+        {
+            var fixedOnes = solid.FindAll(c => c.attachedRigidbody == null);
+            foreach (var c in solid)
+            {
+                var b = c.attachedRigidbody;
+                if (b == null || b.isKinematic) continue;
+                foreach (var f in fixedOnes)
+                {
+                    c.Bounds(out var min, out var max);
+                    f.Bounds(out var fmin, out var fmax);
+                    float left = max.x - fmin.x, right = fmax.x - min.x, down = max.y - fmin.y, up = fmax.y - min.y;
+                    if (left <= 0 || right <= 0 || down <= 0 || up <= 0) continue;
+                    float dx = left < right ? -left : right, dy = down < up ? -down : up;
+                    if (Math.Abs(dx) < Math.Abs(dy))
+                    {
+                        b.transform.position += new Vector3(dx, 0, 0);
+                        if (b.velocity.x * dx < 0) b.velocity.x = 0;
+                    }
+                    else
+                    {
+                        b.transform.position += new Vector3(0, dy, 0);
+                        if (b.velocity.y * dy < 0) b.velocity.y = 0;
+                    }
+                }
             }
         }
 

@@ -98,6 +98,9 @@ namespace Game.Tests
             Assert.False(CanvasGamePlay.Ins.imgDirection.activeSelf);
             Assert.Equal("1", GameManager.Ins.uiGamePlay.txtWave.text);
             WaitUntil(() => Live().Count == 2, 3);
+            // The walls hold him in.
+            Host.Hold("MoveRight", 5);
+            Assert.True(Hero.transform.position.x < cp.checkRight.transform.position.x);
             NoErrors();
         }
 
@@ -533,8 +536,9 @@ namespace Game.Tests
                 blinked = e.effectDestroy.gameObject.activeSelf;
             }
             float x0 = e.transform.position.x;
-            WaitUntil(() => !e.effectDestroy.gameObject.activeSelf, 1);
+            WaitUntil(() => Mathf.Abs(e.transform.position.x - x0) > 2, 1);
             Assert.InRange(Mathf.Abs(e.transform.position.x - x0), 2.8f, 3.4f);
+            WaitUntil(() => !e.effectDestroy.gameObject.activeSelf, 1);
             Assert.True(blinked);
             NoErrors();
         }

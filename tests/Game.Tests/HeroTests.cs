@@ -53,7 +53,7 @@ namespace Game.Tests
             Assert.False(Hero.isSkill);
             // The camera follows the hero, within the first arena.
             var bounds = GameManager.Ins.cameraControl.mainCamera.GetComponent<ProCamera2DNumericBoundaries>();
-            Assert.Equal(-2f, bounds.LeftBoundary, 2);
+            Assert.Equal(-8f, bounds.LeftBoundary, 2);
             Assert.Equal(17.2f, bounds.RightBoundary, 2);
             Assert.Same(Hero.posFollow, ProCamera2D.Instance.CameraTargets.Single().TargetTransform);
             Assert.Empty(Engine.Errors);

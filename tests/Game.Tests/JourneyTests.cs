@@ -19,8 +19,8 @@ namespace Game.Tests
             Host.Command("wait 4");
             EnterArena();
             AttackUntil(() => Engine.ActiveScene == 0, 90);
-            Assert.Equal(2, PlayerPrefs.GetInt("IntroStart")); // the tutorial recorded (1), then the menu moved on to its own (2)
             Host.Command("wait 2");
+            Assert.Equal(2, PlayerPrefs.GetInt("IntroStart")); // the tutorial recorded (1), then the menu moved on to its own (2)
             Host.Command("tap Canvas/SelectLevel/listStage/Stage1/1");
             Host.Command("wait 1");
             Assert.Contains("Level 1 - Stage 1", Host.Show());

@@ -248,6 +248,8 @@ namespace Game.Tests
             extension.Utils.LoadGameData("DataMap.json", ref map);
             Assert.Equal(2, map.listStage[0].listLevel[0].status);
             Assert.Equal(1, map.listStage[0].listLevel[1].status);
+            // The coins the enemies dropped where he fought fell to his feet and were picked up.
+            Assert.True(hero.coinCollect > 0);
             int coins = hero.coinCollect + 100;
             WaitUntil(() => Shown("Canvas/Popups/Win/Panel/btnReward"));
             Assert.Equal(" " + coins, TextAt("Canvas/Popups/Win/Panel/txtCoin"));
