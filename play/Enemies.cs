@@ -245,6 +245,7 @@ namespace Play
                 e.cooldownSkill = 6f; e.offsetSkill = 4f;
                 e.posAtk = Point(g, "posAtk", -1f, 0.5f);
                 e.objSkill = spike;
+                AnimationHitbox.Bind(Hit(e, "hit", -0.8f, 0.8f, 1.4f, 1f), new[] { "aniAtt", "aniAtk2" }, 0.3f, 0.45f);
                 Skeleton(e, "enemy12", "aniNormal 1; aniRun 1; aniAtt .6 eventAtt1@.3; aniAtk2 .6 eventAtt1@.3; aniSkill11 .5; aniSkill12 .4; aniSkill13 .4; aniHit .4; aniFall .5; aniUp .5; aniDie 1 die@.5");
             });
         }
@@ -277,6 +278,8 @@ namespace Play
         static GameObject Boss5()
         {
             var catchPlayer = Kit.Once("effect.boss5Catch", () => Part("Boss5Catch", x => Skill5(x)));
+            // One prefab for both (Boss5.objSkill): the silk (with its trap) is out while the silk chain
+            // plays, the poison while the poison chain plays.
             var silkSkill = Kit.Once("effect.boss5Skill", () => Part("Boss5Skill", x =>
             {
                 var s = Skill5(x);
@@ -284,7 +287,12 @@ namespace Play
                 Box(silk, -2.5f, 0.3f, 4.5f, 0.6f);
                 Damage(silk, null);
                 silk.AddComponent<Boss5Trigger>().catchPlayer = catchPlayer;
-                s.damagePos = new[] { silk.transform };
+                AnimationHitbox.Bind(silk, new[] { s.aniSpawnStart, s.aniSpawnMidle, s.aniSpawnEnd }, 0, 2);
+                var poison = Kit.Go("poison", x.transform);
+                Box(poison, -2.5f, 0.5f, 4.5f, 1f);
+                Damage(poison, null);
+                AnimationHitbox.Bind(poison, new[] { s.aniSpawnPoisonStart, s.aniSpawnPoisonMidle, s.aniSpawnPoisonEnd }, 0, 2);
+                s.damagePos = new[] { silk.transform, poison.transform };
             }));
             var spider = Kit.Once("enemy.spider", () => Kit.Prefab("spider", y =>
             {

@@ -124,7 +124,8 @@ namespace Play
                 p.triggerAtt = new GameObject[0];
                 p.effectSkill3 = Go("effectSkill3", g, false);
                 p.posAtk = new[] { At("posAtk", g, 1, 1), At("posAtkHigh", g, 1, 1.4f), At("posAtkLow", g, 1, 0.6f) };
-                p.posCallEffectSkill = new[] { At("posRain", g, -2.25f, 7) };
+                // The rain of skill 5 falls 5 units: from here it reaches the ground, where it ends.
+                p.posCallEffectSkill = new[] { At("posRain", g, -2.25f, 4.5f) };
                 // The fall of skill 5: Player3Skill5 spawns it from the main hero's list and gives it no
                 // owner, so its template is a child of the hero and its clones point at him.
                 var fall = Go("BulletFall", g, false);
@@ -158,7 +159,7 @@ namespace Play
                 p.eventShake = Shake;
                 p.aniSkill = Skills("skill1", "skill2", "skill3", "skill4", "skill5");
                 p.triggerAtt = new GameObject[0];
-                AttackHitbox(g, p, Atk.Take(4).ToArray());
+                AttackHitbox(g, p, Atk.Take(4).Concat(new[] { "skill2", "skill5" }).ToArray());
                 p.effectSkill2 = Go("effectSkill2", g, false);
                 p.effectSkill3 = Go("effectSkill3", g, false);
                 p.posCallEffectSkill = new[] { At("posSkill1", g, 1, 1), At("posFan1", g, 1, 1, 20), At("posFan2", g, 1, 1, 10), At("posFan3", g, 1, 1, -10) };
@@ -258,17 +259,9 @@ namespace Play
             return g;
         }
 
-        /// <summary>The hitbox of the attack animations whose hits no script switches (Player2, Player5).</summary>
-        static void AttackHitbox(GameObject hero, PlayerControl owner, string[] animations)
-        {
-            var g = Hitbox("AttackHit", hero, new Vector2(1.2f, 1), new Vector2(2.4f, 2), owner);
-            g.SetActive(true);
-            var box = g.GetComponent<BoxCollider2D>();
-            box.enabled = false;
-            var follower = g.AddComponent<AnimationHitbox>();
-            follower.ani = hero.GetComponentInChildren<SkeletonAnimation>(true);
-            follower.animations = animations;
-        }
+        /// <summary>The hitbox of the attack (and skill) animations whose hits no script switches (Player2, Player5).</summary>
+        static void AttackHitbox(GameObject hero, PlayerControl owner, string[] animations) =>
+            AnimationHitbox.Bind(Hitbox("AttackHit", hero, new Vector2(1.2f, 1), new Vector2(2.4f, 2), owner), animations);
 
         /// <summary>A prefab whose every part is set here: the owner of its hits (DamageController's
         /// characterController) is left empty, for the hero that spawns it to set.</summary>
@@ -388,13 +381,27 @@ namespace Play
     /// <summary>
     /// Stands in for the Spine bounding-box attachments that some attack animations key (spine-unity's
     /// BoundingBoxFollower): the collider is on from `from` to `to` seconds into one of the named
-    /// animations. Player2's and Player5's scripts switch no hitbox for their normal hits.
+    /// animations. Player2's and Player5's scripts switch no hitbox for their normal hits (nor Player5's
+    /// for skills 2 and 5), Enemy12's none for its strikes, Boss5Skill none for its silk or poison.
     /// </summary>
     public class AnimationHitbox : MonoBehaviour
     {
         public SkeletonAnimation ani;
         public string[] animations = new string[0];
         public float from = 0.1f, to = 0.3f;
+
+        /// <summary>Keeps the hitbox g on with its collider off, for the skeleton of g's prefab to switch.</summary>
+        public static AnimationHitbox Bind(GameObject g, string[] animations, float from = 0.1f, float to = 0.3f)
+        {
+            g.SetActive(true);
+            g.GetComponent<Collider2D>().enabled = false;
+            var follower = g.AddComponent<AnimationHitbox>();
+            follower.ani = g.transform.root.GetComponentInChildren<SkeletonAnimation>(true);
+            follower.animations = animations;
+            follower.from = from;
+            follower.to = to;
+            return follower;
+        }
 
         void Update()
         {

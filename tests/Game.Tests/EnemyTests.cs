@@ -614,6 +614,10 @@ namespace Game.Tests
             WaitUntil(() => Hero.currentHP < hp, 1);
             Assert.Equal(hp - 1.5f * GameManager.GetDamage(1, e.attackStart), Hero.currentHP, 1);
             WaitUntil(() => !spike.activeSelf, 2);
+            // Its strikes hurt too.
+            WaitUntil(() => Pose(e) == "aniAtt", 4);
+            hp = Hero.currentHP;
+            WaitUntil(() => Hero.currentHP < hp, 0.6f);
             NoErrors();
         }
 
@@ -643,7 +647,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Boss5LaysEggsDashesAndTrapsTheHeroInSilk()
+        public void Boss5LaysEggsSpitsPoisonAndTrapsTheHeroInSilk()
         {
             Play(114);
             Host.Hold("MoveRight", 1f);
@@ -663,8 +667,15 @@ namespace Game.Tests
             WaitUntil(() => Mathf.Abs(boss.transform.position.x - Hero.transform.position.x) < 1f, 3);
             foreach (var spider in Live().Where(x => x.name.StartsWith("spider")).ToList()) while (!spider.isDead) Strike(spider, 0.2f);
             Assert.Equal(1, Spawn.countEnemy);
+            // Its poison hurts where it lands and traps nobody; its silk, shot from beyond its reach, traps him.
             Host.Hold("MoveRight", 0.9f);
-            WaitUntil(() => Hero.isCatching, 10);
+            WaitUntil(() => Pose(boss) == "aniSkill3", 12);
+            float hp = Hero.currentHP;
+            WaitUntil(() => Hero.currentHP < hp, 1.5f);
+            Assert.False(Hero.isCatching);
+            for (int t = 0; t < 150 && !Hero.isCatching; t++)
+                if (Mathf.Abs(boss.transform.position.x - Hero.transform.position.x) < 4.5f) Host.Hold("MoveRight", 0.1f); else Run(0.1f);
+            Assert.True(Hero.isCatching);
             Assert.Single(Shots("Boss5Catch"));
             WaitUntil(() => !Hero.isCatching, 2);
             NoErrors();

@@ -102,30 +102,36 @@ namespace Game.Tests
         };
 
         [Theory]
-        [InlineData(HeroType.Player1)]
-        [InlineData(HeroType.Player2)]
-        [InlineData(HeroType.Player3)]
-        [InlineData(HeroType.Player5)]
-        public void EachHeroCastsHisFiveSkillsWithTheirCooldownsAndHits(HeroType type)
+        [InlineData(HeroType.Player1, "125")]
+        [InlineData(HeroType.Player2, "1")]
+        [InlineData(HeroType.Player3, "1245")]
+        [InlineData(HeroType.Player5, "1235")]
+        public void EachHeroCastsHisFiveSkillsWithTheirCooldownsAndHits(HeroType type, string striking)
         {
             Utils.SaveData("DataHero" + (int)type + ".json", new HeroInfo2 { isUnlock = true, currentLevel = 15 });
-            var hero = Play(type);
+            var hero = Play(type, 1);
             EnterArena();
             Func<EnemyControl> near = () => Enemies().OrderBy(e => Mathf.Abs(e.transform.position.x - hero.transform.position.x)).FirstOrDefault();
-            for (int t = 0; t < 40 && Mathf.Abs(near().transform.position.x - hero.transform.position.x) > 2.5f; t++) Run(0.1f);
-            var target = near();
-            Host.Hold(target.transform.position.x < hero.transform.position.x ? "MoveLeft" : "MoveRight", 0.02f);
             for (int i = 1; i <= 5; i++)
             {
+                Run(1);
+                var target = near();
+                Func<float> dx = () => target.transform.position.x - hero.transform.position.x;
+                // Beside him: a step or so away, facing it.
+                for (int t = 0; t < 40 && (Mathf.Abs(dx()) > 1.4f || Mathf.Abs(dx()) < 0.8f); t++)
+                    Host.Hold((dx() < 0) == (Mathf.Abs(dx()) > 1.4f) ? "MoveLeft" : "MoveRight", 0.05f);
+                float hp = target.currentHP;
+                Host.Hold(dx() < 0 ? "MoveLeft" : "MoveRight", 0.02f);
                 Host.Hold("Skill" + i, 0.02f);
                 Assert.True(hero.isSkill);
                 Assert.True(Host.At("Canvas/Controls/Skill" + i + "/imgCoolDown").activeSelf);
                 bool seen = false;
                 for (int k = 0; k < 50 && !seen; k++) { Run(0.02f); seen = SkillSeen[type][i - 1](hero); }
                 Assert.True(seen, "skill " + i);
-                Run(0.5f);
-                if (i == 1) Assert.True(target.isDead || target.currentHP < target.hp);
                 for (int k = 0; k < 40 && hero.isSkill; k++) Run(0.1f);
+                Run(1.5f);
+                // A striking skill takes HP from the enemy beside the hero.
+                if (striking.Contains(i.ToString())) Assert.True(target.isDead || target.currentHP < hp, "skill " + i + " hits");
             }
             // Still cooling down (20 s): skill 5 again does nothing.
             Host.Hold("Skill5", 0.02f);
