@@ -92,11 +92,11 @@ namespace Play
 
         static GameObject Enemy4()
         {
-            var txt = Kit.Once("txt.skill", () => Part("TxtSkill", x =>
+            var txt = Kit.Once("txt.skill", () => Kit.Prefab("TxtSkill", x =>
             {
                 x.AddComponent<TextMesh>().text = "Skill!";
-                Effect(x, 1f);
-            }));
+                Kit.Effect(x, 1f);
+            }, wire: false));
             return Kit.Prefab("enemy4", g =>
             {
                 var e = Body<Enemy4>(g, 900, 36, 25, 2.5f, 2f, 1.3f);
@@ -118,15 +118,15 @@ namespace Play
 
         static GameObject Enemy6()
         {
-            var effect = Kit.Once("effect.enemy6", () => Part("EffectFollow", x =>
+            var effect = Kit.Once("effect.enemy6", () => Kit.Prefab("EffectFollow", x =>
             {
                 x.AddComponent<FollowTarget>().speed = 2.5f;
-                Effect(x, 5f);
+                Kit.Effect(x, 5f);
                 var h = Kit.Go("damage", x.transform);
                 Box(h, 0, 0.5f, 0.8f, 0.8f);
                 var d = Damage(h, null);
                 d.isDamagePerTime = true; d.time = 0.3f;
-            }));
+            }, wire: false));
             return Kit.Prefab("enemy6", g =>
             {
                 var e = Body<Enemy6>(g, 450, 24, 18, 3f, 2f, 4f);
@@ -154,13 +154,13 @@ namespace Play
 
         static GameObject Enemy8()
         {
-            var spikes = Kit.Once("effect.enemy8", () => Part("EffectEnemy8", x =>
+            var spikes = Kit.Once("effect.enemy8", () => Kit.Prefab("EffectEnemy8", x =>
             {
                 var s = x.AddComponent<EffectEnemy8>();
                 s.duration = 1f;
                 s.go1 = Spike(x, "go1", -0.6f); s.go2 = Spike(x, "go2", 0.6f);
                 s.damage1 = s.go1.GetComponent<DamageController>(); s.damage2 = s.go2.GetComponent<DamageController>();
-            }));
+            }, wire: false));
             return Kit.Prefab("enemy8", g =>
             {
                 var e = Body<Enemy8>(g, 660, 32, 22, 2.5f, 2.5f, 1.3f);
@@ -207,14 +207,14 @@ namespace Play
 
         static GameObject Enemy11()
         {
-            var fire = Kit.Once("effect.enemy11", () => Part("FireBall", x =>
+            var fire = Kit.Once("effect.enemy11", () => Kit.Prefab("FireBall", x =>
             {
                 var f = x.AddComponent<FollowTarget2D>();
                 f.MoveSpeed = 5f; f.RotateSpeed = 4f;
-                Effect(x, 5f);
+                Kit.Effect(x, 5f);
                 Box(x, 0, 0, 0.5f, 0.5f);
                 Damage(x, null);
-            }));
+            }, wire: false));
             return Kit.Prefab("enemy11", g =>
             {
                 var e = Body<Enemy11>(g, 510, 28, 22, 2f, 2.5f, 1.3f);
@@ -229,7 +229,7 @@ namespace Play
 
         static GameObject Enemy12()
         {
-            var spike = Kit.Once("effect.enemy12", () => Part("Enemy12Skill", x =>
+            var spike = Kit.Once("effect.enemy12", () => Kit.Prefab("Enemy12Skill", x =>
             {
                 var s = x.AddComponent<Enemy12Skill>();
                 s.ani = Kit.Obj<SkeletonAnimation>("skeleton", x.transform);
@@ -238,7 +238,7 @@ namespace Play
                 var h = Kit.Go("damage", x.transform);
                 Box(h, 0, 0.6f, 1f, 1.2f);
                 Damage(h, null);
-            }));
+            }, wire: false));
             return Kit.Prefab("enemy12", g =>
             {
                 var e = Body<Enemy12>(g, 780, 36, 25, 2f, 2.5f, 1.3f);
@@ -277,10 +277,10 @@ namespace Play
 
         static GameObject Boss5()
         {
-            var catchPlayer = Kit.Once("effect.boss5Catch", () => Part("Boss5Catch", x => Skill5(x)));
+            var catchPlayer = Kit.Once("effect.boss5Catch", () => Kit.Prefab("Boss5Catch", x => Skill5(x), wire: false));
             // One prefab for both (Boss5.objSkill): the silk (with its trap) is out while the silk chain
             // plays, the poison while the poison chain plays.
-            var silkSkill = Kit.Once("effect.boss5Skill", () => Part("Boss5Skill", x =>
+            var silkSkill = Kit.Once("effect.boss5Skill", () => Kit.Prefab("Boss5Skill", x =>
             {
                 var s = Skill5(x);
                 var silk = Kit.Go("silk", x.transform);
@@ -293,7 +293,7 @@ namespace Play
                 Damage(poison, null);
                 AnimationHitbox.Bind(poison, new[] { s.aniSpawnPoisonStart, s.aniSpawnPoisonMidle, s.aniSpawnPoisonEnd }, 0, 2);
                 s.damagePos = new[] { silk.transform, poison.transform };
-            }));
+            }, wire: false));
             var spider = Kit.Once("enemy.spider", () => Kit.Prefab("spider", y =>
             {
                 var s = Body<EnemyCloseFight>(y, 180, 16, 8, 2f, 3f, 1.2f);
@@ -373,17 +373,6 @@ namespace Play
             return e;
         }
 
-        /// <summary>A prefab spawned by an enemy, which sets its damage owner: left unwired, so the owner stays empty.</summary>
-        static GameObject Part(string name, Action<GameObject> build)
-        {
-            using (Engine.Assets())
-            {
-                var g = new GameObject(name);
-                build(g);
-                return g;
-            }
-        }
-
         /// <summary>The [SpineAnimation] names a component leaves empty: its field names (as Kit.Wire gives).</summary>
         static void SpineNames(Component c)
         {
@@ -433,25 +422,16 @@ namespace Play
 
         static void Hits(EnemyControl e, params GameObject[] hits) => e.triggerAtt = hits;
 
-        /// <summary>Returns to the pool after seconds (EffectRecycle reads its particle duration).</summary>
-        static void Effect(GameObject g, float seconds)
-        {
-            var p = g.AddComponent<ParticleSystem>();
-            var main = p.main;
-            main.duration = seconds;
-            g.AddComponent<EffectRecycle>();
-        }
-
         /// <summary>A damage area that lasts seconds.</summary>
-        static GameObject Area(string name, float w, float h, float seconds) => Part(name, x =>
+        static GameObject Area(string name, float w, float h, float seconds) => Kit.Prefab(name, x =>
         {
-            Effect(x, seconds);
+            Kit.Effect(x, seconds);
             Box(x, 0, 0, w, h);
             Damage(x, null);
-        });
+        }, wire: false);
 
         /// <summary>An enemy shot: lobbed (MovementCurve on a body) or thrown (MovementCurve alone), or straight.</summary>
-        static GameObject Bullet(string name, bool sprite, bool thrown) => Part(name, x =>
+        static GameObject Bullet(string name, bool sprite, bool thrown) => Kit.Prefab(name, x =>
         {
             if (!thrown) x.AddComponent<Rigidbody2D>().gravityScale = 0;
             var c = x.AddComponent<CircleCollider2D>();
@@ -462,7 +442,7 @@ namespace Play
             b.typeClip = TypeClip.enemyBop;
             b.distance = 3f; b.timeMove = 0.3f; b.canDestroy = true;
             if (sprite) x.AddComponent<SpriteRenderer>();
-        });
+        }, wire: false);
 
         static Transform Spike(GameObject parent, string name, float x)
         {

@@ -73,7 +73,7 @@ namespace Play
 
         static GameObject Player2()
         {
-            var spark = Kit.Once("ShieldSpark", () => Effect("ShieldSpark"));
+            var spark = Kit.Once("ShieldSpark", () => Kit.Effect("ShieldSpark"));
             var skill4 = Kit.Once("Player2Skill4", Player2Skill4);
             var skill5 = Kit.Once("Player2Skill5", Player2Skill5);
             return Hero<Player2Control>("Player2", HeroType.Player2, (p, g) =>
@@ -263,21 +263,9 @@ namespace Play
         static void AttackHitbox(GameObject hero, PlayerControl owner, string[] animations) =>
             AnimationHitbox.Bind(Hitbox("AttackHit", hero, new Vector2(1.2f, 1), new Vector2(2.4f, 2), owner), animations);
 
-        /// <summary>A prefab whose every part is set here: the owner of its hits (DamageController's
-        /// characterController) is left empty, for the hero that spawns it to set.</summary>
-        static GameObject Asset(string name, Action<GameObject> build)
-        {
-            using (Engine.Assets())
-            {
-                var g = new GameObject(name);
-                build(g);
-                return g;
-            }
-        }
-
         /// <summary>A hero's shot prefab (one per program start).</summary>
         static GameObject Shot(string name, float distance = 3, float timeMove = 0.15f, Action<BulletPlayer> own = null) =>
-            Kit.Once(name, () => Asset(name, g => BulletParts(g, distance, timeMove, own)));
+            Kit.Once(name, () => Kit.Prefab(name, g => BulletParts(g, distance, timeMove, own), wire: false));
 
         /// <summary>A shot: a sprite (child 0), an AttackPlayer trigger with its DamageController, BulletPlayer.</summary>
         static void BulletParts(GameObject g, float distance, float timeMove, Action<BulletPlayer> own)
@@ -300,18 +288,9 @@ namespace Play
             f.RotateSpeed = 6;
         }
 
-        /// <summary>An effect that plays once and goes back to its pool.</summary>
-        public static GameObject Effect(string name, float duration = 0.5f) => Asset(name, g =>
-        {
-            var ps = g.AddComponent<ParticleSystem>();
-            var main = ps.main;
-            main.duration = duration;
-            g.AddComponent<EffectRecycle>();
-        });
-
         /// <summary>Player2's skill 4: a summoned warrior (SkillPlayer2) whose strike's hitbox is a child;
         /// EffectSkill plays its last animation, whose end puts it back in the pool.</summary>
-        static GameObject Player2Skill4() => Asset("Player2Skill4", g =>
+        static GameObject Player2Skill4() => Kit.Prefab("Player2Skill4", g =>
         {
             var ani = g.AddComponent<SkeletonAnimation>();
             g.AddComponent<MeshRenderer>();
@@ -328,10 +307,10 @@ namespace Play
             hit.transform.localPosition = new Vector3(1, 1, 0);
             Body(hit, new Vector2(3, 2));
             hit.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
-        });
+        }, wire: false);
 
         /// <summary>Player2's skill 5: one strike from the sky, a hitbox that plays its animation once.</summary>
-        static GameObject Player2Skill5() => Asset("Player2Skill5", g =>
+        static GameObject Player2Skill5() => Kit.Prefab("Player2Skill5", g =>
         {
             g.tag = "AttackPlayer";
             g.layer = Level.AttackPlayerLayer;
@@ -343,10 +322,10 @@ namespace Play
             g.AddComponent<EffectRecycle>().animationName = "strike";
             Body(g, new Vector2(2, 4)).offset = new Vector2(0, 1);
             g.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
-        });
+        }, wire: false);
 
         /// <summary>Player3's skill 1: a fan of arrows (children, each a shot of its own at its angle).</summary>
-        static GameObject Player3Skill1() => Asset("Player3Skill1", g =>
+        static GameObject Player3Skill1() => Kit.Prefab("Player3Skill1", g =>
         {
             g.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
             g.AddComponent<Player3Skill1>().offsetMove = 5;
@@ -363,10 +342,10 @@ namespace Play
                 b.timeMove = 0.4f;
                 b.canTrigger = true;
             }
-        });
+        }, wire: false);
 
         /// <summary>Player3's skill 5: the points (children, by position and angle) from which its arrows fall.</summary>
-        static GameObject Player3Skill5() => Asset("Player3Skill5", g =>
+        static GameObject Player3Skill5() => Kit.Prefab("Player3Skill5", g =>
         {
             g.AddComponent<Player3Skill5>();
             for (int i = 0; i < 5; i++)
@@ -375,7 +354,7 @@ namespace Play
                 t.localPosition = new Vector3(i * 1.2f, 6, 0);
                 t.localRotation = Quaternion.Euler(0, 0, -80);
             }
-        });
+        }, wire: false);
     }
 
     /// <summary>

@@ -130,16 +130,16 @@ namespace Play
         {
             var p = Kit.Obj<PrefabControl>("PrefabControl", gm);
             p.posPlayer = Kit.Once("HealthBar", () => Kit.Prefab("HealthBar", g => { g.AddComponent<SpriteRenderer>(); g.AddComponent<_2dxFX_Clipping>()._ClipRight = 1; }));
-            p.effectDark = Kit.Once("EffectDark", () => Heroes.Effect("EffectDark"));
+            p.effectDark = Kit.Once("EffectDark", () => Kit.Effect("EffectDark"));
             p.efectSpawnEnemy = Kit.Once("EffectSpawnEnemy", () => Kit.Prefab("EffectSpawnEnemy", g =>
             {
                 g.AddComponent<ParticleSystem>();
                 g.AddComponent<EffectSkill>();
                 g.AddComponent<EffectRecycle>();
             }));
-            p.effectCoin = Kit.Once("EffectCoin", () => Heroes.Effect("EffectCoin"));
-            p.ememyBlood = Kit.Once("EnemyBlood", () => Heroes.Effect("EnemyBlood"));
-            p.explodePlayer = Kit.Once("ExplodePlayer", () => Heroes.Effect("ExplodePlayer", 0.3f));
+            p.effectCoin = Kit.Once("EffectCoin", () => Kit.Effect("EffectCoin"));
+            p.ememyBlood = Kit.Once("EnemyBlood", () => Kit.Effect("EnemyBlood"));
+            p.explodePlayer = Kit.Once("ExplodePlayer", () => Kit.Effect("ExplodePlayer", 0.3f));
             p.imgCrit = Kit.Once("ImgCrit", () => Kit.Prefab("ImgCrit", g => g.AddComponent<SpriteRenderer>()));
             p.itemCoin = Kit.Once("ItemCoin", () => Item("ItemCoin", TypeItemDrop.Coin));
             p.itemDamage = Kit.Once("ItemDamage", () => Item("ItemDamage", TypeItemDrop.damage));
