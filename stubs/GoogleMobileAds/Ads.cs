@@ -33,11 +33,7 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize Banner = new AdSize();
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     /// <summary>What the ad kinds share: loading and the closed event.</summary>
     public abstract class AdBase
@@ -101,7 +97,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             Debug.Log("Ad: rewarded video shown to the end and closed");
-            OnUserEarnedReward?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnUserEarnedReward?.Invoke(this, new Reward());
             RaiseClosed();
         }
     }

@@ -45,7 +45,6 @@ namespace Spine
         public EventData data;
         public float time;
         public EventData Data => data;
-        public float Time => time;
         public Event(float time, EventData data) { this.time = time; this.data = data; }
         public override string ToString() => data.name;
     }
@@ -57,7 +56,6 @@ namespace Spine
         /// <summary>The timeline events, in time order.</summary>
         public readonly List<Event> events = new List<Event>();
         public string Name => name;
-        public float Duration { get { return duration; } set { duration = value; } }
         public Animation(string name, float duration) { this.name = name ?? ""; this.duration = duration; }
         public override string ToString() => name;
     }
@@ -104,32 +102,17 @@ namespace Spine
     public class AnimationStateData
     {
         public SkeletonData skeletonData;
-        public float DefaultMix;
-        public SkeletonData SkeletonData => skeletonData;
         public AnimationStateData(SkeletonData skeletonData) { this.skeletonData = skeletonData; }
     }
 
-    public class Skin
-    {
-        public string name;
-        public string Name => name;
-        public Skin(string name) { this.name = name; }
-        public override string ToString() => name;
-    }
-
-    /// <summary>The posed skeleton: only the skin and colour are kept.</summary>
+    /// <summary>The posed skeleton: nothing is posed or kept.</summary>
     public class Skeleton
     {
         public SkeletonData data;
         public SkeletonData Data => data;
-        public Skin Skin { get; private set; }
-        public float R { get; set; } = 1f;
-        public float G { get; set; } = 1f;
-        public float B { get; set; } = 1f;
-        public float A { get; set; } = 1f;
         public Skeleton(SkeletonData data) { this.data = data; }
-        /// <summary>Any name is accepted (placeholder art has every skin); null takes the skin off.</summary>
-        public void SetSkin(string skinName) { Skin = skinName == null ? null : new Skin(skinName); }
+        /// <summary>Any name is accepted (placeholder art has every skin).</summary>
+        public void SetSkin(string skinName) { }
         public void SetSlotsToSetupPose() { }
     }
 
@@ -141,13 +124,9 @@ namespace Spine
         internal float lastTime = -1f, trackTime, delay, trackEnd = float.MaxValue;
 
         public Animation Animation => animation;
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
         public float TrackTime { get { return trackTime; } set { trackTime = value; } }
-        public float Delay { get { return delay; } set { delay = value; } }
-        /// <summary>The entry queued after this one by AddAnimation.</summary>
-        public TrackEntry Next => next;
 
         public event AnimationState.TrackEntryDelegate Start, End, Complete;
         public event AnimationState.TrackEntryEventDelegate Event;
@@ -292,13 +271,10 @@ namespace Spine
             Drain();
         }
 
-        /// <summary>Poses the skeleton (nothing to pose here); true when a track has an entry.</summary>
-        public bool Apply(Skeleton skeleton) => tracks.Exists(t => t != null);
-
         TrackEntry NewEntry(int trackIndex, Animation animation, bool loop)
         {
             if (animation == null) throw new ArgumentNullException(nameof(animation));
-            return new TrackEntry { animation = animation, TrackIndex = trackIndex, Loop = loop, mixDuration = Data.DefaultMix };
+            return new TrackEntry { animation = animation, Loop = loop };
         }
 
         void SetCurrent(int index, TrackEntry entry)

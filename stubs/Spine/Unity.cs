@@ -7,8 +7,7 @@
 // `SkeletonDataAsset.Create(skeletonData)` (see Runtime.cs for SkeletonData.AddAnimation); a component
 // without an asset plays placeholder animations of the default length. The Skeleton and
 // AnimationState are built in Awake (or when first read, if that comes earlier) and are never copied
-// by Instantiate: a clone builds its own from the shared asset. `startingAnimation`/`startingLoop`
-// (serialized) start track 0 when the state is built. Update advances the state by Time.deltaTime
+// by Instantiate: a clone builds its own from the shared asset. Update advances the state by Time.deltaTime
 // (SkeletonGraphic: Time.unscaledDeltaTime when `unscaledTime` is set), times `timeScale`.
 // SpineAttributeBase.Names<T>(component) lists the strings of the fields marked [SpineAnimation],
 // [SpineEvent] or [SpineSkin] (also inside arrays, lists and serialized plain classes), so the host
@@ -44,7 +43,6 @@ namespace Spine.Unity
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName = "";
         Skeleton builtSkeleton;
 
         public Skeleton skeleton { get { if (builtSkeleton == null) Initialize(false); return builtSkeleton; } }
@@ -55,7 +53,6 @@ namespace Spine.Unity
         {
             if (builtSkeleton != null && !overwrite) return;
             builtSkeleton = new Skeleton(SkeletonSource.Of(skeletonDataAsset));
-            if (!string.IsNullOrEmpty(initialSkinName)) builtSkeleton.SetSkin(initialSkinName);
         }
 
         protected virtual void Awake() => Initialize(false);
@@ -63,8 +60,6 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : SkeletonRenderer
     {
-        public string startingAnimation = "";
-        public bool startingLoop;
         public float timeScale = 1f;
         AnimationState builtState;
 
@@ -76,7 +71,6 @@ namespace Spine.Unity
             if (builtState != null && !overwrite) return;
             base.Initialize(overwrite);
             builtState = new AnimationState(new AnimationStateData(skeleton.data));
-            if (!string.IsNullOrEmpty(startingAnimation)) builtState.SetAnimation(0, startingAnimation, startingLoop);
         }
 
         void Update() => state.Update(Time.deltaTime * timeScale);
@@ -85,9 +79,6 @@ namespace Spine.Unity
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName = "";
-        public string startingAnimation = "";
-        public bool startingLoop;
         public float timeScale = 1f;
         public bool unscaledTime;
         Skeleton skeleton;
@@ -100,9 +91,7 @@ namespace Spine.Unity
         {
             if (state != null && !overwrite) return;
             skeleton = new Skeleton(SkeletonSource.Of(skeletonDataAsset));
-            if (!string.IsNullOrEmpty(initialSkinName)) skeleton.SetSkin(initialSkinName);
             state = new AnimationState(new AnimationStateData(skeleton.data));
-            if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
         }
 
         protected virtual void Awake() => Initialize(false);
@@ -112,25 +101,16 @@ namespace Spine.Unity
 
     public static class SkeletonExtensions
     {
-        public static void SetColor(this Skeleton skeleton, Color color)
-        {
-            skeleton.R = color.r; skeleton.G = color.g; skeleton.B = color.b; skeleton.A = color.a;
-        }
-
+        public static void SetColor(this Skeleton skeleton, Color color) { }
     }
 
     /// <summary>Base of the inspector attributes that name skeleton-data items in a string field.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public abstract class SpineAttributeBase : PropertyAttribute
     {
-        public string startsWith = "", dataField = "";
-        public bool includeNone = true, fallbackToTextField;
+        public string dataField;
 
-        protected SpineAttributeBase(string startsWith, string dataField, bool includeNone, bool fallbackToTextField)
-        {
-            this.startsWith = startsWith; this.dataField = dataField;
-            this.includeNone = includeNone; this.fallbackToTextField = fallbackToTextField;
-        }
+        protected SpineAttributeBase(string dataField) { this.dataField = dataField; }
 
         /// <summary>The non-empty strings held by the serialized fields of obj marked T, including those in arrays, lists and serialized plain classes.</summary>
         public static List<string> Names<T>(object obj) where T : SpineAttributeBase
@@ -160,20 +140,17 @@ namespace Spine.Unity
 
     public class SpineAnimation : SpineAttributeBase
     {
-        public SpineAnimation(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false)
-            : base(startsWith, dataField, includeNone, fallbackToTextField) { }
+        public SpineAnimation(string dataField = "") : base(dataField) { }
     }
 
     public class SpineEvent : SpineAttributeBase
     {
-        public SpineEvent(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false)
-            : base(startsWith, dataField, includeNone, fallbackToTextField) { }
+        public SpineEvent(string dataField = "") : base(dataField) { }
     }
 
     public class SpineSkin : SpineAttributeBase
     {
-        public SpineSkin(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false)
-            : base(startsWith, dataField, includeNone, fallbackToTextField) { }
+        public SpineSkin(string dataField = "") : base(dataField) { }
     }
 }
 

@@ -2,9 +2,9 @@
 // viewport. Every index 0..count-1 counts as shown: on InitListView, SetListItemCount and
 // RefreshAllShownItem the list asks the caller's callback for the item of each index, in order.
 // NewListViewItem reuses an item of the named prefab that the list already made (the one that
-// showed the same index first) or clones the prefab under ContainerTrans (the list's own transform
-// when unset); items no index took are deactivated and kept, after the shown ones. The prefabs
-// are the entries of ItemPrefabDataList, found by the prefab GameObject's name.
+// showed the same index first) or clones the prefab under the list's own transform; items no index
+// took are deactivated and kept, after the shown ones. The prefabs are the entries of
+// ItemPrefabDataList, found by the prefab GameObject's name.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,8 +17,6 @@ namespace SuperScrollView
         public GameObject mItemPrefab;
     }
 
-    public class LoopListViewInitParam { }
-
     public class LoopListViewItem2 : MonoBehaviour
     {
         public bool IsInitHandlerCalled { get; set; }
@@ -28,16 +26,13 @@ namespace SuperScrollView
     public class LoopListView2 : MonoBehaviour
     {
         public List<ItemPrefabConfData> ItemPrefabDataList = new List<ItemPrefabConfData>();
-        public Transform ContainerTrans;
 
         Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex;
         int itemTotalCount;
         readonly List<LoopListViewItem2> shown = new List<LoopListViewItem2>();
         readonly List<LoopListViewItem2> spare = new List<LoopListViewItem2>();
 
-        Transform Container => ContainerTrans != null ? ContainerTrans : transform;
-
-        public void InitListView(int itemTotalCount, Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex, LoopListViewInitParam initParam = null)
+        public void InitListView(int itemTotalCount, Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex)
         {
             this.onGetItemByIndex = onGetItemByIndex;
             this.itemTotalCount = itemTotalCount;
@@ -68,7 +63,7 @@ namespace SuperScrollView
                 Debug.LogWarning("LoopListView2: no item prefab named " + itemPrefabName);
                 return null;
             }
-            var go = Instantiate(conf.mItemPrefab, Container);
+            var go = Instantiate(conf.mItemPrefab, transform);
             go.SetActive(true);
             item = go.GetComponent<LoopListViewItem2>() ?? go.AddComponent<LoopListViewItem2>();
             item.prefabName = itemPrefabName;

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float aspect = 16f / 9f;
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
         {
@@ -36,7 +35,6 @@ namespace UnityEngine
         public Material(Material source) { m_color = source.m_color; m_shader = source.m_shader; name = source.name; }
         public Color color { get { return m_color; } set { m_color = value; } }
         public Shader shader { get { return m_shader; } set { m_shader = value; } }
-        public void SetFloat(string name, float value) { }
         public void SetColor(string name, Color value) { }
     }
 
@@ -61,7 +59,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class TextMesh : Component
@@ -78,7 +76,6 @@ namespace UnityEngine
         [SerializeField] bool m_PlayOnAwake = true;
         [SerializeField] bool m_EmissionEnabled = true;
         bool playing;
-        public bool isPlaying => playing && gameObject.activeInHierarchy;
 
         void OnEnable() { if (m_PlayOnAwake) playing = true; }
         void OnDisable() { playing = false; }

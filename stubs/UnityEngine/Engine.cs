@@ -177,12 +177,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var c in live) if (c is T x && !c.destroyed && c.gameObject.activeInHierarchy) return x;
-            return null;
-        }
-
         internal static void DontDestroyOnLoad(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.gameObject;
@@ -444,9 +438,6 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Exists(i => i.target == target && i.method == method);
 
         static void RunInvokes()
         {

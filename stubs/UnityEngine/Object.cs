@@ -38,8 +38,6 @@ namespace UnityEngine
             (T)Serialization.Instantiate(original, null, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Serialization.Instantiate(original, parent, position, rotation);
-
-        public static T FindObjectOfType<T>() where T : Object => Engine.FindObjectOfType<T>();
     }
 
     public sealed class GameObject : Object
@@ -53,10 +51,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -158,12 +152,6 @@ namespace UnityEngine
             foreach (var g in Engine.AllLive()) if (g.activeInHierarchy && g.m_tag == tag) r.Add(g);
             return r.ToArray();
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var g in Engine.AllLive()) if (g.activeInHierarchy && g.name == name) return g;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -178,7 +166,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type t) => owner.GetComponent(t);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
@@ -218,11 +205,6 @@ namespace UnityEngine
             var m = Engine.FindMethod(GetType(), methodName, 0);
             return m == null ? null : Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Engine.FindMethod(GetType(), methodName, 1);
-            return m == null ? null : Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, new[] { value }), methodName);
-        }
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
@@ -231,7 +213,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -280,6 +261,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }

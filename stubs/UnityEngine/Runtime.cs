@@ -84,8 +84,7 @@ namespace UnityEngine
         public static string version => "1.0";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The URLs the game asked to open, in order (no browser here).</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
-        public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public enum KeyCode
@@ -146,14 +145,12 @@ namespace UnityEngine
         static void Set(string key, object v) { Values[key] = v; Write(); }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void DeleteAll() { Values.Clear(); Write(); }
-        public static void Save() => Write();
         internal static void Reset() { values = null; }
     }
 

@@ -112,8 +112,6 @@ namespace UnityEngine
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 euler) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         /// <summary>The path of this node from its root, names joined by '/'.</summary>
         internal string Path => m_parent == null ? name : m_parent.Path + "/" + name;

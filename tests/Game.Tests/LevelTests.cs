@@ -243,7 +243,7 @@ namespace Game.Tests
             Run(3.5f);
             Assert.True(Shown("Canvas/Popups/Win"));
             Assert.Equal("Level 1 - Stage 1", TextAt("Canvas/Popups/Win/Panel/txtLevel"));
-            Assert.Contains(Firebase.Analytics.FirebaseAnalytics.Logged, e => e.Name == "Pass" && e.ParameterValue == "1_1");
+            Assert.Contains("FirebaseAnalytics.LogEvent Pass Level=1_1", Log.ToString());
             DataListMap map = null;
             extension.Utils.LoadGameData("DataMap.json", ref map);
             Assert.Equal(2, map.listStage[0].listLevel[0].status);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using extension;
-using Firebase.Analytics;
 using Play;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -202,7 +201,7 @@ namespace Game.Tests
             Assert.True(On(Briefing + "Skill0/go"));
             Assert.False(On(Briefing + "Skill1/go"));
             Assert.Equal(1, PlayerPrefs.GetInt("Stage0level0"));
-            Assert.Contains(FirebaseAnalytics.Logged, e => e.Name == "Playing Stage 0 level 0");
+            Assert.Contains("FirebaseAnalytics.LogEvent Playing Stage 0 level 0", Log.ToString());
             Tap(Briefing + "btnChangeHero");
             Assert.True(On("Canvas/Shop/Heroes"));
             Tap("Canvas/Shop/btnClose");
@@ -424,9 +423,9 @@ namespace Game.Tests
             Open();
             Run(0.6f);
             Tap(Home + "btnRate");
-            Assert.Equal("https://play.google.com/store/apps/details?id=" + Application.identifier, Application.OpenedUrls.Last());
+            Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + Application.identifier, Log.ToString());
             Tap(Home + "btnMore");
-            Assert.Equal("https://play.google.com/store/apps/dev?id=DEVELOPER_ID", Application.OpenedUrls.Last());
+            Assert.Contains("OpenURL https://play.google.com/store/apps/dev?id=DEVELOPER_ID", Log.ToString());
             NoErrors();
         }
 
@@ -440,7 +439,7 @@ namespace Game.Tests
             Assert.Equal("Show full closed!", Text("Canvas/TestAPI/TxtStatus"));
             Tap("Canvas/TestAPI/GotoStore");
             Assert.Equal("Call go to store!", Text("Canvas/TestAPI/TxtStatus"));
-            Assert.EndsWith("dev?id=DEVELOPER_ID", Application.OpenedUrls.Last());
+            Assert.Contains("OpenURL https://play.google.com/store/apps/dev?id=DEVELOPER_ID", Log.ToString());
             NoErrors();
         }
 
