@@ -100,6 +100,7 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static readonly HashSet<long> touching = new HashSet<long>();
+        static readonly Dictionary<Rigidbody2D, Vector3> lastPositions = new Dictionary<Rigidbody2D, Vector3>();
         /// <summary>Layer names by number; the host names the project's layers.</summary>
         public static readonly string[] LayerNames = new string[32];
 
@@ -110,7 +111,7 @@ namespace UnityEngine
 
         internal static int LayerOf(string name) => Array.IndexOf(LayerNames, name);
 
-        internal static void Reset() { colliders.Clear(); bodies.Clear(); touching.Clear(); }
+        internal static void Reset() { colliders.Clear(); bodies.Clear(); touching.Clear(); lastPositions.Clear(); }
 
         internal static void Step(float dt)
         {
@@ -149,23 +150,29 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Pushes each moving body's solid colliders out of the solid ones that have no body, the shorter way,
-        /// and stops its velocity into them.</summary>
+        /// <summary>Keeps each moving body's solid colliders out of the solid ones that have no body: back to the side
+        /// it came from at the last step (however far a tween took it), else out the shorter way; stops its velocity into them.</summary>
         static void Contacts(List<Collider2D> solid)
         {
             var fixedOnes = solid.FindAll(c => c.attachedRigidbody == null);
+            var moved = new Dictionary<Rigidbody2D, Vector3>();
             foreach (var c in solid)
             {
                 var b = c.attachedRigidbody;
                 if (b == null || b.isKinematic) continue;
+                lastPositions.TryGetValue(b, out var last);
+                bool known = lastPositions.ContainsKey(b);
                 foreach (var f in fixedOnes)
                 {
                     c.Bounds(out var min, out var max);
                     f.Bounds(out var fmin, out var fmax);
+                    if (max.y <= fmin.y || fmax.y <= min.y) continue;
+                    float back = known ? last.x - b.transform.position.x : 0;
+                    bool crossed = known && (min.x + back >= fmax.x ? min.x < fmax.x : max.x + back <= fmin.x && max.x > fmin.x);
                     float left = max.x - fmin.x, right = fmax.x - min.x, down = max.y - fmin.y, up = fmax.y - min.y;
-                    if (left <= 0 || right <= 0 || down <= 0 || up <= 0) continue;
-                    float dx = left < right ? -left : right, dy = down < up ? -down : up;
-                    if (Math.Abs(dx) < Math.Abs(dy))
+                    if (!crossed && (left <= 0 || right <= 0)) continue;
+                    float dx = crossed ? (back > 0 ? right : -left) : left < right ? -left : right, dy = down < up ? -down : up;
+                    if (crossed || Math.Abs(dx) < Math.Abs(dy))
                     {
                         b.transform.position += new Vector3(dx, 0, 0);
                         if (b.velocity.x * dx < 0) b.velocity.x = 0;
@@ -176,7 +183,10 @@ namespace UnityEngine
                         if (b.velocity.y * dy < 0) b.velocity.y = 0;
                     }
                 }
+                moved[b] = b.transform.position;
             }
+            lastPositions.Clear();
+            foreach (var kv in moved) lastPositions[kv.Key] = kv.Value;
         }
 
         static long Key(Collider2D a, Collider2D b) => a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;

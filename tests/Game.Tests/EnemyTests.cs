@@ -98,8 +98,10 @@ namespace Game.Tests
             Assert.False(CanvasGamePlay.Ins.imgDirection.activeSelf);
             Assert.Equal("1", GameManager.Ins.uiGamePlay.txtWave.text);
             WaitUntil(() => Live().Count == 2, 3);
-            // The walls hold him in.
+            // The walls hold him in, walking or dashing.
             Host.Hold("MoveRight", 5);
+            Host.Hold("Dash", 0.1f);
+            Run(0.5f);
             Assert.True(Hero.transform.position.x < cp.checkRight.transform.position.x);
             NoErrors();
         }
