@@ -101,9 +101,18 @@ namespace DG.Tweening
 
     public static class DOTweenModulePhysics2D
     {
-        /// <summary>Moves the body's transform along x.</summary>
+        /// <summary>Moves the body along x, a step at a time (as MovePosition does), so that what stops it on the way
+        /// (a wall) keeps it stopped.</summary>
         public static Tweener DOMoveX(this Rigidbody2D rb, float endValue, float duration, bool snapping = false) =>
-            ShortcutExtensions.Float(rb, endValue, duration, () => rb.transform.position.x,
-                x => { var v = rb.transform.position; v.x = x; rb.transform.position = v; });
+            DOTween.Add(rb, duration, rel =>
+            {
+                float s = rb.transform.position.x, e = rel ? s + endValue : endValue, done = s;
+                return p =>
+                {
+                    float x = ShortcutExtensions.Lerp(s, e, p);
+                    rb.transform.position += new Vector3(x - done, 0, 0);
+                    done = x;
+                };
+            });
     }
 }

@@ -77,12 +77,15 @@ namespace UnityEngine
         public bool isKinematic;
         public float gravityScale = 1;
         public float drag;
+        public float mass = 1;
+        public bool simulated = true;
+        public bool freezeRotation;
 
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
         }
 
         internal override void OnAttach() { if (!gameObject.isAsset) Physics2D.bodies.Add(this); }
@@ -92,6 +95,10 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
+        public float fraction { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -100,7 +107,6 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static readonly HashSet<long> touching = new HashSet<long>();
-        static readonly Dictionary<Rigidbody2D, Vector3> lastPositions = new Dictionary<Rigidbody2D, Vector3>();
         /// <summary>Layer names by number; the host names the project's layers.</summary>
         public static readonly string[] LayerNames = new string[32];
 
@@ -111,17 +117,17 @@ namespace UnityEngine
 
         internal static int LayerOf(string name) => Array.IndexOf(LayerNames, name);
 
-        internal static void Reset() { colliders.Clear(); bodies.Clear(); touching.Clear(); lastPositions.Clear(); }
+        internal static void Reset() { colliders.Clear(); bodies.Clear(); touching.Clear(); }
 
         internal static void Step(float dt)
         {
             foreach (var b in bodies.ToArray())
             {
-                if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
+                if (b.destroyed || !b.simulated || !b.gameObject.activeInHierarchy) continue;
                 if (!b.isKinematic) b.velocity.y -= 9.81f * b.gravityScale * dt;
                 if (b.drag > 0) b.velocity *= 1f / (1f + b.drag * dt);
                 if (b.velocity.x != 0 || b.velocity.y != 0) b.transform.position += (Vector3)(b.velocity * dt);
-                if (b.angularVelocity != 0) b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, 0, b.angularVelocity * dt);
+                if (b.angularVelocity != 0 && !b.freezeRotation) b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, 0, b.angularVelocity * dt);
             }
             var active = colliders.FindAll(c => c.Live);
             Contacts(active.FindAll(c => !c.isTrigger));
@@ -150,29 +156,23 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Keeps each moving body's solid colliders out of the solid ones that have no body: back to the side
-        /// it came from at the last step (however far a tween took it), else out the shorter way; stops its velocity into them.</summary>
+        /// <summary>Pushes each moving body's solid colliders out of the solid ones that have no body, the shorter way,
+        /// and stops its velocity into them.</summary>
         static void Contacts(List<Collider2D> solid)
         {
             var fixedOnes = solid.FindAll(c => c.attachedRigidbody == null);
-            var moved = new Dictionary<Rigidbody2D, Vector3>();
             foreach (var c in solid)
             {
                 var b = c.attachedRigidbody;
                 if (b == null || b.isKinematic) continue;
-                lastPositions.TryGetValue(b, out var last);
-                bool known = lastPositions.ContainsKey(b);
                 foreach (var f in fixedOnes)
                 {
                     c.Bounds(out var min, out var max);
                     f.Bounds(out var fmin, out var fmax);
-                    if (max.y <= fmin.y || fmax.y <= min.y) continue;
-                    float back = known ? last.x - b.transform.position.x : 0;
-                    bool crossed = known && (min.x + back >= fmax.x ? min.x < fmax.x : max.x + back <= fmin.x && max.x > fmin.x);
                     float left = max.x - fmin.x, right = fmax.x - min.x, down = max.y - fmin.y, up = fmax.y - min.y;
-                    if (!crossed && (left <= 0 || right <= 0)) continue;
-                    float dx = crossed ? (back > 0 ? right : -left) : left < right ? -left : right, dy = down < up ? -down : up;
-                    if (crossed || Math.Abs(dx) < Math.Abs(dy))
+                    if (left <= 0 || right <= 0 || down <= 0 || up <= 0) continue;
+                    float dx = left < right ? -left : right, dy = down < up ? -down : up;
+                    if (Math.Abs(dx) < Math.Abs(dy))
                     {
                         b.transform.position += new Vector3(dx, 0, 0);
                         if (b.velocity.x * dx < 0) b.velocity.x = 0;
@@ -183,10 +183,7 @@ namespace UnityEngine
                         if (b.velocity.y * dy < 0) b.velocity.y = 0;
                     }
                 }
-                moved[b] = b.transform.position;
             }
-            lastPositions.Clear();
-            foreach (var kv in moved) lastPositions[kv.Key] = kv.Value;
         }
 
         static long Key(Collider2D a, Collider2D b) => a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
@@ -232,6 +229,9 @@ namespace UnityEngine
             return null;
         }
 
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) =>
+            CircleCast(origin, 0, direction, distance, layerMask);
+
         /// <summary>The first collider that a circle moved from origin along direction meets within distance.</summary>
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
@@ -247,7 +247,7 @@ namespace UnityEngine
                 float enter = Math.Max(Math.Max(t0, u0), 0), exit = Math.Min(t1, u1);
                 if (enter > exit || enter > distance || enter >= bestT) continue;
                 bestT = enter;
-                best = new RaycastHit2D { collider = c };
+                best = new RaycastHit2D { collider = c, point = origin + dir * enter, distance = enter, fraction = float.IsInfinity(distance) ? 0 : enter / distance };
             }
             return best;
         }

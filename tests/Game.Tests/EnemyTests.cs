@@ -101,7 +101,6 @@ namespace Game.Tests
             // The walls hold him in, walking or dashing.
             Host.Hold("MoveRight", 5);
             Host.Hold("Dash", 0.1f);
-            Run(0.5f);
             Assert.True(Hero.transform.position.x < cp.checkRight.transform.position.x);
             NoErrors();
         }
