@@ -77,15 +77,12 @@ namespace UnityEngine
         public bool isKinematic;
         public float gravityScale = 1;
         public float drag;
-        public float mass = 1;
-        public bool simulated = true;
-        public bool freezeRotation;
 
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.fixedDeltaTime / mass);
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         internal override void OnAttach() { if (!gameObject.isAsset) Physics2D.bodies.Add(this); }
@@ -95,10 +92,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -123,11 +116,11 @@ namespace UnityEngine
         {
             foreach (var b in bodies.ToArray())
             {
-                if (b.destroyed || !b.simulated || !b.gameObject.activeInHierarchy) continue;
+                if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
                 if (!b.isKinematic) b.velocity.y -= 9.81f * b.gravityScale * dt;
                 if (b.drag > 0) b.velocity *= 1f / (1f + b.drag * dt);
                 if (b.velocity.x != 0 || b.velocity.y != 0) b.transform.position += (Vector3)(b.velocity * dt);
-                if (b.angularVelocity != 0 && !b.freezeRotation) b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, 0, b.angularVelocity * dt);
+                if (b.angularVelocity != 0) b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, 0, b.angularVelocity * dt);
             }
             var active = colliders.FindAll(c => c.Live);
             Contacts(active.FindAll(c => !c.isTrigger));
@@ -229,9 +222,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) =>
-            CircleCast(origin, 0, direction, distance, layerMask);
-
         /// <summary>The first collider that a circle moved from origin along direction meets within distance.</summary>
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
@@ -247,7 +237,7 @@ namespace UnityEngine
                 float enter = Math.Max(Math.Max(t0, u0), 0), exit = Math.Min(t1, u1);
                 if (enter > exit || enter > distance || enter >= bestT) continue;
                 bestT = enter;
-                best = new RaycastHit2D { collider = c, point = origin + dir * enter, distance = enter, fraction = float.IsInfinity(distance) ? 0 : enter / distance };
+                best = new RaycastHit2D { collider = c };
             }
             return best;
         }
