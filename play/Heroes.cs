@@ -1,10 +1,11 @@
 // The hero prefabs, as the HeroInfo assets reference them: each hero's PlayerControl subclass with
-// PlayerInput and a Rigidbody2D on a root tagged Player (layer Player, its body collider the one the
-// enemies hit and CheckMid finds), its skeleton (placeholder Spine data: the animations its fields
-// name, each event in the animations whose handlers read it), hitboxes (AttackPlayer objects with a
-// DamageController of an Actor pointing at the hero), skill effects and bullet prefabs. Every child
-// collider has a body of its own, so that only the body collider's touches reach the hero's
-// OnTriggerEnter2D (the engine also sends a child collider's touches to its body's object).
+// PlayerInput and a Rigidbody2D on a root tagged Player (layer Player, its solid body collider the one
+// the enemies hit, CheckMid finds and the walls stop), its skeleton (placeholder Spine data: the
+// animations its fields name, each event in the animations whose handlers read it), hitboxes
+// (AttackPlayer objects with a DamageController of an Actor pointing at the hero), skill effects and
+// bullet prefabs. Every child collider has a body of its own, so that only the body collider's
+// touches reach the hero's OnTriggerEnter2D (the engine also sends a child collider's touches to its
+// body's object).
 using System;
 using System.Linq;
 using Spine;
@@ -72,7 +73,7 @@ namespace Play
 
         static GameObject Player2()
         {
-            var spark = Kit.Once("ShieldSpark", () => Effect("ShieldSpark"));
+            var spark = Kit.Once("ShieldSpark", () => Kit.Effect("ShieldSpark"));
             var skill4 = Kit.Once("Player2Skill4", Player2Skill4);
             var skill5 = Kit.Once("Player2Skill5", Player2Skill5);
             return Hero<Player2Control>("Player2", HeroType.Player2, (p, g) =>
@@ -123,7 +124,8 @@ namespace Play
                 p.triggerAtt = new GameObject[0];
                 p.effectSkill3 = Go("effectSkill3", g, false);
                 p.posAtk = new[] { At("posAtk", g, 1, 1), At("posAtkHigh", g, 1, 1.4f), At("posAtkLow", g, 1, 0.6f) };
-                p.posCallEffectSkill = new[] { At("posRain", g, -2.25f, 7) };
+                // The rain of skill 5 falls 5 units: from here it reaches the ground, where it ends.
+                p.posCallEffectSkill = new[] { At("posRain", g, -2.25f, 4.5f) };
                 // The fall of skill 5: Player3Skill5 spawns it from the main hero's list and gives it no
                 // owner, so its template is a child of the hero and its clones point at him.
                 var fall = Go("BulletFall", g, false);
@@ -157,7 +159,7 @@ namespace Play
                 p.eventShake = Shake;
                 p.aniSkill = Skills("skill1", "skill2", "skill3", "skill4", "skill5");
                 p.triggerAtt = new GameObject[0];
-                AttackHitbox(g, p, Atk.Take(4).ToArray());
+                AttackHitbox(g, p, Atk.Take(4).Concat(new[] { "skill2", "skill5" }).ToArray());
                 p.effectSkill2 = Go("effectSkill2", g, false);
                 p.effectSkill3 = Go("effectSkill3", g, false);
                 p.posCallEffectSkill = new[] { At("posSkill1", g, 1, 1), At("posFan1", g, 1, 1, 20), At("posFan2", g, 1, 1, 10), At("posFan3", g, 1, 1, -10) };
@@ -180,7 +182,6 @@ namespace Play
                 g.tag = "Player";
                 g.layer = Level.PlayerLayer;
                 var body = g.AddComponent<BoxCollider2D>();
-                body.isTrigger = true;
                 body.size = new Vector2(0.8f, 2);
                 body.offset = new Vector2(0, 1);
                 g.AddComponent<Rigidbody2D>().gravityScale = 0;
@@ -258,33 +259,13 @@ namespace Play
             return g;
         }
 
-        /// <summary>The hitbox of the attack animations whose hits no script switches (Player2, Player5).</summary>
-        static void AttackHitbox(GameObject hero, PlayerControl owner, string[] animations)
-        {
-            var g = Hitbox("AttackHit", hero, new Vector2(1.2f, 1), new Vector2(2.4f, 2), owner);
-            g.SetActive(true);
-            var box = g.GetComponent<BoxCollider2D>();
-            box.enabled = false;
-            var follower = g.AddComponent<AnimationHitbox>();
-            follower.ani = hero.GetComponentInChildren<SkeletonAnimation>(true);
-            follower.animations = animations;
-        }
-
-        /// <summary>A prefab whose every part is set here: the owner of its hits (DamageController's
-        /// characterController) is left empty, for the hero that spawns it to set.</summary>
-        static GameObject Asset(string name, Action<GameObject> build)
-        {
-            using (Engine.Assets())
-            {
-                var g = new GameObject(name);
-                build(g);
-                return g;
-            }
-        }
+        /// <summary>The hitbox of the attack (and skill) animations whose hits no script switches (Player2, Player5).</summary>
+        static void AttackHitbox(GameObject hero, PlayerControl owner, string[] animations) =>
+            AnimationHitbox.Bind(Hitbox("AttackHit", hero, new Vector2(1.2f, 1), new Vector2(2.4f, 2), owner), animations);
 
         /// <summary>A hero's shot prefab (one per program start).</summary>
         static GameObject Shot(string name, float distance = 3, float timeMove = 0.15f, Action<BulletPlayer> own = null) =>
-            Kit.Once(name, () => Asset(name, g => BulletParts(g, distance, timeMove, own)));
+            Kit.Once(name, () => Kit.Prefab(name, g => BulletParts(g, distance, timeMove, own), wire: false));
 
         /// <summary>A shot: a sprite (child 0), an AttackPlayer trigger with its DamageController, BulletPlayer.</summary>
         static void BulletParts(GameObject g, float distance, float timeMove, Action<BulletPlayer> own)
@@ -307,18 +288,9 @@ namespace Play
             f.RotateSpeed = 6;
         }
 
-        /// <summary>An effect that plays once and goes back to its pool.</summary>
-        public static GameObject Effect(string name, float duration = 0.5f) => Asset(name, g =>
-        {
-            var ps = g.AddComponent<ParticleSystem>();
-            var main = ps.main;
-            main.duration = duration;
-            g.AddComponent<EffectRecycle>();
-        });
-
         /// <summary>Player2's skill 4: a summoned warrior (SkillPlayer2) whose strike's hitbox is a child;
         /// EffectSkill plays its last animation, whose end puts it back in the pool.</summary>
-        static GameObject Player2Skill4() => Asset("Player2Skill4", g =>
+        static GameObject Player2Skill4() => Kit.Prefab("Player2Skill4", g =>
         {
             var ani = g.AddComponent<SkeletonAnimation>();
             g.AddComponent<MeshRenderer>();
@@ -335,10 +307,10 @@ namespace Play
             hit.transform.localPosition = new Vector3(1, 1, 0);
             Body(hit, new Vector2(3, 2));
             hit.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
-        });
+        }, wire: false);
 
         /// <summary>Player2's skill 5: one strike from the sky, a hitbox that plays its animation once.</summary>
-        static GameObject Player2Skill5() => Asset("Player2Skill5", g =>
+        static GameObject Player2Skill5() => Kit.Prefab("Player2Skill5", g =>
         {
             g.tag = "AttackPlayer";
             g.layer = Level.AttackPlayerLayer;
@@ -350,10 +322,10 @@ namespace Play
             g.AddComponent<EffectRecycle>().animationName = "strike";
             Body(g, new Vector2(2, 4)).offset = new Vector2(0, 1);
             g.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
-        });
+        }, wire: false);
 
         /// <summary>Player3's skill 1: a fan of arrows (children, each a shot of its own at its angle).</summary>
-        static GameObject Player3Skill1() => Asset("Player3Skill1", g =>
+        static GameObject Player3Skill1() => Kit.Prefab("Player3Skill1", g =>
         {
             g.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
             g.AddComponent<Player3Skill1>().offsetMove = 5;
@@ -370,10 +342,10 @@ namespace Play
                 b.timeMove = 0.4f;
                 b.canTrigger = true;
             }
-        });
+        }, wire: false);
 
         /// <summary>Player3's skill 5: the points (children, by position and angle) from which its arrows fall.</summary>
-        static GameObject Player3Skill5() => Asset("Player3Skill5", g =>
+        static GameObject Player3Skill5() => Kit.Prefab("Player3Skill5", g =>
         {
             g.AddComponent<Player3Skill5>();
             for (int i = 0; i < 5; i++)
@@ -382,19 +354,33 @@ namespace Play
                 t.localPosition = new Vector3(i * 1.2f, 6, 0);
                 t.localRotation = Quaternion.Euler(0, 0, -80);
             }
-        });
+        }, wire: false);
     }
 
     /// <summary>
     /// Stands in for the Spine bounding-box attachments that some attack animations key (spine-unity's
     /// BoundingBoxFollower): the collider is on from `from` to `to` seconds into one of the named
-    /// animations. Player2's and Player5's scripts switch no hitbox for their normal hits.
+    /// animations. Player2's and Player5's scripts switch no hitbox for their normal hits (nor Player5's
+    /// for skills 2 and 5), Enemy12's none for its strikes, Boss5Skill none for its silk or poison.
     /// </summary>
     public class AnimationHitbox : MonoBehaviour
     {
         public SkeletonAnimation ani;
         public string[] animations = new string[0];
         public float from = 0.1f, to = 0.3f;
+
+        /// <summary>Keeps the hitbox g on with its collider off, for the skeleton of g's prefab to switch.</summary>
+        public static AnimationHitbox Bind(GameObject g, string[] animations, float from = 0.1f, float to = 0.3f)
+        {
+            g.SetActive(true);
+            g.GetComponent<Collider2D>().enabled = false;
+            var follower = g.AddComponent<AnimationHitbox>();
+            follower.ani = g.transform.root.GetComponentInChildren<SkeletonAnimation>(true);
+            follower.animations = animations;
+            follower.from = from;
+            follower.to = to;
+            return follower;
+        }
 
         void Update()
         {

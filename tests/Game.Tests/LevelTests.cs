@@ -41,13 +41,14 @@ namespace Game.Tests
         protected static EnemyControl[] Enemies() =>
             Engine.AllLive().Select(g => g.GetComponent<EnemyControl>()).Where(e => e != null && e.gameObject.activeInHierarchy && !e.isDead).ToArray();
 
-        /// <summary>Turns to the nearest enemy and holds Attack, half a second at a time, until done (at most the given seconds).</summary>
+        /// <summary>Turns to the nearest enemy and holds Attack, half a second at a time (casting the first skill at one out of reach), until done (at most the given seconds).</summary>
         protected void AttackUntil(Func<bool> done, float seconds = 20)
         {
             for (float t = 0; t < seconds && !done(); t += 0.5f)
             {
                 var near = Enemies().OrderBy(e => Mathf.Abs(e.transform.position.x - Hero.transform.position.x)).FirstOrDefault();
                 if (near != null) Host.Hold(near.transform.position.x < Hero.transform.position.x ? "MoveLeft" : "MoveRight", 0.02f);
+                if (near != null && Mathf.Abs(near.transform.position.x - Hero.transform.position.x) > 2.5f) Host.Hold("Skill1", 0.1f);   // out of reach (beyond a wall)
                 Host.Hold("Attack", 0.5f);
             }
             Assert.True(done());
@@ -243,11 +244,13 @@ namespace Game.Tests
             Run(3.5f);
             Assert.True(Shown("Canvas/Popups/Win"));
             Assert.Equal("Level 1 - Stage 1", TextAt("Canvas/Popups/Win/Panel/txtLevel"));
-            Assert.Contains(Firebase.Analytics.FirebaseAnalytics.Logged, e => e.Name == "Pass" && e.ParameterValue == "1_1");
+            Assert.Contains("FirebaseAnalytics.LogEvent Pass Level=1_1", Log.ToString());
             DataListMap map = null;
             extension.Utils.LoadGameData("DataMap.json", ref map);
             Assert.Equal(2, map.listStage[0].listLevel[0].status);
             Assert.Equal(1, map.listStage[0].listLevel[1].status);
+            // The coins the enemies dropped where he fought fell to his feet and were picked up.
+            Assert.True(hero.coinCollect > 0);
             int coins = hero.coinCollect + 100;
             WaitUntil(() => Shown("Canvas/Popups/Win/Panel/btnReward"));
             Assert.Equal(" " + coins, TextAt("Canvas/Popups/Win/Panel/txtCoin"));
