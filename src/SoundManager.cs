@@ -1,13 +1,12 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The game's sounds, by TypeClip: one-shot clips and loops (the fx group) and one music track
 /// (the music group). The clips are placeholder art, so nothing sounds; what this keeps is the
-/// loops that run, the music's volume for its fade, and the mute settings. A muted sound plays
-/// nothing. The first instance survives scene loads; a later copy destroys itself.
+/// mute settings and the music's fade, whose callback comes when it ends. The first instance
+/// survives scene loads; a later copy destroys itself.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -26,8 +25,6 @@ public class SoundManager : MonoBehaviour
         set { PlayerPrefs.SetInt("isMuteMusic", value ? 1 : 0); }
     }
 
-    float musicVolume;
-    readonly List<TypeClip> loops = new List<TypeClip>();
     Coroutine fade;
 
     void Awake()
@@ -53,16 +50,10 @@ public class SoundManager : MonoBehaviour
 
     public void PlayClipLoop(TypeClip type, float volume = 1f)
     {
-        if (isMuteSound || loops.Contains(type))
-        {
-            return;
-        }
-        loops.Add(type);
     }
 
     public void PauseClipLoop(TypeClip type)
     {
-        loops.Remove(type);
     }
 
     /// <summary>
@@ -75,7 +66,6 @@ public class SoundManager : MonoBehaviour
             StopCoroutine(fade);
             fade = null;
         }
-        musicVolume = volume;
     }
 
     public void MuteMusic(bool mute)
@@ -83,8 +73,8 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers the music to silence over duration unscaled seconds (so it runs while the game is
-    /// paused), stops it, then calls onFaded.
+    /// Fades the music out over duration unscaled seconds (so it runs while the game is paused),
+    /// then calls onFaded.
     /// </summary>
     public void FadeMusic(Action onFaded, float duration)
     {
@@ -97,13 +87,10 @@ public class SoundManager : MonoBehaviour
 
     IEnumerator Fade(Action onFaded, float duration)
     {
-        float start = musicVolume;
         for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
         {
-            musicVolume = start * (1f - t / duration);
             yield return null;
         }
-        musicVolume = 0f;
         fade = null;
         if (onFaded != null)
         {
@@ -113,11 +100,7 @@ public class SoundManager : MonoBehaviour
 
     public void Stop(TypeAudioGroup group)
     {
-        if (group == TypeAudioGroup.fx)
-        {
-            loops.Clear();
-        }
-        else
+        if (group == TypeAudioGroup.music)
         {
             PlayMusic(TypeClip.None, 0f);
         }
