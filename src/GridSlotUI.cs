@@ -650,9 +650,9 @@ public class GridSlotUI : MonoBehaviour
     /// </summary>
     public int FindEmtySlot(TypeItem typeItem)
     {
+        int TabOf(TypeItem type) => type > TypeItem.Crytal ? 0 : (int)type;
         Utils.LoadGameData<DataItem2>("DataItem.json", ref dataItemUpdate);
-        int tab = typeItem > TypeItem.Crytal ? 0 : (int)typeItem;
-        return CountSlotUnlock(tab) - dataItemUpdate.listData.FindAll(x => (x.typeItem > TypeItem.Crytal ? 0 : (int)x.typeItem) == tab).Count;
+        return CountSlotUnlock(TabOf(typeItem)) - dataItemUpdate.listData.FindAll(x => TabOf(x.typeItem) == TabOf(typeItem)).Count;
     }
     /// <summary>
     /// The z loop runs over the same listItemOfPlayer three times, once per type group; each
