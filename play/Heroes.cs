@@ -98,7 +98,7 @@ namespace Play
                 p.effectSkill32 = Go("effectSkill32", g, false).AddComponent<ParticleSystem>();
                 p.effectSkill4 = skill4;
                 p.effectSkill5 = skill5;
-                p.posCallEffectSkill = new[] { At("posSkill", g, 1, 1), At("posStrike", g, 2, 0), At("posSkill4", g, 2, 0) };
+                p.posCallEffectSkill = new[] { At("posSkill", g, 1, 1), At("posStrike", g, 1, 0), At("posSkill4", g, 1, 0) };
                 p.listObjectSkill = new GameObject[0];
             }, d =>
             {
@@ -304,7 +304,7 @@ namespace Play
             var hit = Go("Hit", g);
             hit.tag = "AttackPlayer";
             hit.layer = Level.AttackPlayerLayer;
-            hit.transform.localPosition = new Vector3(1, 1, 0);
+            hit.transform.localPosition = new Vector3(0.5f, 1, 0);
             Body(hit, new Vector2(3, 2));
             hit.AddComponent<DamageController>().typeChar = TypeCharacter.Actor;
         }, wire: false);

@@ -331,21 +331,25 @@ public class Boss4 : EnemyCloseFight
 
         if (isDead)
         {
-            this.transform.DOKill();
-            GameManager.Ins.timerManager.DoSlowmotion(2);
-            SetAnimation(aniDie);
-            for (int i = 0; i < triggerAtt.Length; i++)
-            {
-                triggerAtt[i].gameObject.SetActive(false);
-            }
-            // Coins, experience and the wave event are sent as soon as the death is detected, not
-            // when the death animation ends.
-            GameManager.Ins.spawnManager.ThrowCoinInMap(this);
-            EventDispatcher.Instance.PostEvent(EventID.LevelUp, exp);
-            EventDispatcher.Instance.PostEvent(EventID.SpawnWave, this.gameObject);
+            Die();
             yield return null;
         }
         yield return null;
+    }
+    private void Die()
+    {
+        this.transform.DOKill();
+        GameManager.Ins.timerManager.DoSlowmotion(2);
+        SetAnimation(aniDie);
+        for (int i = 0; i < triggerAtt.Length; i++)
+        {
+            triggerAtt[i].gameObject.SetActive(false);
+        }
+        // Coins, experience and the wave event are sent as soon as the death is detected, not
+        // when the death animation ends.
+        GameManager.Ins.spawnManager.ThrowCoinInMap(this);
+        EventDispatcher.Instance.PostEvent(EventID.LevelUp, exp);
+        EventDispatcher.Instance.PostEvent(EventID.SpawnWave, this.gameObject);
     }
     protected override void State_Complete(TrackEntry trackEntry)
     {
@@ -514,6 +518,12 @@ public class Boss4 : EnemyCloseFight
         canUsingSkill2 = true;
         Hide(false);
         cantMove = false;
+        // With both clones fallen there is nothing to merge: the boss falls with them.
+        if (countAlive == 0)
+        {
+            isDead = true;
+            Die();
+        }
     }
 
     /// <summary>

@@ -17,5 +17,13 @@ public class OverridableMonoBehaviour : OverridableMonoBehaviour1
     {
     }
 
+    public virtual void FixedUpdateMe()
+    {
+    }
+
+    public virtual void LateUpdateMe()
+    {
+    }
+
 
 }

@@ -440,13 +440,10 @@ public class SpawnManager : MonoBehaviour
                     yield break;
                 }
                 
-                if (listCountTypeEnemy.Count >= 2)
+                for (int i = 0; i < listCountTypeEnemy.Count; i++)
                 {
-                    for (int i = 0; i < listCountTypeEnemy.Count; i++)
-                    {
-                        print(" Spawn part 2 :" + (levelSelected.listTurn[currentWave].listEnemy[i].count - listCountTypeEnemy[i]));
-                        StartCoroutine(SpawnPartEnemy(i, levelSelected.listTurn[currentWave].listEnemy[i].count - listCountTypeEnemy[i]));
-                    }
+                    print(" Spawn part 2 :" + (levelSelected.listTurn[currentWave].listEnemy[i].count - listCountTypeEnemy[i]));
+                    StartCoroutine(SpawnPartEnemy(i, levelSelected.listTurn[currentWave].listEnemy[i].count - listCountTypeEnemy[i]));
                 }
             }
 

@@ -1,6 +1,7 @@
 /// <summary>
-/// Where every OverridableMonoBehaviour registers from its Awake. Nothing overrides its fixed or late
-/// hooks (UpdateMe runs through ManagerUpdate once a behaviour Registers), so nothing is kept.
+/// Where every OverridableMonoBehaviour registers from its Awake. No job needs its UpdateMe,
+/// FixedUpdateMe or LateUpdateMe run (the one override, CollisionWithItem's, only queries; what
+/// updates runs UpdateMe1 through ManagerUpdate once it Registers), so nothing is kept.
 /// </summary>
 public static class UpdateManager
 {

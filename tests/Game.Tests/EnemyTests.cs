@@ -231,10 +231,12 @@ namespace Game.Tests
 
         // ------------------------------------------------------------------ the rules
 
-        [Fact]
-        public void TwoPartWaveSendsTheRestWhenItsFirstPartIsThinned()
+        [Theory]
+        [InlineData(97)]   // a wave of two enemy types
+        [InlineData(115)]  // a wave of one type
+        public void TwoPartWaveSendsTheRestWhenItsFirstPartIsThinned(int level)
         {
-            Play(97);
+            Play(level);
             WaitUntil(() => Live().Count == 2, 3);
             Run(0.5f);
             Assert.Equal(2, Live().Count);
@@ -646,6 +648,19 @@ namespace Game.Tests
             WaitUntil(() => Live().Count == 1 && boss.mesh.enabled, 12);
             Assert.Equal(1, Spawn.countEnemy);
             Assert.Equal(0.6f * (clones[0].currentHP + clones[1].currentHP), boss.currentHP, 0);
+            NoErrors();
+        }
+
+        [Fact]
+        public void Boss4FallsWithBothOfItsClones()
+        {
+            Play(113);
+            WaitUntil(() => Live().Count == 3, 25);
+            var boss = Enemy<Boss4>();
+            foreach (var clone in Live().Where(x => x != boss).ToList()) Fell(clone);
+            Assert.Equal(1, Spawn.countEnemy);
+            WaitUntil(() => Win, 15);
+            Assert.Equal(0, Spawn.countEnemy);
             NoErrors();
         }
 

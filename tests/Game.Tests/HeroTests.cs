@@ -103,7 +103,7 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(HeroType.Player1, "125")]
-        [InlineData(HeroType.Player2, "1")]
+        [InlineData(HeroType.Player2, "145")]
         [InlineData(HeroType.Player3, "1245")]
         [InlineData(HeroType.Player5, "1235")]
         public void EachHeroCastsHisFiveSkillsWithTheirCooldownsAndHits(HeroType type, string striking)
