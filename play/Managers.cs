@@ -3,6 +3,7 @@
 // (copied beside the build output) in the engine's JSON form, with blank placeholder art.
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -19,8 +20,18 @@ namespace Play
             data.dataHero = Kit.Once("HeroesData", MakeHeroes);
             Kit.Obj<MapControl>("MapControl");
             Kit.Obj<ManagerUpdate>("ManagerUpdate");
-            Kit.Obj<SoundManager>("SoundManager");
+            Sound();
             Kit.Obj<API>("API");
+        }
+
+        /// <summary>The sound manager as the scene holds it: its fx and music sources, and a blank clip per TypeClip.</summary>
+        public static SoundManager Sound()
+        {
+            var sound = Kit.Obj<SoundManager>("SoundManager");
+            sound.fx = Kit.Obj<AudioSource>("fx", sound);
+            sound.music = Kit.Obj<AudioSource>("music", sound);
+            sound.clips = Enum.GetNames(typeof(TypeClip)).Select(n => new AudioClip { name = n }).ToArray();
+            return sound;
         }
 
         public static string Read(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file));

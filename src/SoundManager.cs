@@ -1,12 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game's sounds, by TypeClip: one-shot clips and loops (the fx group) and one music track
-/// (the music group). The clips are placeholder art, so nothing sounds; what this keeps is the
-/// mute settings and the music's fade, whose callback comes when it ends. The first instance
-/// survives scene loads; a later copy destroys itself.
+/// The game's sounds, by TypeClip (clips holds one clip per TypeClip, in its order): one-shot clips
+/// on the fx source, each looping clip on a source of its own, and one music track on the music
+/// source. A muted sound plays nothing; muted music keeps playing on a muted source. The first
+/// instance survives scene loads; a later copy destroys itself.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -25,6 +26,10 @@ public class SoundManager : MonoBehaviour
         set { PlayerPrefs.SetInt("isMuteMusic", value ? 1 : 0); }
     }
 
+    public AudioClip[] clips;
+    public AudioSource fx;
+    public AudioSource music;
+    readonly Dictionary<TypeClip, AudioSource> loops = new Dictionary<TypeClip, AudioSource>();
     Coroutine fade;
 
     void Awake()
@@ -42,24 +47,101 @@ public class SoundManager : MonoBehaviour
 
     public void PlayClipSingle(TypeClip type, float volume = 1f)
     {
+        if (isMuteSound)
+        {
+            return;
+        }
+        fx.clip = clips[(int)type];
+        fx.volume = volume;
+        fx.Play();
     }
 
     public void StopClip(TypeClip type)
     {
+        if (fx.clip == clips[(int)type])
+        {
+            fx.Stop();
+        }
+        AudioSource loop;
+        if (loops.TryGetValue(type, out loop))
+        {
+            loop.Stop();
+        }
     }
 
     public void PlayClipLoop(TypeClip type, float volume = 1f)
     {
+        if (isMuteSound)
+        {
+            return;
+        }
+        AudioSource loop;
+        if (!loops.TryGetValue(type, out loop))
+        {
+            loop = gameObject.AddComponent<AudioSource>();
+            loop.clip = clips[(int)type];
+            loop.loop = true;
+            loops.Add(type, loop);
+        }
+        loop.volume = volume;
+        loop.Play();
     }
 
     public void PauseClipLoop(TypeClip type)
     {
+        AudioSource loop;
+        if (loops.TryGetValue(type, out loop))
+        {
+            loop.Pause();
+        }
     }
 
     /// <summary>
     /// Replaces the music; a fade still running is dropped with its callback.
     /// </summary>
     public void PlayMusic(TypeClip type, float volume = 1f)
+    {
+        StopFade();
+        music.clip = clips[(int)type];
+        music.volume = volume;
+        music.loop = true;
+        music.mute = isMuteMusic;
+        music.Play();
+    }
+
+    public void MuteMusic(bool mute)
+    {
+        music.mute = mute;
+    }
+
+    /// <summary>
+    /// Lowers the music to silence over duration unscaled seconds (so it runs while the game is
+    /// paused), stops it, then calls onFaded.
+    /// </summary>
+    public void FadeMusic(Action onFaded, float duration)
+    {
+        StopFade();
+        fade = StartCoroutine(Fade(onFaded, duration));
+    }
+
+    IEnumerator Fade(Action onFaded, float duration)
+    {
+        float volume = music.volume;
+        for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
+        {
+            music.volume = volume * (1f - t / duration);
+            yield return null;
+        }
+        music.volume = 0f;
+        music.Stop();
+        fade = null;
+        if (onFaded != null)
+        {
+            onFaded();
+        }
+    }
+
+    void StopFade()
     {
         if (fade != null)
         {
@@ -68,41 +150,18 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void MuteMusic(bool mute)
-    {
-    }
-
-    /// <summary>
-    /// Fades the music out over duration unscaled seconds (so it runs while the game is paused),
-    /// then calls onFaded.
-    /// </summary>
-    public void FadeMusic(Action onFaded, float duration)
-    {
-        if (fade != null)
-        {
-            StopCoroutine(fade);
-        }
-        fade = StartCoroutine(Fade(onFaded, duration));
-    }
-
-    IEnumerator Fade(Action onFaded, float duration)
-    {
-        for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
-        {
-            yield return null;
-        }
-        fade = null;
-        if (onFaded != null)
-        {
-            onFaded();
-        }
-    }
-
     public void Stop(TypeAudioGroup group)
     {
         if (group == TypeAudioGroup.music)
         {
-            PlayMusic(TypeClip.None, 0f);
+            StopFade();
+            music.Stop();
+            return;
+        }
+        fx.Stop();
+        foreach (AudioSource loop in loops.Values)
+        {
+            loop.Stop();
         }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): the renderer-side components and assets. Art is a
-// blank placeholder that keeps what is set (sprites, materials, shaders, particles, cameras).
+// Stand-in for the Unity engine (UnityEngine): the renderer-side and audio components and assets.
+// Art is a blank placeholder that keeps what is set (sprites, materials, shaders, particles,
+// cameras); so are audio clips and sources: there is no audio device, so nothing sounds.
 using System;
 
 namespace UnityEngine
@@ -103,6 +104,21 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
             public bool enabled { get { return ps.m_EmissionEnabled; } set { ps.m_EmissionEnabled = value; } }
         }
+    }
+
+    public class AudioClip : Object { }
+
+    /// <summary>Keeps its clip, volume, mute, loop and playing state.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool mute;
+        public bool loop;
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
     }
 
     public class CanvasGroup : Behaviour

@@ -13,7 +13,7 @@ namespace Game.Tests
         public void PressAnimationEndsAndCallsBack()
         {
             Engine.BeginLoad();
-            Kit.Obj<SoundManager>("Sound");
+            Managers.Sound();
             var button = Kit.Obj<Button>("Button");
             Engine.EndLoad();
             bool called = false;

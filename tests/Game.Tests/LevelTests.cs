@@ -213,6 +213,7 @@ namespace Game.Tests
             Assert.Same(pause.iconSound[1], pause.btnSound.GetComponent<Image>().sprite);
             Host.Tap("Canvas/Popups/Pause/Panel/btnMusic");
             Assert.Same(pause.iconSound[1], pause.btnMusic.GetComponent<Image>().sprite);
+            Assert.True(SoundManager.Ins.music.mute);
             Host.Tap("Canvas/Popups/Pause/Panel/btnResume");
             Run(0.2f);
             Assert.False(Shown("Canvas/Popups/Pause"));
@@ -231,6 +232,7 @@ namespace Game.Tests
             Host.Tap("Canvas/Popups/Pause/Panel/btnQuit");
             Run(0.2f);
             Assert.Equal(0, Engine.ActiveScene);
+            Assert.True(SoundManager.Ins.music.volume < 0.6f);   // the level's music fades out
             Assert.Empty(Engine.Errors);
         }
 

@@ -352,14 +352,20 @@ namespace Game.Tests
         {
             OpenMap();
             Tap(Map + "btnSetting");
+            var music = SoundManager.Ins.music;
+            Assert.True(music.isPlaying && !music.mute);
             Tap("Canvas/Setting/btnMusic");
+            Assert.True(music.mute);
+            Assert.True(SoundManager.Ins.fx.isPlaying);   // the tap's click
             Tap("Canvas/Setting/btnSound");
             Tap("Canvas/Setting/btnMusic");
+            Assert.False(music.mute);
             Tap("Canvas/Setting/btnClose");
             Assert.False(On("Canvas/Setting"));
             Host.Boot(Dir);
             OpenMap();
             Tap(Map + "btnSetting");
+            Assert.False(SoundManager.Ins.fx.isPlaying);   // sound muted: no tap played its click
             var setting = CanvasMenu.Ins.settingUI.GetComponent<SettingUI>();
             Assert.Same(setting.iconSound[1], setting.btnSound.GetComponent<Image>().sprite);
             Assert.Same(setting.iconSound[0], setting.btnMusic.GetComponent<Image>().sprite);
