@@ -201,12 +201,12 @@ namespace Play
             return result.transform;
         }
 
-        /// <summary>The offer (its pack tile is paid by a store's purchase, InAppInfo.BuySucess, which nothing here calls) and the result.</summary>
+        /// <summary>The offer (its pack tile is paid through the store's purchase button) and the result.</summary>
         static void StarterPack(Transform c, SelectLevel sel)
         {
             var pack = Kit.Obj<StarterPackUI>("StarterPack", c, false);
             pack.content = Kit.Go("content", pack).transform;
-            Kit.Obj<InAppInfo>("Pack", pack.content).typeInApp = TypeInApp.starterPack;
+            ItemScreens.Tile("Pack", pack.content, TypeInApp.starterPack);
             sel.starterpackUI = pack.transform;
             sel.starterPackResultUI = Kit.Obj<StarterPackResult>("StarterPackResult", c, false).transform;
         }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Spine.Unity;
+using Store;
 using SuperScrollView;
 using UnityEngine;
 using UnityEngine.UI;
@@ -207,10 +208,16 @@ namespace Play
 
         static InAppData Pack(float cost, int value) => new InAppData { cost = cost, value = value };
 
-        static InAppInfo Tile(string name, Component parent, TypeInApp type)
+        /// <summary>A shop tile; one sold for money (free, starterPack) has the store's purchase button, whose completed purchase calls BuySucess.</summary>
+        internal static InAppInfo Tile(string name, Component parent, TypeInApp type)
         {
             var t = Kit.Obj<InAppInfo>(name, parent);
             t.typeInApp = type;
+            if (type == TypeInApp.free || type == TypeInApp.starterPack)
+            {
+                t.btnBuy = Kit.Button("btnBuy", t);
+                t.btnBuy.gameObject.AddComponent<PurchaseButton>().onPurchaseComplete.AddPersistentListener(t, "BuySucess");
+            }
             return t;
         }
 

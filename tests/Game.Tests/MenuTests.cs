@@ -330,13 +330,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStarterPackIsOfferedAndItsPurchasePaysThePack()
+        public void TheStarterPackAndGemTilesArePaidThroughTheStore()
         {
             OpenMap();
             Assert.True(On("Canvas/StarterPack"));
             Assert.True(On(Map + "btnStarterPack"));
-            Host.At("Canvas/StarterPack/content/Pack").GetComponent<InAppInfo>().BuySucess(); // a store's purchase
-            Run(0.1f);
+            Tap("Canvas/StarterPack/content/Pack/btnBuy");
+            Assert.Contains("Store: the purchase at Pack is refused: not paid", Log.ToString());
+            Assert.True(On("Canvas/StarterPack"));
+            Store.PurchaseButton.StorePays = true;   // a store that pays
+            Tap("Canvas/StarterPack/content/Pack/btnBuy");
             Assert.False(On("Canvas/StarterPack"));
             Assert.True(On("Canvas/StarterPackResult"));
             Assert.False(On(Map + "btnStarterPack"));
@@ -344,6 +347,10 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 1001, 2001 }, Bag().listData.Where(i => i.typeItemDetail == TypeItemDetail.Rare).Select(i => i.id2));
             Assert.Equal(1, PlayerPrefs.GetInt("DATASTARTERPACK"));
             Assert.True(API.IsRemoveAds);
+            Tap(Map + "btnShop");
+            Tap("Canvas/Shop/TabCurrency");
+            Tap("Canvas/Shop/Currency/Gem0/btnBuy");
+            Assert.Equal(30L + 60, Wallet().gem);   // the 0.99 USD tile's gems
             NoErrors();
         }
 
