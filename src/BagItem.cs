@@ -223,9 +223,7 @@ public class BagItem : MonoBehaviour
                 return CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate);
             else
             {
-                // This cap compares against Length - 1, one entry lower than the damage and hit
-                // caps.
-                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate.Length - 1)
+                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate.Length)
                     return CanvasMenu.GetResultItem(level, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate);
                 else
                     return CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratioRate);
@@ -238,7 +236,7 @@ public class BagItem : MonoBehaviour
                 return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
             else
             {
-                if (level < DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate.Length - 1)
+                if (level < DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate.Length)
                     return (int)(CanvasMenu.GetResultItem(level, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
                 else
                     return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minCritRate, DataControl.Ins.dataItemUpgrade.otherUpgrade.ratioRate) * ratio);
@@ -259,7 +257,7 @@ public class BagItem : MonoBehaviour
                 return (int)(CanvasMenu.GetResultItem(level-1, (int)itemInfo.minHp, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratiohp) * ratio);
             else
             {
-                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratiohp.Length - 1)
+                if (level < DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratiohp.Length)
                     return (int)(CanvasMenu.GetResultItem(level, (int)itemInfo.minHp, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratiohp) * ratio);
                 else
                     return (int)(CanvasMenu.GetResultItem(level - 1, (int)itemInfo.minHp, DataControl.Ins.dataItemUpgrade.weaponUpgrade.ratiohp) * ratio);
@@ -369,11 +367,11 @@ public class BagItem : MonoBehaviour
             this.typeItem = typeItem;
             this.typeItemDetail = itemInfo.typeItemDetail;
 
-            // Looked up lazily when no image is assigned in the inspector. GetComponentInChildren
-            // also checks this object's own Image first.
+            // Looked up lazily when no image is assigned in the inspector, under content, as this
+            // object's own Image is the frame.
             if (imgItem == null)
             {
-                imgItem = GetComponentInChildren<Image>();
+                imgItem = content.GetComponentInChildren<Image>();
             }
             imgItem.sprite = itemInfo.icon;
 

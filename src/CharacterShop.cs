@@ -102,7 +102,7 @@ public class CharacterShop : MonoBehaviour {
 			txtCoin.gameObject.SetActive (true);
 			txtGem.gameObject.SetActive (true);
 			btnBuy.gameObject.SetActive (true);
-			btnBuyGem.gameObject.SetActive (true);
+			btnBuyGem.gameObject.SetActive (heroInfo.gem == 0 ? false : true);
 			btnEquip.gameObject.SetActive (false);
 		} else {
 			txtCoin.gameObject.SetActive (false);

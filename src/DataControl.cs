@@ -251,18 +251,15 @@ public class DataControl : MonoBehaviour
         return null;
     }
 
-    public void SaveDataHero(TypeCharacter typeCharacter, bool levelUp, bool unlock = false)
+    public void SaveDataHero(HeroType typeHero, bool levelUp, bool unlock = false)
     {
         for (int i = 0; i < dataHero.listHeroes.Count; i++)
         {
 
-            // This compares a HeroType with a TypeCharacter through Equals, which is true only if
-            // both are the same type and value.
-            if (dataHero.listHeroes[i].heroType.Equals(typeCharacter))
+            if (dataHero.listHeroes[i].heroType == typeHero)
             {
-                // Writes the unlock flag on every call, so a level-up call with the default
-                // argument sets it to false.
-                dataHero.listHeroes[i].heroInfo2.isUnlock = unlock;
+                // Only sets the unlock flag, so a level-up call with the default argument keeps it.
+                dataHero.listHeroes[i].heroInfo2.isUnlock |= unlock;
                 if (levelUp)
                 {
                     if (dataHero.listHeroes[i].heroInfo2.currentLevel < dataHero.listHeroes[i].maxLevel)

@@ -111,7 +111,7 @@ public class DataItemBag : MonoBehaviour
         int n = mItemDataList.Count;
         for (int i = 0; i < n; i++)
         {
-            if (mItemDataList[i].itemInfo.typeItemDetail == typeItemDetail)
+            if (mItemDataList[i].itemInfo != null && mItemDataList[i].itemInfo.typeItemDetail == typeItemDetail)
                 return mItemDataList[i];
         }
         return null;
@@ -217,17 +217,16 @@ public class DataItemBag : MonoBehaviour
     }
 
     /// <summary>
-    /// For each of mLoadMoreCount steps, this appends the first i + currentCount entries again, so
-    /// rows repeat. It also throws once i + currentCount exceeds listItemCollect.Count.
+    /// Appends up to mLoadMoreCount rows, the entries of listItemCollect after those already listed.
     /// </summary>
     private void DoLoadMoreDataSource()
     {
         int currentCount = mItemDataList.Count;
         for (int i = 0; i < mLoadMoreCount; ++i)
         {
-            int toId = i + currentCount;
+            int j = i + currentCount;
             mTotalDataCount = listItemCollect.Count;
-            for (int j = 0; j < toId; j++)
+            if (j < listItemCollect.Count)
             {
                 ItemData itemData = new ItemData();
                 itemData.id = listItemCollect[j].id;

@@ -228,9 +228,9 @@ public class ShopItemUI : MonoBehaviour
                 }
                 break;
         }
-        Refesh();
         // Cleared so the first cell of the new list is selected again when its row is drawn.
         isInit = false;
+        Refesh();
 
     }
 

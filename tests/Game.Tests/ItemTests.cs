@@ -286,8 +286,9 @@ namespace Game.Tests
             var cells = Cells();
             Assert.Equal(new[] { "Ruby Crystal", "Ruby Crystal +", "Ruby Crystal ++", "Sapphire Crystal", "Sapphire Crystal +", "Sapphire Crystal ++" }, cells.Select(c => c.txtName.text));
             Assert.Contains(">1.8%<", cells[1].txtHit.text);   // a crystal's crit counts a fifth: 9 * 0.2
-            Tap(cells[1]);
             var detail = shop.detailItem.GetComponent<ShopItemInfo>();
+            Assert.Equal("Ruby Crystal", detail.txtName.text);   // the tab's first item is selected
+            Tap(cells[1]);
             Assert.Equal("Ruby Crystal +", detail.txtName.text);
             Assert.Equal("300", detail.txtCost[1].text);
             Tap(cells[1].btnGem[1]);

@@ -495,6 +495,7 @@ namespace Game.Tests
             Tap(Map + "btnShop");
             Tap("Canvas/Shop/Heroes/Hero2");
             Assert.False(Enabled("Canvas/Shop/Heroes/btnBuy"));
+            Assert.False(On("Canvas/Shop/Heroes/btnBuyGem"));   // Titan has no gem price
             WriteMap(open: 3);
             Tap("Canvas/Shop/Heroes/Hero2");
             Tap("Canvas/Shop/Heroes/btnBuy");
