@@ -236,6 +236,7 @@ public class Boss4 : EnemyCloseFight
             }
             else if (trackEntry.animation.name == aniAtk2)
             {
+                attack = attackLevel;
                 triggerAtt[0].SetActive(true);
                 GameManager.Ins.cameraControl.SmallShake();
                 effectDark.Stop();

@@ -250,11 +250,8 @@ public class Boss5 : EnemyCloseFight
             this.transform.DOKill();
             SoundManager.Ins.PlayClipSingle(TypeClip.boss5Skill2Die);
             GameManager.Ins.timerManager.DoSlowmotion(2);
-            // ThrowCoinInMap is called twice on death, once before and once after the death
-            // animation starts.
             GameManager.Ins.spawnManager.ThrowCoinInMap(this);
             SetAnimation(aniDie);
-            GameManager.Ins.spawnManager.ThrowCoinInMap(this);
             EventDispatcher.Instance.PostEvent(EventID.LevelUp, exp);
             EventDispatcher.Instance.PostEvent(EventID.SpawnWave, this.gameObject);
             yield return null;

@@ -44,7 +44,7 @@ public class BulletControl : MonoBehaviour
     {
         if (other.gameObject.CompareTag ("Land"))
         {
-            gameObject.Recycle ();
+            Recycle ();
         }
     }
 

@@ -44,7 +44,7 @@ public class BulletFollow : OverridableMonoBehaviour1
         var castBoss = Physics2D.CircleCast (transform.position, radius, Vector2.one, 0.1f, LayerBoss);
         if (castEnemy.collider != null)
         {
-            if (!target || !target.gameObject.activeInHierarchy)
+            if (!target || !target.gameObject.activeInHierarchy || target == GameManager.Ins.spawnManager.playerControl.transform)
             {
                 target = castEnemy.collider.transform;
                 randPos = Vector3.zero;
@@ -52,7 +52,7 @@ public class BulletFollow : OverridableMonoBehaviour1
         }
         else if (castBoss.collider != null)
         {
-            if (!target || !target.gameObject.activeInHierarchy)
+            if (!target || !target.gameObject.activeInHierarchy || target == GameManager.Ins.spawnManager.playerControl.transform)
             {
                 target = castBoss.collider.transform;
                 randPos = Vector3.zero;

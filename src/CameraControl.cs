@@ -12,7 +12,7 @@ using UnityEngine.Events;
 /// </summary>
 public class CameraControl : MonoBehaviour
 {
-    private enum TypeShake { small, huge, big }
+    private enum TypeShake { small, big, huge }
     public Camera mainCamera;
     private ProCamera2D proCameraTemp;
     public ProCamera2D proCamera
@@ -154,8 +154,7 @@ public class CameraControl : MonoBehaviour
     private TypeShake typeShake;
 
     /// <summary>
-    /// A small shake never interrupts a shake in progress. Once a big or huge shake has happened,
-    /// small shakes are always skipped, because typeShake is not reset when a shake ends.
+    /// A small shake never interrupts a shake in progress.
     /// </summary>
     public void SmallShake()
     {
@@ -193,7 +192,7 @@ public class CameraControl : MonoBehaviour
 
     private void Shake(int index)
     {
-        // The index must match both the TypeShake order (small 0, huge 1, big 2) and the shake
+        // The index must match both the TypeShake order (small 0, big 1, huge 2) and the shake
         // preset order.
         typeShake = (TypeShake)index;
         isShaking = true;
@@ -202,6 +201,7 @@ public class CameraControl : MonoBehaviour
         ProCamera2DShake.Instance.OnShakeCompleted = () =>
         {
             isShaking = false;
+            typeShake = TypeShake.small;
         };
     }
 

@@ -289,6 +289,26 @@ namespace Game.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void PlainShotThatLandsLeavesItsMoveBehind()
+        {
+            Play(101, walkIn: false);
+            var prefab = Kit.Prefab("PlainShot", g =>
+            {
+                g.AddComponent<CircleCollider2D>().isTrigger = true;
+                g.AddComponent<BulletControl>().timeMove = 1f;
+            });
+            var shot = prefab.Spawn(new Vector3(5, -1.2f, 0));
+            shot.GetComponent<BulletControl>().Move(new Vector2(5, -5));
+            WaitUntil(() => !shot.activeSelf, 1);
+            var again = prefab.Spawn(new Vector3(2, 1, 0));
+            Assert.Same(shot, again);
+            Run(1.2f);
+            Assert.True(again.activeSelf);
+            Assert.Equal(new Vector3(2, 1, 0), again.transform.position);
+            NoErrors();
+        }
+
         // ------------------------------------------------------------------ shots and effects
 
         /// <summary>A trigger box that deals the owner's attack (tag AttackPlayer for the hero's, AttackEnemy for an enemy's).</summary>
@@ -351,6 +371,13 @@ namespace Game.Tests
             Run(0.5f);
             Assert.Same(e.transform, seeker.GetComponent<BulletFollow>().target);
             Assert.True(Vector2.Distance(seeker.transform.position, e.transform.position) < d0);
+            // Out of reach it drifts by the hero, and takes the enemy again once it is back in range.
+            seeker.transform.position = e.transform.position + new Vector3(-9, 0.8f);
+            Engine.Step();
+            Assert.Same(Hero.transform, seeker.GetComponent<BulletFollow>().target);
+            seeker.transform.position = e.transform.position + new Vector3(-4, 0.8f);
+            Engine.Step();
+            Assert.Same(e.transform, seeker.GetComponent<BulletFollow>().target);
             NoErrors();
         }
 

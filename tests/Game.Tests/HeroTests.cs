@@ -291,6 +291,10 @@ namespace Game.Tests
             for (int t = 0; t < 150 && !shook; t++) { Host.Hold("Attack", 0.02f); shook = ProCamera2DShake.Instance.OnShakeCompleted != null; }
             Assert.True(shook);
             Assert.Equal(hero.atk[4], hero.ani.state.GetCurrent(0).animation.name);
+            // Another big shake while this one runs shakes anew.
+            ProCamera2DShake.Instance.OnShakeCompleted = null;
+            GameManager.Ins.cameraControl.BigShake();
+            Assert.NotNull(ProCamera2DShake.Instance.OnShakeCompleted);
             Assert.Empty(Engine.Errors);
         }
 
