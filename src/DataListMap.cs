@@ -23,7 +23,8 @@ public class DataListMap
 
     /// <summary>
     /// Marks a level done and unlocks the next one, or the first level of the next stage once the
-    /// last level of a stage is done. A stage index past the end only logs.
+    /// last level of a stage is done, which also marks the stage done. A stage index past the end
+    /// only logs.
     /// </summary>
     public void OpenNextMap(int stage, int level, bool isHack = false)
     {
@@ -54,6 +55,7 @@ public class DataListMap
                 {
                     EventDispatcher.Instance.PostEvent(EventID.Quest, TypeQuest.getOutMyWay1);
                 }
+                listStage[stage].status = 2;
                 listStage[stage + 1].status = 1;
                 listStage[stage + 1].listLevel[0].status = 1;
                 listStage[stage].listLevel[level].status = 2;
@@ -64,6 +66,16 @@ public class DataListMap
                 MapControl.Ins.stage++;
                 MapControl.Ins.level = 0;
             }
+            else
+            {
+                // The final stage's last level: nothing opens, and MapControl stays on it.
+                listStage[stage].status = 2;
+                listStage[stage].listLevel[level].status = 2;
+                if (!isHack)
+                {
+                    listStage[stage].listLevel[level].isReward = true;
+                }
+            }
         }
         else
         {
@@ -72,16 +84,16 @@ public class DataListMap
     }
 
     /// <summary>
-    /// Sets every level to 1 (Now), including ones already done, and leaves stage statuses
-    /// untouched.
+    /// Sets every locked stage and level to 1 (Now); the ones already done stay 2 (Done).
     /// </summary>
     public void OpenFullMap()
     {
         for (int i = 0; i < listStage.Count; i++)
         {
+            listStage[i].status = Mathf.Max(listStage[i].status, 1);
             for (int j = 0; j < listStage[i].listLevel.Count; j++)
             {
-                listStage[i].listLevel[j].status = 1;
+                listStage[i].listLevel[j].status = Mathf.Max(listStage[i].listLevel[j].status, 1);
             }
         }
     }
@@ -128,9 +140,9 @@ public class DataListMap
                 }
             }
         }
-        // With nothing locked, the level count comes from stage 0. This throws if listStage is
+        // With nothing locked, it is the last stage's last level. This throws if listStage is
         // empty.
-        return (listStage.Count - 1) * 10 + (listStage[0].listLevel.Count - 1);
+        return (listStage.Count - 1) * 10 + (listStage[listStage.Count - 1].listLevel.Count - 1);
     }
 
     /// <summary>

@@ -83,8 +83,8 @@ public class MapControl : MonoBehaviour
 
     /// <summary>
     /// Marks the level done (2) and unlocks the next one (1), returning 1. If it was the stage's
-    /// last level, it unlocks the next stage and returns 2. The final stage returns 0 and saves
-    /// nothing.
+    /// last level, it marks it done, unlocks the next stage and its first level and returns 2. The
+    /// final stage returns 0 and saves nothing.
     /// </summary>
     public int SaveDataMap(int stage, int level)
     {
@@ -102,7 +102,8 @@ public class MapControl : MonoBehaviour
             else
             {
                 dataMap.listStage[stage + 1].status = 1;
-                dataMap.listStage[stage].listLevel[0].status = 1;
+                dataMap.listStage[stage + 1].listLevel[0].status = 1;
+                dataMap.listStage[stage].listLevel[level].status = 2;
 
                 Utils.SaveData("DataMap.json", dataMap, true, "pass");
                 return 2;

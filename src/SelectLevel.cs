@@ -521,16 +521,22 @@ public class SelectLevel : MonoBehaviour
         gameObject.SetActive(false);
     }
     /// <summary>
-    /// Sets the page without touching visibility; LoadataMap does that work right after.
+    /// Sets the page and its background without touching the pages' visibility; LoadataMap does
+    /// that work right after.
     /// </summary>
     private void GotoStage(int stage)
     {
         if (stage < listStage.childCount)
         {
             currStage = stage;
+            imgBgSelect.sprite = bgSelect[currStage];
             if (currStage == countStage - 1)
             {
                 btnNext.gameObject.SetActive(false);
+            }
+            else
+            {
+                btnNext.gameObject.SetActive(true);
             }
             btnPre.gameObject.SetActive(true);
         }

@@ -16,7 +16,7 @@ public class StageInfo : MonoBehaviour
             // Child names are 1-based numbers; "3" goes to index 2, and a name outside
             // 1..childCount throws.
             int index = this.transform.GetChild(i).name.ConvertStringToInt() - 1;
-            listLevel[i] = this.transform.GetChild(index).GetComponent<MapInfo>();
+            listLevel[index] = this.transform.GetChild(i).GetComponent<MapInfo>();
         }
     }
 }

@@ -48,12 +48,12 @@ namespace Game.Tests
         DataItem2 Bag() => JsonUtility.FromJson<DataItem2>(Save("DataItem.json"));
         static string N(long n) => n.ToString("n0");
 
-        /// <summary>The map save with stage 1's levels before `open` done and level `open` open (1-based).</summary>
-        void WriteMap(int open)
+        /// <summary>The map save with the stage's levels before `open` done and level `open` open (1-based; the stage from 0).</summary>
+        void WriteMap(int open, int stage = 0)
         {
             DataListMap map = null;
             Utils.LoadGameData("DataMap.json", ref map);
-            for (int l = 0; l < open; l++) map.listStage[0].listLevel[l].status = l < open - 1 ? 2 : 1;
+            for (int l = 0; l < open; l++) map.listStage[stage].listLevel[l].status = l < open - 1 ? 2 : 1;
             Utils.SaveData("DataMap.json", map);
         }
 
@@ -176,6 +176,14 @@ namespace Game.Tests
             Host.Swipe(Map + "listStage/Stage2/1", 300); // a drag to the right: the previous page
             Assert.True(On(Map + "listStage/Stage1"));
             Assert.Equal("Stage 1", Text(Map + "txtStage"));
+            // Left on the second page, the map opens again on the current stage with its background.
+            Tap(Map + "btnNext");
+            Tap(Map + "btnBack");
+            Run(1f);
+            Tap(Home + "btnPlay");
+            var sel = CanvasMenu.Ins.selectLevel;
+            Assert.True(On(Map + "listStage/Stage1"));
+            Assert.Same(sel.bgSelect[0], sel.imgBgSelect.sprite);
             NoErrors();
         }
 
@@ -548,10 +556,26 @@ namespace Game.Tests
             WinAndNext();
             var map = MapSave();
             Assert.Equal((2, true), (map.listStage[0].listLevel[9].status, map.listStage[0].listLevel[9].isReward));
-            Assert.Equal((1, 1), (map.listStage[1].status, map.listStage[1].listLevel[0].status));
+            Assert.Equal((2, 1, 1), (map.listStage[0].status, map.listStage[1].status, map.listStage[1].listLevel[0].status));
             Assert.Equal("Level 1 - Stage 2", Text(Briefing + "txtLevel"));
             Tap(Briefing + "btnCancel");
             Tap(Map + "listStage/Stage1/10");
+            Assert.Equal("0", Text(Briefing + "Reward/txtRewardCoin"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void WinningTheLastLevelOfTheFinalStageMarksItAndTheStageDoneSoItPaysOnce()
+        {
+            WriteMap(open: 10, stage: 1);
+            OpenMap();
+            Tap(Map + "btnNext");
+            Tap(Map + "listStage/Stage2/10");
+            Assert.Equal("1050", Text(Briefing + "Reward/txtRewardCoin"));
+            WinAndNext();
+            var map = MapSave();
+            Assert.Equal((2, 2, true), (map.listStage[1].status, map.listStage[1].listLevel[9].status, map.listStage[1].listLevel[9].isReward));
+            Assert.Equal("Level 10 - Stage 2", Text(Briefing + "txtLevel"));
             Assert.Equal("0", Text(Briefing + "Reward/txtRewardCoin"));
             NoErrors();
         }
