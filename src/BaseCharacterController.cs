@@ -85,6 +85,7 @@ public class BaseCharacterController : OverridableMonoBehaviour
     protected virtual void OnEnable()
     {
         isFlipChar = false;
+        transform.localRotation = Quaternion.identity;
         currentHP = hp;
     }
 

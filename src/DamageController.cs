@@ -23,14 +23,13 @@ public class DamageController : DamageControllerBase {
                 box = GetComponent<Collider2D>();
             }
 
-            // Stopping with a new enumerator does not stop the running coroutine.
-            StopCoroutine(DamagePerTime());
-            StartCoroutine(DamagePerTime());
+            StopCoroutine("DamagePerTime");
+            StartCoroutine("DamagePerTime");
         }
     }
 
     void OnDisable() {
-        StopCoroutine(DamagePerTime());
+        StopCoroutine("DamagePerTime");
     }
 
     IEnumerator DamagePerTime() {

@@ -22,8 +22,8 @@ public class Player2Control : PlayerControl
     public float timeSkill2 = 2;
     public float timeSkill3 = 8;
     /// <summary>
-    /// Clears the shared buff overlay, the buff effect, every hitbox and the loop flag, so a
-    /// re-enabled pooled hero starts with no leftover skill state.
+    /// Clears the shared buff overlay, the buff effect, the shield, every hitbox and the loop flag,
+    /// so a re-enabled pooled hero starts with no leftover skill state.
     /// </summary>
     protected override void OnEnable()
     {
@@ -31,6 +31,9 @@ public class Player2Control : PlayerControl
         if(!isEnemy)
             GameManager.Ins.uiGamePlay.effectBuff.SetActive(false);
         effectSkill3.SetActive(false);
+        effectSkill2.SetActive(false);
+        effectSkill2.GetComponent<MeshRenderer>().enabled = true;
+        isReflect = false;
 
         for (int i = 0; i < triggerAtt.Length; i++)
         {

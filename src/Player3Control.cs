@@ -56,6 +56,7 @@ public class Player3Control : PlayerControl
         this.bonusAttack = 0;
         mesh.enabled = true;
         canAddBlood = false;
+        DOTween.Kill(this.rib);
         isLoopSkill4 = false;
     }
     protected override void State_Complete(TrackEntry trackEntry)

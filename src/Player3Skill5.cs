@@ -36,7 +36,6 @@ public class Player3Skill5 : MonoBehaviour
             }
 
         }
-        transform.DetachChildren();
         Destroy(gameObject);
     }
 }

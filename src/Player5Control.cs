@@ -46,7 +46,7 @@ public class Player5Control : PlayerControl
     private void OnDisable()
     {
         if (CanvasGamePlay.Ins != null && CanvasGamePlay.Ins.imgDark != null && !isEnemy)
-            CanvasGamePlay.Ins.imgDark.SetActive(false);
+            CanvasGamePlay.Ins.imgDark2.SetActive(false);
         // The buff icon belongs to the human-controlled side only, so opponents must not hide it.
         if (!isEnemy && GameManager.Ins != null && GameManager.Ins.uiGamePlay != null && GameManager.Ins.uiGamePlay.effectBuff != null)
             GameManager.Ins.uiGamePlay.effectBuff.SetActive(false);

@@ -99,6 +99,7 @@ public class PlayerAIAutoAtk : MonoBehaviour
         }
         else
         {
+            target = GameManager.Ins.spawnManager.playerControl.transform;
             canAttack = false;
             offsetTemp = offsetXPlayer;
         }

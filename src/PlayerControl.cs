@@ -206,6 +206,9 @@ public class PlayerControl : BaseCharacterController
 		isShocked = false;
 		isCatching = false;
 		isAttacking = false;
+		isSkill = false;
+		isDash = false;
+		isProtect = false;
 		CancelInvoke ("ResetProtect");
 		CanvasGamePlay.Ins.popupControl.goMoreLive.GetComponent<UIMoreLive> ().isRevied = false;
 		if (isEnemy) {
@@ -543,8 +546,8 @@ public class PlayerControl : BaseCharacterController
                     {
                         this.enemyKill = enemyKill;
                     }
-                    StopCoroutine(SetImgBlood());
-                    StartCoroutine(SetImgBlood());
+                    StopCoroutine("SetImgBlood");
+                    StartCoroutine("SetImgBlood");
                     GameManager.Ins.uiGamePlay.EffectLoseHp(Mathf.Clamp(damageValue.damage, 0, currHpBackup), posHeal.position, damageValue.isCrit, true);
                 }
 
@@ -666,8 +669,8 @@ public class PlayerControl : BaseCharacterController
 		}
 	}
     private void Hurt(){
-        StopCoroutine (AnimateHurt ());
-		StartCoroutine (AnimateHurt());
+        StopCoroutine ("AnimateHurt");
+		StartCoroutine ("AnimateHurt");
 	}
 	IEnumerator AnimateHurt(){
 		for(int i=0; i<mesh.materials.Length; i++){
@@ -796,11 +799,11 @@ public class PlayerControl : BaseCharacterController
 				// is left to test against the next threshold.
 				exp -= nextExp;
 				level++;
+				dataHero.SaveDataHero (level, exp);
 				if (level < DataControl.Ins.listNextExp.Length) {
 					hp = dataHero.hpStart + dataHero.hpLevelUp * (dataHero.heroInfo2.currentLevel - 1);
 					currentHP = hp;
 					nextExp = DataControl.Ins.GetNextExp (level);
-					dataHero.SaveDataHero (level, exp);
 					ReloadExp ();
 				}
 			}

@@ -136,6 +136,52 @@ namespace Game.Tests
             // Still cooling down (20 s): skill 5 again does nothing.
             Host.Hold("Skill5", 0.02f);
             Assert.False(hero.isSkill);
+            // Nothing a skill used is left lying in the scene (skill 5's marks go with their holder).
+            Assert.DoesNotContain(Engine.AllLive(), g => g.transform.parent == null && g.name.StartsWith("Point"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>Pause, then Restart: the same hero comes back for the level again.</summary>
+        void Restart()
+        {
+            Host.Hold("Escape", 0.1f);
+            Run(0.5f);
+            Host.Tap("Canvas/Popups/Pause/Panel/btnRestart");
+            Run(3.5f);
+        }
+
+        [Fact]
+        public void RestartDuringASkillBringsTheHeroBackFreeOfIt()
+        {
+            // Hero 2's shield is up: after the restart he is hurt again, and the shield is gone.
+            Utils.SaveData("DataHero2.json", new HeroInfo2 { isUnlock = true, currentLevel = 15 });
+            var hero = Play(HeroType.Player2, 1);
+            Host.Hold("Skill2", 0.02f);
+            Run(1.2f);
+            Assert.True(hero.isProtect);
+            Restart();
+            Assert.Same(hero, Hero);
+            Assert.False(((Player2Control)hero).effectSkill2.activeSelf);
+            EnterArena();
+            Strike(Enemies().First());
+            Assert.True(hero.currentHP < hero.hp);
+            // Hero 3 walking and shooting (skill 4): after the restart he stands still, and can cast it again.
+            Host.Boot(Dir);
+            Utils.SaveData("DataHero3.json", new HeroInfo2 { isUnlock = true, currentLevel = 15 });
+            hero = Play(HeroType.Player3, 1);
+            Host.Hold("Skill4", 0.02f);
+            Run(0.3f);
+            Restart();
+            float x = hero.transform.position.x;
+            Run(1);
+            Assert.Equal(x, hero.transform.position.x, 3);
+            Host.Hold("Skill4", 0.02f);
+            Assert.True(hero.isSkill);
+            for (int k = 0; k < 40 && hero.isSkill; k++) Run(0.1f);
+            Assert.False(hero.isSkill);
+            x = hero.transform.position.x;
+            Run(1);
+            Assert.Equal(x, hero.transform.position.x, 3);
             Assert.Empty(Engine.Errors);
         }
 
@@ -291,6 +337,19 @@ namespace Game.Tests
             for (int t = 0; t < 150 && !shook; t++) { Host.Hold("Attack", 0.02f); shook = ProCamera2DShake.Instance.OnShakeCompleted != null; }
             Assert.True(shook);
             Assert.Equal(hero.atk[4], hero.ani.state.GetCurrent(0).animation.name);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ExperienceUpToTheTopLevelIsSaved()
+        {
+            Utils.SaveData("DataHero1.json", new HeroInfo2 { isUnlock = true, currentLevel = 99 });
+            var hero = Play();
+            dorteDex.EventDispatcher.Instance.PostEvent(EventID.LevelUp, DataControl.Ins.GetNextExp(99));
+            hero.SaveExp();
+            Assert.Equal(100, hero.level);
+            Assert.Equal(100, Saved().currentLevel);
+            Assert.True(Saved().exp > 0);
             Assert.Empty(Engine.Errors);
         }
 
