@@ -14,7 +14,7 @@ public class BuySlotITem : MonoBehaviour
     public int slotInRow=5;
     private void OnEnable()
     {
-        // Pushed on every enable, but only the No button pops it.
+        // Pushed on every enable; closing by Yes or No pops it.
         CanvasMenu.Ins.listPopup.Push(gameObject);
     }
     private void Start()
@@ -38,6 +38,7 @@ public class BuySlotITem : MonoBehaviour
         bool isBuySuccess= CanvasMenu.Ins.SaveDataGem(-gem, true);
         if (!isBuySuccess)
         {
+            CanvasMenu.Ins.listPopup.Pop();
             CanvasMenu.Ins.shopUI.dialogBuyCoin.SetText(1);
             gameObject.SetActive(false);
         }
@@ -49,6 +50,7 @@ public class BuySlotITem : MonoBehaviour
 
             PlayerPrefs.SetInt("DataSlot" + CanvasMenu.Ins.equip.equipStatic.currTab, number + slotInRow);
             CanvasMenu.Ins.equip.equipStatic.gridSlotUI.LoadDataSlot();
+            CanvasMenu.Ins.listPopup.Pop();
             gameObject.SetActive(false);
         }
 

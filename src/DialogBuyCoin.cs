@@ -38,7 +38,8 @@ public class DialogBuyCoin : MonoBehaviour
     }
     void OnClickYes()
     {
-        // The popup stack is not popped on Yes, unlike No, before the shop opens on tab 5.
+        // The popup stack is popped on Yes, as on No, before the shop opens on tab 5.
+        CanvasMenu.Ins.listPopup.Pop();
         this.gameObject.SetActive(false);
         CanvasMenu.Ins.shopUI.gameObject.SetActive(true);
         CanvasMenu.Ins.shopUI.OnClickTab(5,true);

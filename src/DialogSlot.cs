@@ -23,6 +23,12 @@ public class DialogSlot : MonoBehaviour
     }
     void OnClickYes()
     {
+        CanvasMenu.Ins.listPopup.Pop();
+        // Opened from the shop, the shop closes too and its entry goes with it.
+        if (CanvasMenu.Ins.shopUI.gameObject.activeSelf)
+        {
+            CanvasMenu.Ins.listPopup.Pop();
+        }
         CanvasMenu.Ins.equip.gameObject.SetActive(true);
         CanvasMenu.Ins.shopUI.gameObject.SetActive(false);
         this.gameObject.SetActive(false);

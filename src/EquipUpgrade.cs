@@ -66,6 +66,7 @@ public class EquipUpgrade : MonoBehaviour
         if (PlayerPrefs.GetInt("IntroStart", 0) == 2)
         {
             gameObject.SetActive(false);
+            CanvasMenu.Ins.listPopup.Pop();
             CanvasMenu.Ins.equip.equipStatic.introClose.SetActive(true);
         }
         // Slots and hero stats are reloaded so the new item level appears straight away.

@@ -25,11 +25,12 @@ public class FadeButtonStart : MonoBehaviour
         {
             // ETCButton draws with normalColor, so the fade drives that colour rather than the
             // Image.
+            etcBtn.DOKill();
             etcBtn.normalColor = new Color(1, 1, 1, 0);
             DOTween.To(x =>
             {
                 etcBtn.normalColor = new Color(1, 1, 1, x);
-            },0,1,1).SetDelay(delay);
+            },0,1,1).SetTarget(etcBtn).SetDelay(delay);
         }
         else
         {

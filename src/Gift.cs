@@ -71,7 +71,7 @@ public class Gift : MonoBehaviour
             {
                 giftInfo[dataDay - 1].Clame();
                 popupClame.SetActive(false);
-                gameObject.SetActive(false);
+                Close();
             });
         });
     }

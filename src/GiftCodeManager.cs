@@ -37,7 +37,7 @@ public class GiftCodeManager : MonoBehaviour
     private void OnEnable()
     {
         API.Instance.ShowBanner();
-        // Pushed on every enable; ButtonCancel pops it.
+        // Pushed on every enable; ButtonCancel and a valid code pop it.
         CanvasMenu.Ins.listPopup.Push(this.gameObject);
         content.localScale = new Vector3(0, 0, 0);
         // SetUpdate(true) lets the pop-in tween run even while Time.timeScale is 0.
@@ -87,6 +87,7 @@ public class GiftCodeManager : MonoBehaviour
                 if (codePlayer == (val[i].Split('-')[0]))
                 {
                     PlayerPrefs.SetInt("GetGiftCode" + codePlayer, 1);
+                    CanvasMenu.Ins.listPopup.Pop();
                     gameObject.SetActive(false);
                     if (OnGiftCodeDone != null)
                     {

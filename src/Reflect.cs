@@ -24,8 +24,9 @@ public class Reflect : MonoBehaviour
     }
 
     /// <summary>
-    /// Each pass sweeps Light linearly from 1.5 to -0.5 over time seconds after timeDelay. Each
-    /// pass then chains the next one, so the shine repeats for as long as the object lives.
+    /// Each pass sweeps Light linearly from 1.5 to -0.5 (Yoyo's out pass back again) over time
+    /// seconds after timeDelay. Each pass then chains the next one, so the shine repeats for as
+    /// long as the object lives.
     /// </summary>
     void PlayIn()
     {
@@ -35,7 +36,7 @@ public class Reflect : MonoBehaviour
             // directly.
             case LoopType.Yoyo:
                 {
-                    DOTween.To(x => _Shiny_Reflect.Light = x, 1.5f, -0.5f, time).SetEase(Ease.Linear).OnComplete(PlayOut).SetDelay(timeDelay);
+                    DOTween.To(x => _Shiny_Reflect.Light = x, 1.5f, -0.5f, time).SetEase(Ease.Linear).OnComplete(PlayOut).SetDelay(timeDelay).SetTarget(this);
 
                     break;
                 }
@@ -43,16 +44,21 @@ public class Reflect : MonoBehaviour
             case LoopType.Incremental:
             default:
                 {
-                    DOTween.To(x => _Shiny_Reflect.Light = x, 1.5f, -0.5f, time).SetEase(Ease.Linear).OnComplete(PlayIn).SetDelay(timeDelay);
+                    DOTween.To(x => _Shiny_Reflect.Light = x, 1.5f, -0.5f, time).SetEase(Ease.Linear).OnComplete(PlayIn).SetDelay(timeDelay).SetTarget(this);
                     break;
                 }
         }
     }
     void PlayOut()
     {
-        DOTween.To(x => _Shiny_Reflect.Light = x, 1.5f, -0.5f, time).SetEase(Ease.Linear).OnComplete(PlayIn).SetDelay(timeDelay);
+        DOTween.To(x => _Shiny_Reflect.Light = x, -0.5f, 1.5f, time).SetEase(Ease.Linear).OnComplete(PlayIn).SetDelay(timeDelay).SetTarget(this);
 
 
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 
 }

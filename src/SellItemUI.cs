@@ -27,8 +27,8 @@ public class SellItemUI : MonoBehaviour
         {
             SoundManager.Ins.PlayClipSingle(TypeClip.click);
             gameObject.SetActive(false);
-            // Pops here and does not pop in OnDisable, so closing any other way leaves this entry
-            // on the popup stack.
+            // Pops here and after a sale, not in OnDisable, so closing any other way leaves this
+            // entry on the popup stack.
             CanvasMenu.Ins.listPopup.Pop();
         });
         btnSell.onClick.AddListener(OnClickBtnSell);
@@ -49,6 +49,7 @@ public class SellItemUI : MonoBehaviour
         CanvasMenu.Ins.equip.equipStatic.gridSlotUI.View();
         CanvasMenu.Ins.equip.equipStatic.LoadData();
         gameObject.SetActive(false);
+        CanvasMenu.Ins.listPopup.Pop();
 
     }
     private void OnDisable()

@@ -34,6 +34,7 @@ public class UIGamePlay : MonoBehaviour
     public void FinalWave()
     {
         finalWave.gameObject.SetActive(true);
+        finalWave.ChangeColor(new Color(1f, 1f, 1f, 1f));
         // Starts oversized at 1.8 so the OutBack ease settles the banner to normal scale in 0.4
         // seconds.
         finalWave.transform.localScale = new Vector3(1.8f, 1.8f, 1.8f);
