@@ -236,6 +236,7 @@ public class SelectLevel : MonoBehaviour
         int emptyCount = CanvasMenu.Ins.equip.equipStatic.gridSlotUI.FindEmtySlot();
         if (emptyCount <= 4)
         {
+            CanvasMenu.Ins.dialogSlot.isPlay = false;
             CanvasMenu.Ins.dialogSlot.gameObject.SetActive(true);
         }
         GiftCodeUI.gameObject.SetActive(true);

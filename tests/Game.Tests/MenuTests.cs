@@ -462,6 +462,15 @@ namespace Game.Tests
             Tap(Level1);
             Tap(Briefing + "btnPlay");
             Assert.True(On("Canvas/DialogSlot"));
+            Tap("Canvas/DialogSlot/btnYes");   // to the equipment; then the warning a gift code shows starts nothing
+            Assert.True(On("Canvas/Equip"));
+            Tap("Canvas/Equip/btnBack");
+            Tap(Map + "btnGiftCode");
+            Tap("Canvas/DialogSlot/btnNo");
+            Run(0.5f);
+            Assert.Equal(0, Engine.ActiveScene);
+            Tap(Briefing + "btnPlay");
+            Assert.True(On("Canvas/DialogSlot"));
             Assert.Equal(0, Engine.ActiveScene);
             Tap("Canvas/DialogSlot/btnNo");
             Assert.Equal(1, Engine.ActiveScene);
