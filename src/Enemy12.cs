@@ -174,6 +174,8 @@ public class Enemy12 : EnemyCloseFight
             {
                 // The skill deals 1.5 times the normal attack, e.g. attackLevel 10 gives 15.
                 attack = 1.5f * attackLevel;
+                // Hits leave the chain whole, as they do the strikes, so its end restarts the cooldown.
+                notTakeHit = true;
                 isAttacking = true;
                 if (!isDead)
                     SetAnimation(aniSkill11, false);

@@ -54,6 +54,7 @@ public class Enemy6 : EnemyCloseFight
         if (effectSkillClone!=null)
         {
             effectSkillClone.Recycle();
+            effectSkillClone = null;
         }
     }
 

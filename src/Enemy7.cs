@@ -190,6 +190,7 @@ public class Enemy7 : EnemyCloseFight
                 }
                 else
                 {
+                    triggerAtt[0].SetActive(value: false);
                     countAtk = 0;
                     isAttacking = true;
                     SetAnimation(aniSkill);

@@ -260,7 +260,10 @@ public class Enemy9 : EnemyCloseFight
                     rib.DOMoveX(-9, timeMoveSkill).SetRelative().OnComplete(() =>
                     {
                         // Finishing the charge without contact restarts the cooldown and re-arms
-                        // the contact check for the next charge.
+                        // the contact check for the next charge, and returns to idle, which frees
+                        // the enemy.
+                        if (!isUsingSkill && !isDead)
+                            SetAnimation(aniNormal, true);
                         timerSkill = Time.time;
                         cantMove = false;
                         isUsingSkill = false;
@@ -271,6 +274,8 @@ public class Enemy9 : EnemyCloseFight
                     FlipCharacter(true);
                     rib.DOMoveX(9, timeMoveSkill).SetRelative().OnComplete(() =>
                     {
+                        if (!isUsingSkill && !isDead)
+                            SetAnimation(aniNormal, true);
                         timerSkill = Time.time;
                         cantMove = false;
                         isUsingSkill = false;
@@ -303,6 +308,11 @@ public class Enemy9 : EnemyCloseFight
                 }
                 isAttacking = false;
             }
+        }
+        else
+        {
+            // A hit and a getting up end as for any close fighter.
+            base.State_Complete(trackEntry);
         }
     }
 

@@ -808,16 +808,16 @@ public class EnemyControl : BaseCharacterController
     {
         if (hide)
         {
-            // While hidden, hits are accepted by flag, but AttackTrigger returns early because of
+            // While hidden, hits bring no reaction, and AttackTrigger returns early because of
             // isHide.
             isHide = true;
             mesh.enabled = false;
-            notTakeHit = false;
+            notTakeHit = true;
         }
         else
         {
             isHide = false;
-            notTakeHit = true;
+            notTakeHit = false;
             mesh.enabled = true;
         }
     }

@@ -524,6 +524,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Enemy6BackFromThePoolLeavesAnotherCastersEffect()
+        {
+            Play(116);   // one Enemy6, then two: the first comes back from the pool
+            WaitUntil(() => Shots("EffectFollow").Count == 1, 8);
+            var first = Enemy<Enemy6>();
+            Fell(first);
+            WaitUntil(() => Live().Count == 2, 8);
+            WaitUntil(() => Shots("EffectFollow").Count == 1, 8);
+            var effect = Shots("EffectFollow")[0];
+            var caster = effect.GetComponentInChildren<DamageController>().characterController;
+            Assert.NotSame(first, caster);
+            Fell(first);
+            WaitUntil(() => !first.gameObject.activeSelf, 3);
+            Assert.True(effect.activeSelf);   // the other's effect stays out
+            NoErrors();
+        }
+
+        [Fact]
         public void Enemy7ShootsEveryThirdAttackAndBlinksAway()
         {
             Play(107);
@@ -533,6 +551,7 @@ namespace Game.Tests
             WaitUntil(() => Shots("BulletEnemy7").Count == 1, 1);
             WaitUntil(() => Hero.currentHP < hp, 1);
             Assert.Empty(Shots("BulletEnemy7"));
+            Assert.False(e.triggerAtt[0].activeSelf);   // the third strike's hitbox closed with it
             bool blinked = false;
             for (int i = 0; i < 40 && !blinked && !e.isDead; i++)
             {
@@ -572,6 +591,28 @@ namespace Game.Tests
             WaitUntil(() => Hero.currentHP < hp, 2);
             Run(1);
             Assert.Equal(9f, Mathf.Abs(e.transform.position.x - x), 1);
+            NoErrors();
+        }
+
+        [Fact]
+        public void Enemy9FightsOnAfterAMissedChargeAndAfterABlow()
+        {
+            Play(109);
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill1", 8);
+            var e = Enemy<Enemy9>();
+            float hp = Hero.currentHP;
+            // The hero runs and dashes for the wall behind him: the charge stops short of him.
+            Host.Hold("MoveLeft", 0.3f);
+            Host.Hold("Dash", 0.05f);
+            Run(1.5f);
+            Assert.Equal(hp, Hero.currentHP);
+            WaitUntil(() => Hero.currentHP < hp, 3);
+            // Struck, it still walks after the hero.
+            for (int i = 0; i < 10 && !e.isHiting; i++) Strike(e, 0.2f);
+            Assert.True(e.isHiting);
+            Host.Hold("MoveRight", 1.5f);
+            float gap = Mathf.Abs(e.transform.position.x - Hero.transform.position.x);
+            WaitUntil(() => Mathf.Abs(e.transform.position.x - Hero.transform.position.x) < gap - 1, 3);
             NoErrors();
         }
 
@@ -622,6 +663,22 @@ namespace Game.Tests
             WaitUntil(() => Pose(e) == "aniAtt", 4);
             hp = Hero.currentHP;
             WaitUntil(() => Hero.currentHP < hp, 0.6f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void Enemy12PlaysItsSkillThroughBlowsThenWaitsItsCooldown()
+        {
+            Play(112);
+            WaitUntil(() => Live().Count == 1 && Pose(Live()[0]) == "aniSkill11", 8);
+            var e = Enemy<Enemy12>();
+            float hp = e.currentHP;
+            Host.Hold("MoveRight", 0.35f);
+            Host.Hold("Attack", 0.4f);
+            Assert.True(e.currentHP < hp);
+            WaitUntil(() => Pose(e) != "aniSkill11", 1);
+            WaitUntil(() => Pose(e) == "aniAtt" || Pose(e) == "aniSkill11", 3);
+            Assert.Equal("aniAtt", Pose(e));   // a strike next, not the skill again
             NoErrors();
         }
 
